@@ -68,7 +68,7 @@ public class TutorialManager : MonoBehaviour
     private void ShowPopupHideUITutorial()
     {
         // Shown in at most one session, and never while the current input is a gamepad.
-        if (!hasShownHideUITutorial && Main.ProgressManager.Progress.hasShownHideUITutorial < 1 && Main.InputManager.CurrentInput != InputManager.InputType.Gamepad)
+        if (!hasShownHideUITutorial && Main.ProgressManager.Progress.hasShownHideUITutorial < 1 && Main.InputManager.CurrentInput != InputManager.InputMethod.Gamepad)
         {
             Main.ProgressManager.Progress.hasShownHideUITutorial++;
             Main.ProgressManager.SaveProgress();

@@ -106,14 +106,14 @@ public class UIManager : MonoBehaviour
     {
         // With gamepad or keyboard input, the stored button is reselected every frame so focus
         // stays on it. Any other input type clears it.
-        if (Main.InputManager.CurrentInput == InputActionType.GamepadOrKeyboard)
+        if (Main.InputManager.CurrentInput == InputManager.InputMethod.Gamepad)
         {
             if (controllerSelectedButton)
             {
                 controllerSelectedButton.Select();
             }
         }
-        else if (Main.InputManager.CurrentInput != InputActionType.GamepadOrKeyboard)
+        else if (Main.InputManager.CurrentInput != InputManager.InputMethod.Gamepad)
         {
             if (controllerSelectedButton)
             {
@@ -213,7 +213,7 @@ public class UIManager : MonoBehaviour
         // behind the menu.
         CloseBlockPickerWindow();
 
-        if (Main.InputManager.CurrentInput == InputActionType.GamepadOrKeyboard)
+        if (Main.InputManager.CurrentInput == InputManager.InputMethod.Gamepad)
         {
             Main.CursorManager.HideCursor();
         }
@@ -249,7 +249,7 @@ public class UIManager : MonoBehaviour
             }
         }
 
-        if (Main.InputManager.CurrentInput == InputActionType.GamepadOrKeyboard)
+        if (Main.InputManager.CurrentInput == InputManager.InputMethod.Gamepad)
         {
             Main.CursorManager.ShowCursor();
         }
@@ -296,7 +296,7 @@ public class UIManager : MonoBehaviour
 
         blockPickerWindowOpen = blockPickerUI.IsOpened;
 
-        if (blockPickerUI.IsOpened && Main.InputManager.CurrentInput == InputActionType.GamepadOrKeyboard)
+        if (blockPickerUI.IsOpened && Main.InputManager.CurrentInput == InputManager.InputMethod.Gamepad)
         {
             Main.CursorManager.HideCursor();
         }

@@ -1,0 +1,198 @@
+// The engine's part for a player: loads the game's scene, then reads one command per line from
+// standard input and turns it into input, frames or a look at the scene. Time passes only on
+// `wait`, 1/60 s a frame.
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using TMPro;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.InputSystem;
+using UnityEngine.UI;
+
+public static class Program
+{
+    public const float FrameTime = 1f / 60f;
+
+    private static readonly List<GameObject> hovered = new List<GameObject>();
+
+    public static void Main()
+    {
+        GameScene.Load();
+        string line;
+        while ((line = System.Console.In.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith("#")) continue;
+            if (line == "quit") break;
+            try
+            {
+                Run(line);
+            }
+            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is InvalidOperationException || e is MissingMemberException)
+            {
+                Engine.Print("error: " + e.Message);
+            }
+        }
+        Engine.Quit();
+    }
+
+    /// <summary>
+    /// Runs one command; a command or name that is not known throws an ArgumentException.
+    /// </summary>
+    public static void Run(string _line)
+    {
+        string[] words = _line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string rest = _line.Substring(words[0].Length).Trim();
+        switch (words[0])
+        {
+            case "wait":
+                Wait(Number(words[1]));
+                break;
+            case "mouse":
+                Input.SetMouse(new Vector2(Number(words[1]), Number(words[2])));
+                break;
+            case "press":
+                object value = words.Length > 3 ? new Vector2(Number(words[2]), Number(words[3])) : words.Length > 2 ? Number(words[2]) : null;
+                if (!Action(words[1]).Press(value, Device())) throw new ArgumentException($"action '{words[1]}' is disabled");
+                break;
+            case "release":
+                Action(words[1]).Release(Device());
+                break;
+            case "scheme":
+                GameScene.PlayerInput.SwitchCurrentControlScheme(rest);
+                break;
+            case "key":
+                Input.PressKey(Enum.Parse<KeyCode>(words[1], true));
+                break;
+            case "hover":
+                Hover(Find(rest));
+                break;
+            case "unhover":
+                Find(rest);
+                Hover(null);
+                break;
+            case "click":
+                Click(Find(rest));
+                break;
+            case "set":
+                SetControl(Find(string.Join(' ', words.Skip(1).Take(words.Length - 2))), words[^1]);
+                break;
+            case "call":
+                Call(Find(words[1]), words[2], words[3], words.Skip(4).ToArray());
+                break;
+            case "show":
+                Show(rest.Length == 0 ? null : Find(rest));
+                break;
+            default:
+                throw new ArgumentException($"unknown command '{words[0]}'");
+        }
+    }
+
+    public static void Wait(float _seconds)
+    {
+        for (int i = 0; i < Mathf.RoundToInt(_seconds / FrameTime); i++)
+        {
+            Engine.Step(FrameTime);
+        }
+    }
+
+    private static float Number(string _text) => float.Parse(_text, CultureInfo.InvariantCulture);
+
+    private static InputAction Action(string _name) => GameScene.Actions.FindAction(_name) ?? throw new ArgumentException($"no action '{_name}'");
+
+    private static InputDevice Device() => GameScene.PlayerInput.currentControlScheme == "Gamepad" ? Gamepad.current : Mouse.current;
+
+    /// <summary>
+    /// The first scene object of that name, active ones first.
+    /// </summary>
+    public static GameObject Find(string _name)
+    {
+        List<GameObject> objects = Engine.SceneObjects.Where(o => o.name == _name).ToList();
+        return objects.FirstOrDefault(o => o.activeInHierarchy) ?? objects.FirstOrDefault() ?? throw new ArgumentException($"no object '{_name}'");
+    }
+
+    /// <summary>
+    /// The pointer moves onto _target (or off everything): objects it leaves get exit, objects it
+    /// enters get enter, parents included, as the event system sends them.
+    /// </summary>
+    public static void Hover(GameObject _target)
+    {
+        List<GameObject> chain = new List<GameObject>();
+        for (Transform t = _target ? _target.transform : null; t != null; t = t.parent) chain.Add(t.gameObject);
+        PointerEventData data = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
+        foreach (GameObject left in hovered.Except(chain).Where(o => o))
+        {
+            foreach (IPointerExitHandler handler in left.GetComponents<IPointerExitHandler>()) handler.OnPointerExit(data);
+        }
+        foreach (GameObject entered in chain.Except(hovered).Reverse())
+        {
+            foreach (IPointerEnterHandler handler in entered.GetComponents<IPointerEnterHandler>()) handler.OnPointerEnter(data);
+        }
+        hovered.Clear();
+        hovered.AddRange(chain);
+    }
+
+    public static void Click(GameObject _target)
+    {
+        Button button = _target.GetComponent<Button>() ?? throw new ArgumentException($"'{_target.name}' is no button");
+        Hover(_target);
+        if (button.interactable && button.isActiveAndEnabled) button.onClick.Invoke();
+        Hover(null);
+    }
+
+    /// <summary>
+    /// Sets a toggle, slider or dropdown as a player would, raising its event.
+    /// </summary>
+    public static void SetControl(GameObject _target, string _value)
+    {
+        if (_target.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = _value == "1" || bool.Parse(_value);
+        else if (_target.GetComponent<Slider>() is Slider slider) slider.value = Number(_value);
+        else if (_target.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown)
+        {
+            int index = dropdown.options.FindIndex(o => o.text.Replace(" ", "") == _value);
+            dropdown.value = index >= 0 ? index : int.Parse(_value);
+        }
+        else throw new ArgumentException($"'{_target.name}' is no toggle, slider or dropdown");
+    }
+
+    /// <summary>
+    /// Calls a method as the inspector's button would: on the named component, or on the asset of
+    /// that type that one of the object's components holds.
+    /// </summary>
+    public static object Call(GameObject _target, string _component, string _method, string[] _args)
+    {
+        object target = _target.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == _component)
+            ?? _target.GetComponents<Component>().SelectMany(c => c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+                    .Where(f => f.FieldType.Name == _component).Select(f => f.GetValue(c))).FirstOrDefault(v => v != null)
+            ?? throw new ArgumentException($"no component '{_component}' on '{_target.name}'");
+        MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
+            .FirstOrDefault(m => m.Name == _method && m.GetParameters().Length == _args.Length)
+            ?? throw new ArgumentException($"no method '{_method}' with {_args.Length} arguments on '{_component}'");
+        object[] values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
+            ? Enum.Parse(p.ParameterType, _args[i]) : Convert.ChangeType(_args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+        object result = method.Invoke(target, values);
+        Engine.Print($"{_component}.{_method} -> {result ?? "done"}");
+        return result;
+    }
+
+    /// <summary>
+    /// Prints the active hierarchy (or _root's) with each object's position, scale and components.
+    /// </summary>
+    public static void Show(GameObject _root)
+    {
+        IEnumerable<Transform> roots = _root ? new[] { _root.transform } : Engine.SceneObjects.Where(o => o.transform.parent == null).Select(o => o.transform);
+        foreach (Transform root in roots) Show(root, 0);
+    }
+
+    private static void Show(Transform _transform, int _depth)
+    {
+        if (!_transform.gameObject.activeInHierarchy) return;
+        string components = string.Join("", _transform.GetComponents<Component>().Skip(1)
+            .Select(c => " [" + c.GetType().Name + (c.Describe() is string d ? " " + d : "") + "]"));
+        Engine.Print($"{new string(' ', _depth * 2)}{_transform.name} pos={_transform.position} scale={_transform.localScale}{components}");
+        foreach (Transform child in _transform) Show(child, _depth + 1);
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Main looks this up; nothing uses a member of it.
+/// </summary>
+public class Game : MonoBehaviour
+{
+}

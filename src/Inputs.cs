@@ -1,0 +1,4 @@
+// CameraController imports this namespace and uses nothing from it.
+namespace Inputs
+{
+}

@@ -1,0 +1,179 @@
+// Stand-in for the Input System package's devices: InputDevice, Mouse, Keyboard and Gamepad (the
+// package is not on this machine). Each kind has one current device, made on first use and dropped
+// on Engine.Resetting. The mouse reads the one pointer of the old Input API: position is
+// Input.mousePosition, delta is Input.mousePositionDelta (this frame's movement), and writing the
+// position (InputState.Change) moves that pointer through Input.SetMouse.
+using UnityEngine.InputSystem.Controls;
+
+namespace UnityEngine.InputSystem
+{
+    /// <summary>An input device; it prints as its name.</summary>
+    public class InputDevice : InputControl
+    {
+        private static bool s_ResetHooked;
+
+        protected InputDevice(string name)
+            : base(name)
+        {
+        }
+
+        public override string ToString()
+        {
+            return name;
+        }
+
+        /// <summary>Subscribes the device classes' static state to Engine.Resetting once.</summary>
+        internal static void HookReset()
+        {
+            if (s_ResetHooked)
+            {
+                return;
+            }
+            s_ResetHooked = true;
+            Engine.Resetting += () =>
+            {
+                Mouse.ResetDevices();
+                Keyboard.ResetDevices();
+                Gamepad.ResetDevices();
+            };
+        }
+    }
+
+    /// <summary>A pointer device. Mouse.current is the system mouse unless a virtual mouse is on.</summary>
+    public class Mouse : InputDevice
+    {
+        private static Mouse s_System;
+        private static Mouse s_Current;
+
+        private readonly Vector2Control m_Position;
+        private readonly Vector2Control m_Delta;
+
+        protected Mouse(string name)
+            : base(name)
+        {
+            m_Position = new Vector2Control("position", this,
+                () => (Vector2)Input.mousePosition,
+                p => Input.SetMouse(p));
+            m_Delta = new Vector2Control("delta", this,
+                () => (Vector2)Input.mousePositionDelta,
+                null);
+        }
+
+        /// <summary>The mouse in use: the system mouse, or a virtual mouse while one is enabled.</summary>
+        public static Mouse current
+        {
+            get
+            {
+                if (s_Current == null)
+                {
+                    s_Current = system;
+                }
+                return s_Current;
+            }
+        }
+
+        /// <summary>The machine's own mouse (Mouse.current unless a virtual mouse is on).</summary>
+        internal static Mouse system
+        {
+            get
+            {
+                if (s_System == null)
+                {
+                    HookReset();
+                    s_System = new Mouse("Mouse");
+                }
+                return s_System;
+            }
+        }
+
+        public Vector2Control position => m_Position;
+
+        public Vector2Control delta => m_Delta;
+
+        /// <summary>Makes this mouse the current one (the engine's MakeCurrent).</summary>
+        public void MakeCurrent()
+        {
+            s_Current = this;
+        }
+
+        /// <summary>A further mouse device, e.g. the one a VirtualMouseInput adds.</summary>
+        internal static Mouse CreateVirtual(string name)
+        {
+            HookReset();
+            return new Mouse(name);
+        }
+
+        /// <summary>A removed device stops being current; the system mouse takes over.</summary>
+        internal static void Remove(Mouse mouse)
+        {
+            if (s_Current == mouse)
+            {
+                s_Current = null;
+            }
+        }
+
+        internal static void ResetDevices()
+        {
+            s_System = null;
+            s_Current = null;
+        }
+    }
+
+    /// <summary>The keyboard.</summary>
+    public class Keyboard : InputDevice
+    {
+        private static Keyboard s_Current;
+
+        protected Keyboard(string name)
+            : base(name)
+        {
+        }
+
+        public static Keyboard current
+        {
+            get
+            {
+                if (s_Current == null)
+                {
+                    HookReset();
+                    s_Current = new Keyboard("Keyboard");
+                }
+                return s_Current;
+            }
+        }
+
+        internal static void ResetDevices()
+        {
+            s_Current = null;
+        }
+    }
+
+    /// <summary>The gamepad.</summary>
+    public class Gamepad : InputDevice
+    {
+        private static Gamepad s_Current;
+
+        protected Gamepad(string name)
+            : base(name)
+        {
+        }
+
+        public static Gamepad current
+        {
+            get
+            {
+                if (s_Current == null)
+                {
+                    HookReset();
+                    s_Current = new Gamepad("Gamepad");
+                }
+                return s_Current;
+            }
+        }
+
+        internal static void ResetDevices()
+        {
+            s_Current = null;
+        }
+    }
+}
