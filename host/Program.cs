@@ -81,7 +81,10 @@ public static class Program
                 SetControl(Find(string.Join(' ', words.Skip(1).Take(words.Length - 2))), words[^1]);
                 break;
             case "call":
-                Call(Find(words[1]), words[2], words[3], words.Skip(4).ToArray());
+                // The object's name may hold spaces: the longest run of words that names an object.
+                int nameEnd = Enumerable.Range(2, Math.Max(0, words.Length - 3)).Reverse()
+                    .FirstOrDefault(i => Engine.SceneObjects.Any(o => o.name == string.Join(' ', words[1..i])), 2);
+                Call(Find(string.Join(' ', words[1..nameEnd])), words[nameEnd], words[nameEnd + 1], words[(nameEnd + 2)..]);
                 break;
             case "show":
                 Show(rest.Length == 0 ? null : Find(rest));

@@ -153,17 +153,19 @@ namespace UnityEngine.InputSystem
             m_Control = control;
 
             var context = new CallbackContext(this, phase, m_Value, control, m_StartTime, now);
-            switch (phase)
+            Action<CallbackContext> listeners = phase == InputActionPhase.Started ? started
+                : phase == InputActionPhase.Performed ? performed : canceled;
+            // As the Input System does, an exception in one callback is logged and the others still run.
+            foreach (Action<CallbackContext> listener in listeners?.GetInvocationList() ?? Array.Empty<Delegate>())
             {
-                case InputActionPhase.Started:
-                    started?.Invoke(context);
-                    break;
-                case InputActionPhase.Performed:
-                    performed?.Invoke(context);
-                    break;
-                case InputActionPhase.Canceled:
-                    canceled?.Invoke(context);
-                    break;
+                try
+                {
+                    listener(context);
+                }
+                catch (Exception e)
+                {
+                    Debug.LogException(e);
+                }
             }
             if (phase == InputActionPhase.Canceled && m_Enabled)
             {

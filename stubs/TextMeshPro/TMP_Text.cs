@@ -63,6 +63,10 @@ namespace TMPro
             {
                 line += " maxVisibleCharacters=" + m_maxVisibleCharacters.ToString(CultureInfo.InvariantCulture);
             }
+            if (m_fontAsset != null)
+            {
+                line += " font=" + m_fontAsset.name + " spacing=" + m_characterSpacing.ToString(CultureInfo.InvariantCulture);
+            }
             return line;
         }
     }

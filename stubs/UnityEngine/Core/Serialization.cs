@@ -26,7 +26,7 @@ namespace UnityEngine
             {
                 foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (field.IsInitOnly || field.IsNotSerialized) continue;
+                    if (field.IsInitOnly || (field.Attributes & FieldAttributes.NotSerialized) != 0) continue;
                     if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true)) continue;
                     if (IsSerializable(field.FieldType, true)) yield return field;
                 }
@@ -39,7 +39,7 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(_type)) return true;
             if (_type.IsArray) return _allowCollection && _type.GetArrayRank() == 1 && IsSerializable(_type.GetElementType(), false);
             if (IsList(_type)) return _allowCollection && IsSerializable(_type.GetGenericArguments()[0], false);
-            return IsSerializableClass(_type) || (_type.IsValueType && _type.IsSerializable && !_type.Namespace.StartsWith("System"));
+            return IsSerializableClass(_type) || (_type.IsValueType && IsMarkedSerializable(_type) && !_type.Namespace.StartsWith("System"));
         }
 
         internal static bool IsList(Type _type) => _type.IsGenericType && _type.GetGenericTypeDefinition() == typeof(List<>);
@@ -48,8 +48,10 @@ namespace UnityEngine
         /// A plain [Serializable] class of the game or a stand-in, copied by value.
         /// </summary>
         internal static bool IsSerializableClass(Type _type)
-            => _type.IsClass && !_type.IsAbstract && _type.IsSerializable && !typeof(Delegate).IsAssignableFrom(_type)
+            => _type.IsClass && !_type.IsAbstract && IsMarkedSerializable(_type) && !typeof(Delegate).IsAssignableFrom(_type)
                && !typeof(Object).IsAssignableFrom(_type) && !(_type.Namespace ?? "").StartsWith("System");
+
+        private static bool IsMarkedSerializable(Type _type) => (_type.Attributes & TypeAttributes.Serializable) != 0;
 
         internal static object Create(Type _type)
         {
