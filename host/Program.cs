@@ -151,7 +151,7 @@ public static class Program
     /// </summary>
     public static void SetControl(GameObject _target, string _value)
     {
-        if (_target.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = _value == "1" || bool.Parse(_value);
+        if (_target.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = _value == "1" || (_value != "0" && bool.Parse(_value));
         else if (_target.GetComponent<Slider>() is Slider slider) slider.value = Number(_value);
         else if (_target.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown)
         {
