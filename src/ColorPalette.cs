@@ -554,7 +554,7 @@ public class ColorPalette : ScriptableObject
 		terrainDetailColors = original.terrainDetailColors.Select(tdc => new TerrainDetailColorPair(tdc.DetailMeshIndex, tdc.Color, this)).ToList();
 		terrainLayerTints = original.terrainLayerTints.Select(tlt => new TerrainLayerTintPair(tlt.LayerIndex, tlt.TintColor, this)).ToList();
 		postFXProfile = original.postFXProfile;
-		sharedVariableSettings = original.sharedVariableSettings.Select(svs => new SharedVariableSettings { sharedVariable = svs.sharedVariable, targetValue = svs.targetValue }).ToList();
+		sharedVariableSettings = original.sharedVariableSettings.Select(svs => new SharedVariableSettings { sharedVariable = svs.sharedVariable, targetValue = svs.targetValue, targetColor = svs.targetColor }).ToList();
 
 		volumeDayTimeA = original.volumeDayTimeA;
 		volumeDayTimeB = original.volumeDayTimeB;
@@ -598,9 +598,7 @@ public class ColorPalette : ScriptableObject
 		terrainDetailColors = original.terrainDetailColors.Select(tdc => new TerrainDetailColorPair(tdc.DetailMeshIndex, tdc.Color, this)).ToList();
 		terrainLayerTints = original.terrainLayerTints.Select(tlt => new TerrainLayerTintPair(tlt.LayerIndex, tlt.TintColor, this)).ToList();
 		postFXProfile = original.postFXProfile;
-		// The copy carries sharedVariable and targetValue only, so targetColor falls back to
-		// white.
-		sharedVariableSettings = original.sharedVariableSettings.Select(svs => new SharedVariableSettings { sharedVariable = svs.sharedVariable, targetValue = svs.targetValue }).ToList();
+		sharedVariableSettings = original.sharedVariableSettings.Select(svs => new SharedVariableSettings { sharedVariable = svs.sharedVariable, targetValue = svs.targetValue, targetColor = svs.targetColor }).ToList();
 
 		volumeDayTimeA = original.volumeDayTimeA;
 		volumeDayTimeB = original.volumeDayTimeB;
