@@ -270,11 +270,10 @@ public class MenuGamepadNavigator : MonoBehaviour
                     dropdownScrollRect.verticalNormalizedPosition = Mathf.Lerp(dropdownScrollRect.verticalNormalizedPosition, dropDownScrollPosition, (autoScrollSpeed * Time.deltaTime) * 0.5f);
                 }
             }
-            if (uiMenu.IsOpened && directionMode == DirectionMode.Grid)
+            if (uiMenu.IsOpened && directionMode == DirectionMode.Grid && currentIndex >= 0)
             {
                 // Grid cells are selected again every frame, which keeps the highlight on the
-                // current cell. This expects currentIndex to be a valid index while the menu is
-                // open.
+                // current cell.
                 UIMenuItems[currentIndex].GetComponentInChildren<Selectable>().Select();
                 UpdateScrollToSelected();
             }
@@ -363,7 +362,7 @@ public class MenuGamepadNavigator : MonoBehaviour
                     else
                     {
                         dropDownComponent.Hide();
-                        dropDownComponent.value = currentDropdownValue;
+                        dropDownComponent.onValueChanged.Invoke(currentDropdownValue);
                     }
                     dropdownIsOpen = !dropdownIsOpen;
                 }
