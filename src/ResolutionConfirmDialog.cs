@@ -88,6 +88,8 @@ public class ResolutionConfirmDialog : MonoBehaviour
         }
 
         Main.SettingsManager.RevertToPreviousResolution();
+        // Going back restarts the countdown; the previous resolution needs no confirming.
+        StopCoroutine(countdownCoroutine);
         dialogMenu.Close();
         // The settings menu reopens 0.3 s later, after the dialog has started to close.
         settingsMenu.OpenDelayed(0.3f);
