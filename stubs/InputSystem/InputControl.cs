@@ -32,11 +32,6 @@ namespace UnityEngine.InputSystem
         /// <summary>"/Device/control", or "/Device" for a device.</summary>
         public string path => ReferenceEquals(device, this) ? "/" + m_Name : "/" + device.name + "/" + m_Name;
 
-        internal void SetDevice(InputDevice owner)
-        {
-            m_Device = owner;
-        }
-
         /// <summary>The named control of this device, made on first use (the host's stand-in for a binding).</summary>
         internal InputControl GetChildControl(string childName)
         {

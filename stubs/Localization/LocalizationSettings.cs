@@ -34,22 +34,11 @@ namespace UnityEngine.Localization.Settings
             }
             return null;
         }
-
-        /// <summary>Adds a locale unless one with its code is there already.</summary>
-        public void AddLocale(Locale locale)
-        {
-            if (locale != null && GetLocale(locale.Identifier) == null)
-            {
-                m_Locales.Add(locale);
-            }
-        }
     }
 
     /// <summary>An operation that is already complete: as a coroutine step it ends at once.</summary>
     public struct LocalizationInitializationOperation : IEnumerator
     {
-        public bool IsDone => true;
-
         public object Current => null;
 
         public bool MoveNext()

@@ -40,12 +40,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public float horizontalNormalizedPosition
-        {
-            get => m_NormalizedPosition.x;
-            set => SetNormalizedPosition(value, 0);
-        }
-
         public float verticalNormalizedPosition
         {
             get => m_NormalizedPosition.y;

@@ -72,10 +72,7 @@ namespace UnityEngine
 
         public void StopCoroutine(Coroutine _routine) => Engine.StopCoroutine(_routine);
 
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
-
         public void Invoke(string _methodName, float _time) => Engine.Invoke(this, _methodName, _time);
-
     }
 
     public class ScriptableObject : Object

@@ -32,8 +32,6 @@ namespace UnityEngine.Events
 
         protected void Remove(Delegate _call) => listeners.Remove(_call);
 
-        public void RemoveAllListeners() => listeners.Clear();
-
         /// <summary>
         /// Wires a method of a scene object the way the inspector does; the call survives Instantiate.
         /// </summary>

@@ -100,21 +100,6 @@ namespace UnityEngine
         }
 
         // Adds a key keeping the keys sorted; returns its index.
-        public int AddKey(float time, float value)
-        {
-            Keyframe[] list = keys;
-            int index = 0;
-            while (index < list.Length && list[index].time < time)
-            {
-                index++;
-            }
-            Keyframe[] grown = new Keyframe[list.Length + 1];
-            Array.Copy(list, 0, grown, 0, index);
-            grown[index] = new Keyframe(time, value);
-            Array.Copy(list, index, grown, index + 1, list.Length - index);
-            m_Keys = grown;
-            return index;
-        }
 
         public float Evaluate(float time)
         {

@@ -50,18 +50,6 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler) => Euler(euler.x, euler.y, euler.z);
 
-        public static Quaternion AngleAxis(float angle, Vector3 axis)
-        {
-            Vector3 n = axis.normalized;
-            if (n.sqrMagnitude == 0f)
-            {
-                return identity;
-            }
-            double half = angle * Math.PI / 360.0;
-            float s = (float)Math.Sin(half);
-            return new Quaternion(n.x * s, n.y * s, n.z * s, (float)Math.Cos(half));
-        }
-
         // The shortest rotation turning direction fromDirection into direction toDirection.
         public static Quaternion FromToRotation(Vector3 fromDirection, Vector3 toDirection)
         {

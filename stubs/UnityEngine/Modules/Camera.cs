@@ -51,12 +51,6 @@ namespace UnityEngine
             set { m_OrthographicSize = value; }
         }
 
-        public float nearClipPlane
-        {
-            get { return m_NearClipPlane; }
-            set { m_NearClipPlane = value; }
-        }
-
         public Color backgroundColor
         {
             get { return m_BackgroundColor; }

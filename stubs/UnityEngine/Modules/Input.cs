@@ -167,12 +167,6 @@ namespace UnityEngine
             return s_KeysDown.Contains(key);
         }
 
-        /// <summary>True while the key is held; a key the host presses is held for that one frame.</summary>
-        public static bool GetKey(KeyCode key)
-        {
-            return s_KeysDown.Contains(key);
-        }
-
         /// <summary>Host: moves the mouse to a screen pixel, adding the move to this frame's delta.</summary>
         public static void SetMouse(Vector2 position)
         {

@@ -82,19 +82,6 @@ namespace UnityEngine
             return result;
         }
 
-        public static void FromJsonOverwrite(string json, object objectToOverwrite)
-        {
-            if (objectToOverwrite == null)
-            {
-                throw new ArgumentNullException(nameof(objectToOverwrite));
-            }
-            if (string.IsNullOrWhiteSpace(json))
-            {
-                return;
-            }
-            ReadInto(ParseObject(json), objectToOverwrite, 0);
-        }
-
         private static JsonObject ParseObject(string json)
         {
             JsonNode node;

@@ -152,12 +152,6 @@ namespace UnityEngine
             Write();
         }
 
-        public static int GetInt(string key, int defaultValue = 0)
-        {
-            Entry entry;
-            return Entries.TryGetValue(key, out entry) && entry.kind == Kind.Int ? entry.intValue : defaultValue;
-        }
-
         public static void SetFloat(string key, float value)
         {
             Entries[key] = new Entry { kind = Kind.Float, floatValue = value };
@@ -185,14 +179,6 @@ namespace UnityEngine
         public static bool HasKey(string key)
         {
             return Entries.ContainsKey(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            if (Entries.Remove(key))
-            {
-                Write();
-            }
         }
 
         /// <summary>Removes every key and empties the file.</summary>

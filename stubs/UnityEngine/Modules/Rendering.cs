@@ -55,12 +55,6 @@ namespace UnityEngine
             s_GlobalFloats[name] = value;
         }
 
-        public static float GetGlobalFloat(string name)
-        {
-            float value;
-            return s_GlobalFloats.TryGetValue(name, out value) ? value : 0f;
-        }
-
         public static void SetGlobalVector(string name, Vector4 value)
         {
             s_GlobalVectors[name] = value;
@@ -75,12 +69,6 @@ namespace UnityEngine
         public static void SetGlobalTexture(string name, Texture value)
         {
             s_GlobalTextures[name] = value;
-        }
-
-        public static Texture GetGlobalTexture(string name)
-        {
-            Texture value;
-            return s_GlobalTextures.TryGetValue(name, out value) ? value : null;
         }
     }
 
