@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
-using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.Encodings.Web;
 using System.Text.Json;
@@ -77,7 +76,7 @@ namespace UnityEngine
                 throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
             }
             JsonObject root = ParseObject(json);
-            object result = CreateInstance(type);
+            object result = Serialization.Create(type);
             ReadInto(root, result, 0);
             return result;
         }
@@ -106,40 +105,6 @@ namespace UnityEngine
         private static bool IsStandInObject(Type type)
         {
             return typeof(Object).IsAssignableFrom(type) && type.Assembly == typeof(JsonUtility).Assembly;
-        }
-
-        private static List<FieldInfo> SerializedFields(Type type)
-        {
-            List<Type> chain = new List<Type>();
-            for (Type t = type; t != null && t != typeof(object) && t != typeof(ValueType); t = t.BaseType)
-            {
-                if (IsStandInObject(t) && t != type)
-                {
-                    break;
-                }
-                chain.Insert(0, t);
-            }
-            List<FieldInfo> fields = new List<FieldInfo>();
-            foreach (Type t in chain)
-            {
-                foreach (FieldInfo field in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                {
-                    if (field.IsInitOnly || field.IsLiteral || field.IsDefined(typeof(NonSerializedAttribute), false))
-                    {
-                        continue;
-                    }
-                    if (!field.IsPublic && !field.IsDefined(typeof(SerializeField), true))
-                    {
-                        continue;
-                    }
-                    if (!IsSerializableType(field.FieldType, true))
-                    {
-                        continue;
-                    }
-                    fields.Add(field);
-                }
-            }
-            return fields;
         }
 
         private static bool IsSimple(Type type)
@@ -183,51 +148,12 @@ namespace UnityEngine
             return null;
         }
 
-        private static bool IsSerializableType(Type type, bool allowCollection)
-        {
-            if (IsSimple(type))
-            {
-                return true;
-            }
-            if (typeof(Object).IsAssignableFrom(type))
-            {
-                return true;
-            }
-            Type element = ElementType(type);
-            if (element != null)
-            {
-                return allowCollection && IsSerializableType(element, false);
-            }
-            if (type.IsArray)
-            {
-                return false;
-            }
-            return IsCompound(type);
-        }
-
-        private static object CreateInstance(Type type)
-        {
-            if (type.IsValueType)
-            {
-                return Activator.CreateInstance(type);
-            }
-            try
-            {
-                return Activator.CreateInstance(type, true);
-            }
-            catch (MissingMethodException)
-            {
-                // No parameterless constructor: the fields start at their zero values.
-                return RuntimeHelpers.GetUninitializedObject(type);
-            }
-        }
-
         // ---- writing ----
 
         private static void WriteObject(Utf8JsonWriter writer, object obj, int depth)
         {
             writer.WriteStartObject();
-            foreach (FieldInfo field in SerializedFields(obj.GetType()))
+            foreach (FieldInfo field in Serialization.Fields(obj.GetType()))
             {
                 Type fieldType = field.FieldType;
                 Type element = ElementType(fieldType);
@@ -281,7 +207,7 @@ namespace UnityEngine
                 writer.WriteEndArray();
                 return;
             }
-            WriteObject(writer, value ?? CreateInstance(type), depth);
+            WriteObject(writer, value ?? Serialization.Create(type), depth);
         }
 
         private static void WritePrimitive(Utf8JsonWriter writer, object value)
@@ -327,7 +253,7 @@ namespace UnityEngine
 
         private static void ReadInto(JsonObject json, object target, int depth)
         {
-            foreach (FieldInfo field in SerializedFields(target.GetType()))
+            foreach (FieldInfo field in Serialization.Fields(target.GetType()))
             {
                 JsonNode node;
                 if (!json.TryGetPropertyValue(field.Name, out node))
@@ -411,7 +337,7 @@ namespace UnityEngine
             {
                 return existing;
             }
-            object instance = existing ?? CreateInstance(type);
+            object instance = existing ?? Serialization.Create(type);
             if (node != null && depth <= MaxDepth)
             {
                 ReadInto((JsonObject)node, instance, depth);
