@@ -35,6 +35,12 @@ public static class Program
             {
                 Engine.Print("error: " + e.Message);
             }
+            catch (Exception e)
+            {
+                // A fault in the game's code that the command reached is logged, as the engine
+                // logs one in an event handler, and the run goes on.
+                Debug.LogException(e is TargetInvocationException && e.InnerException != null ? e.InnerException : e);
+            }
         }
         Engine.Quit();
     }
