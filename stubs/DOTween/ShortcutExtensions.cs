@@ -3,7 +3,6 @@
 // returns a Tweener whose target is the component; start values are read when the tween starts.
 using System;
 using DG.Tweening.Core;
-using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -215,22 +214,8 @@ namespace DG.Tweening
             return ShortcutExtensions.FloatTween(target, duration, () => target.volume, v => target.volume = v, endValue);
         }
 
-        /// <summary>Tweens the colour's alpha to endValue.</summary>
-        public static Tweener DOFade(this Image target, float endValue, float duration)
-        {
-            return ShortcutExtensions.FloatTween(target, duration,
-                () => target.color.a,
-                v =>
-                {
-                    Color color = target.color;
-                    color.a = v;
-                    target.color = color;
-                },
-                endValue);
-        }
-
-        /// <summary>Tweens the text colour's alpha to endValue.</summary>
-        public static Tweener DOFade(this TMP_Text target, float endValue, float duration)
+        /// <summary>Tweens the colour's alpha to endValue (an Image's or a text's).</summary>
+        public static Tweener DOFade(this Graphic target, float endValue, float duration)
         {
             return ShortcutExtensions.FloatTween(target, duration,
                 () => target.color.a,
