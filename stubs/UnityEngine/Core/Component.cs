@@ -28,19 +28,13 @@ namespace UnityEngine
             set => gameObjectRef.tag = value;
         }
 
-        public bool CompareTag(string _tag) => gameObjectRef.CompareTag(_tag);
-
         public T GetComponent<T>() => gameObjectRef.GetComponent<T>();
-
-        public Component GetComponent(Type _type) => gameObjectRef.GetComponent(_type);
 
         public T[] GetComponents<T>() => gameObjectRef.GetComponents<T>();
 
         public T GetComponentInChildren<T>(bool _includeInactive = false) => gameObjectRef.GetComponentInChildren<T>(_includeInactive);
 
         public T[] GetComponentsInChildren<T>(bool _includeInactive = false) => gameObjectRef.GetComponentsInChildren<T>(_includeInactive);
-
-        public T GetComponentInParent<T>(bool _includeInactive = false) => gameObjectRef.GetComponentInParent<T>(_includeInactive);
 
         /// <summary>
         /// One short line for the host's show command; null when there is nothing to show.
@@ -82,7 +76,6 @@ namespace UnityEngine
         public static ScriptableObject CreateInstance(Type _type)
         {
             ScriptableObject instance = (ScriptableObject)Activator.CreateInstance(_type, true);
-            instance.name = "";
             Serialization.FillDefaults(instance);
             return instance;
         }

@@ -52,10 +52,12 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// A fresh engine: every object goes without messages, time starts again at 0.
+        /// A fresh engine: the scene unloads as the engine unloads one (OnDisable, OnDestroy), the
+        /// prefabs go too, and time starts again at 0.
         /// </summary>
         public static void Reset()
         {
+            foreach (GameObject root in SceneObjects.Where(o => o.transform.parent is null)) DestroyNow(root);
             foreach (GameObject gameObject in objects)
             {
                 gameObject.destroyed = true;
@@ -86,16 +88,7 @@ namespace UnityEngine
                     sent = false;
                     for (int i = 0; i < objects.Count; i++)
                     {
-                        GameObject gameObject = objects[i];
-                        if (gameObject.destroyed || gameObject.IsAsset || !gameObject.activeInHierarchy) continue;
-                        foreach (Component component in gameObject.components.ToList())
-                        {
-                            if (!component.awoken && !component.destroyed)
-                            {
-                                Wake(component);
-                                sent = true;
-                            }
-                        }
+                        if (!objects[i].destroyed && !objects[i].IsAsset) sent |= WakeObject(objects[i]);
                     }
                 }
             }
@@ -140,7 +133,7 @@ namespace UnityEngine
                 }
             }
             coroutines.RemoveAll(c => c.done);
-            foreach (var invoke in invokes.Where(i => Reached(i.time)).ToList())
+            foreach (var invoke in invokes.Where(i => Reached(i.time)).OrderBy(i => i.time).ToList())
             {
                 invokes.Remove(invoke);
                 if (invoke.owner) Send(invoke.owner, invoke.method);
@@ -186,14 +179,24 @@ namespace UnityEngine
         internal static void Awaken(GameObject _root)
         {
             if (!IsLive(_root)) return;
-            foreach (Transform transform in Preorder(_root.transform))
+            foreach (Transform transform in Preorder(_root.transform)) WakeObject(transform.gameObject);
+        }
+
+        /// <summary>
+        /// Awake (and OnEnable) for each component of an active object that has not had it, in
+        /// order, until one of them deactivates the object; true when any was sent.
+        /// </summary>
+        private static bool WakeObject(GameObject _gameObject)
+        {
+            bool sent = false;
+            foreach (Component component in _gameObject.components.ToList())
             {
-                if (!transform.gameObject.activeInHierarchy) continue;
-                foreach (Component component in transform.gameObject.components.ToList())
-                {
-                    if (!component.awoken && !component.destroyed) Wake(component);
-                }
+                if (!_gameObject.activeInHierarchy) break;
+                if (component.awoken || component.destroyed) continue;
+                Wake(component);
+                sent = true;
             }
+            return sent;
         }
 
         internal static void ComponentAdded(Component _component)
@@ -201,20 +204,25 @@ namespace UnityEngine
             if (IsLive(_component.gameObject)) Wake(_component);
         }
 
+        /// <summary>
+        /// Objects that become active get Awake (the first time) or OnEnable; during a load, those
+        /// that had no Awake yet join the load's pass instead. Objects that become inactive get
+        /// OnDisable and their coroutines stop.
+        /// </summary>
         internal static void ActiveChanged(GameObject _gameObject, bool _active)
         {
-            if (loading || _gameObject.IsAsset) return;
+            if (_gameObject.IsAsset) return;
             foreach (Transform transform in Preorder(_gameObject.transform))
             {
                 GameObject current = transform.gameObject;
                 if (_active && !current.activeInHierarchy) continue;
+                if (_active && !loading) WakeObject(current);
                 foreach (Component component in current.components.ToList())
                 {
-                    if (component.destroyed) continue;
+                    if (component.destroyed || !component.awoken) continue;
                     if (_active)
                     {
-                        if (!component.awoken) Wake(component);
-                        else if (component is Behaviour { enabled: true } && !component.enableSent) SendEnable(component, true);
+                        if (component is Behaviour { enabled: true } && !component.enableSent) SendEnable(component, true);
                     }
                     else
                     {
@@ -231,7 +239,6 @@ namespace UnityEngine
             if (_behaviour.enabled && _behaviour.gameObject.activeInHierarchy && !_behaviour.enableSent)
             {
                 SendEnable(_behaviour, true);
-                if (!_behaviour.started && !pendingStart.Contains(_behaviour)) pendingStart.Add(_behaviour);
             }
             else if (!_behaviour.enabled && _behaviour.enableSent)
             {
@@ -256,7 +263,6 @@ namespace UnityEngine
             if (_component is Behaviour behaviour && behaviour.enabled && _component.gameObject.activeInHierarchy)
             {
                 SendEnable(_component, true);
-                pendingStart.Add(_component);
             }
             else if (!(_component is Behaviour))
             {
@@ -264,9 +270,14 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// OnEnable or OnDisable; an enabled behaviour that has had no Start gets it before its
+        /// next Update.
+        /// </summary>
         private static void SendEnable(Component _component, bool _enable)
         {
             _component.enableSent = _enable;
+            if (_enable && !_component.started && !pendingStart.Contains(_component)) pendingStart.Add(_component);
             Send(_component, _enable ? "OnEnable" : "OnDisable");
         }
 
@@ -337,11 +348,6 @@ namespace UnityEngine
             }
             else if (_target is Component component)
             {
-                if (component is Transform)
-                {
-                    DestroyNow(component.gameObject);
-                    return;
-                }
                 DestroyComponent(component);
                 component.gameObject.components.Remove(component);
             }
@@ -386,9 +392,8 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// Runs the coroutine to its next wait: a yielded IEnumerator runs inside it first, a
-        /// yielded Coroutine is waited for, WaitForSeconds waits on scaled time, anything else
-        /// waits one frame.
+        /// Runs the coroutine to its next wait: a yielded IEnumerator runs inside it first,
+        /// WaitForSeconds waits on scaled time, anything else waits one frame.
         /// </summary>
         private static void Resume(Coroutine _coroutine)
         {
@@ -396,11 +401,6 @@ namespace UnityEngine
             _coroutine.resumeAt = 0f;
             while (!_coroutine.done)
             {
-                if (_coroutine.waitingFor != null)
-                {
-                    if (!_coroutine.waitingFor.done) return;
-                    _coroutine.waitingFor = null;
-                }
                 IEnumerator top = _coroutine.stack.Peek();
                 bool moved;
                 try
@@ -424,10 +424,6 @@ namespace UnityEngine
                     case WaitForSeconds wait:
                         _coroutine.resumeAt = Time.time + wait.seconds;
                         return;
-                    case Coroutine other:
-                        _coroutine.waitingFor = other;
-                        if (!other.done) return;
-                        continue;
                     case IEnumerator nested:
                         _coroutine.stack.Push(nested);
                         continue;
@@ -464,7 +460,6 @@ namespace UnityEngine
         internal bool done;
         internal int lastFrame;
         internal float resumeAt;
-        internal Coroutine waitingFor;
 
         internal Coroutine(MonoBehaviour _owner, IEnumerator _routine)
         {

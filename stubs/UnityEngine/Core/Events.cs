@@ -85,8 +85,6 @@ namespace UnityEngine.Events
 
         public void RemoveListener(UnityAction<T0> _call) => Remove(_call);
 
-        public void AddPersistentListener(UnityAction<T0> _call) => AddPersistent(_call);
-
         public void Invoke(T0 _arg0)
         {
             foreach (UnityAction<T0> listener in Prepare(_arg0)) listener(_arg0);

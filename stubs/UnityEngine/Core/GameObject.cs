@@ -59,10 +59,6 @@ namespace UnityEngine
             }
         }
 
-        public SceneManagement.Scene scene => SceneManagement.SceneManager.GetActiveScene();
-
-        public bool CompareTag(string _tag) => tag == _tag;
-
         public void SetActive(bool _value)
         {
             if (activeSelfValue == _value) return;
@@ -83,10 +79,7 @@ namespace UnityEngine
         {
             foreach (RequireComponent require in _type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type needed in new[] { require.m_Type0, require.m_Type1, require.m_Type2 })
-                {
-                    if (needed != null && GetComponent(needed) == null) AddComponent(needed);
-                }
+                if (GetComponent(require.m_Type0) == null) AddComponent(require.m_Type0);
             }
             if (_type == typeof(RectTransform))
             {
@@ -135,11 +128,11 @@ namespace UnityEngine
             }
         }
 
-        public T GetComponentInParent<T>(bool _includeInactive = false)
+        public T GetComponentInParent<T>()
         {
             for (Transform t = transform; t is not null; t = t.parent)
             {
-                if (!_includeInactive && !t.gameObject.activeInHierarchy) continue;
+                if (!t.gameObject.activeInHierarchy) continue;
                 T found = t.gameObject.GetComponent<T>();
                 if (found != null) return found;
             }

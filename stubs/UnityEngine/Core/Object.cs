@@ -48,9 +48,6 @@ namespace UnityEngine
         public static Object Instantiate(Object _original, Vector3 _position, Quaternion _rotation)
             => Cloner.Instantiate(_original, null, false, (_position, _rotation));
 
-        public static Object Instantiate(Object _original, Vector3 _position, Quaternion _rotation, Transform _parent)
-            => Cloner.Instantiate(_original, _parent, true, (_position, _rotation));
-
         public static T Instantiate<T>(T _original) where T : Object => (T)Instantiate((Object)_original);
 
         public static T Instantiate<T>(T _original, Transform _parent) where T : Object => (T)Instantiate((Object)_original, _parent);
@@ -60,9 +57,6 @@ namespace UnityEngine
 
         public static T Instantiate<T>(T _original, Vector3 _position, Quaternion _rotation) where T : Object
             => (T)Instantiate((Object)_original, _position, _rotation);
-
-        public static T Instantiate<T>(T _original, Vector3 _position, Quaternion _rotation, Transform _parent) where T : Object
-            => (T)Instantiate((Object)_original, _position, _rotation, _parent);
 
         public static void Destroy(Object _object, float _delay = 0f) => Engine.ScheduleDestroy(_object, _delay);
 

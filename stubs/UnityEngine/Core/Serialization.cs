@@ -39,7 +39,7 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(_type)) return true;
             if (_type.IsArray) return _allowCollection && _type.GetArrayRank() == 1 && IsSerializable(_type.GetElementType(), false);
             if (IsList(_type)) return _allowCollection && IsSerializable(_type.GetGenericArguments()[0], false);
-            return IsSerializableClass(_type) || (_type.IsValueType && IsMarkedSerializable(_type) && !_type.Namespace.StartsWith("System"));
+            return IsSerializableClass(_type) || (_type.IsValueType && IsMarkedSerializable(_type) && !(_type.Namespace ?? "").StartsWith("System"));
         }
 
         internal static bool IsList(Type _type) => _type.IsGenericType && _type.GetGenericTypeDefinition() == typeof(List<>);

@@ -61,8 +61,6 @@ namespace UnityEngine
 
         public Vector3 lossyScale => parentRef is null ? m_LocalScale : Vector3.Scale(parentRef.lossyScale, m_LocalScale);
 
-        public Vector3 forward => rotation * Vector3.forward;
-
         public Transform parent
         {
             get => parentRef;
@@ -133,7 +131,7 @@ namespace UnityEngine
             return new Vector3(Divide(unrotated.x, m_LocalScale.x), Divide(unrotated.y, m_LocalScale.y), Divide(unrotated.z, m_LocalScale.z));
         }
 
-        public void Translate(Vector3 _translation, Space _relativeTo = Space.Self)
+        public void Translate(Vector3 _translation, Space _relativeTo)
         {
             position += _relativeTo == Space.World ? _translation : rotation * _translation;
         }
