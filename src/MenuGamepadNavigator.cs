@@ -357,12 +357,13 @@ public class MenuGamepadNavigator : MonoBehaviour
                     if (!dropdownIsOpen)
                     {
                         dropDownComponent.Show();
+                        currentDropdownValue = dropDownComponent.value;
                         UpdateDropdownToOption(dropDownComponent.value);
                     }
                     else
                     {
                         dropDownComponent.Hide();
-                        dropDownComponent.onValueChanged.Invoke(currentDropdownValue);
+                        dropDownComponent.value = currentDropdownValue;
                     }
                     dropdownIsOpen = !dropdownIsOpen;
                 }
@@ -577,9 +578,8 @@ public class MenuGamepadNavigator : MonoBehaviour
         // wraps, so from option 0 with 5 options, -1 gives (−1 + 5) % 5 = 4.
         if (isSettingsMenu && dropdownIsOpen)
         {
-            int newDropdownValue = dropDownComponent.value + _steps;
+            int newDropdownValue = currentDropdownValue + _steps;
             currentDropdownValue = Mathf.Clamp((newDropdownValue + dropDownComponent.options.Count) % dropDownComponent.options.Count, 0, dropDownComponent.options.Count - 1);
-            dropDownComponent.SetValueWithoutNotify(currentDropdownValue);
             UpdateDropdownToOption(currentDropdownValue);
             return;
         }
