@@ -6,6 +6,5 @@ public enum CellTag
     Empty,
     Houses,
     Nature,
-    Decoration,
-    Animals
+    Decoration
 }

@@ -1,6 +1,9 @@
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
+/// <summary>
+/// Tells which scene is loaded, for the progress of maps built on.
+/// </summary>
 public class SceneLoadManager : MonoBehaviour
 {
     /// <summary>

@@ -160,8 +160,8 @@ public class SettingsManager : MonoBehaviour
 
         resolutionSelector.RefreshShownValue();
 
-        // Going back through SetResolution records the current resolution again as the previous
-        // one.
+        // Going back through SetResolution restarts the confirm countdown and records the current
+        // resolution again as the previous one.
         SetResolution(resolutionSelector);
     
     }

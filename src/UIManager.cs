@@ -104,8 +104,8 @@ public class UIManager : MonoBehaviour
 
     private void Update()
     {
-        // With gamepad or keyboard input, the stored button is reselected every frame so focus
-        // stays on it. Any other input type clears it.
+        // With gamepad input, the stored button is reselected every frame so focus stays on it.
+        // Any other input type clears it.
         if (Main.InputManager.CurrentInput == InputManager.InputMethod.Gamepad)
         {
             if (controllerSelectedButton)
