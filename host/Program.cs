@@ -31,7 +31,7 @@ public static class Program
             {
                 Run(line);
             }
-            catch (Exception e) when (e is ArgumentException || e is FormatException || e is IndexOutOfRangeException || e is InvalidOperationException || e is MissingMemberException)
+            catch (CommandException e)
             {
                 Engine.Print("error: " + e.Message);
             }
@@ -46,32 +46,43 @@ public static class Program
     }
 
     /// <summary>
-    /// Runs one command; a command or name that is not known throws an ArgumentException.
+    /// A command that can't be run: unknown, with a missing or wrong argument or name.
+    /// </summary>
+    public class CommandException : Exception
+    {
+        public CommandException(string _message) : base(_message)
+        {
+        }
+    }
+
+    /// <summary>
+    /// Runs one command; one that can't be run throws a CommandException.
     /// </summary>
     public static void Run(string _line)
     {
         string[] words = _line.Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        string Word(int _index) => _index < words.Length ? words[_index] : throw new CommandException($"'{words[0]}' misses an argument");
         string rest = _line.Substring(words[0].Length).Trim();
         switch (words[0])
         {
             case "wait":
-                Wait(Number(words[1]));
+                Wait(Number(Word(1)));
                 break;
             case "mouse":
-                Input.SetMouse(new Vector2(Number(words[1]), Number(words[2])));
+                Input.SetMouse(new Vector2(Number(Word(1)), Number(Word(2))));
                 break;
             case "press":
                 object value = words.Length > 3 ? new Vector2(Number(words[2]), Number(words[3])) : words.Length > 2 ? Number(words[2]) : null;
-                if (!Action(words[1]).Press(value, Device())) throw new ArgumentException($"action '{words[1]}' is disabled");
+                if (!Action(Word(1)).Press(value, Device())) throw new CommandException($"action '{words[1]}' is disabled");
                 break;
             case "release":
-                Action(words[1]).Release(Device());
+                Action(Word(1)).Release(Device());
                 break;
             case "scheme":
                 GameScene.PlayerInput.SwitchCurrentControlScheme(rest);
                 break;
             case "key":
-                Input.PressKey(Enum.Parse<KeyCode>(words[1], true));
+                Input.PressKey(Enum.TryParse(Word(1), true, out KeyCode key) ? key : throw new CommandException($"no key '{words[1]}'"));
                 break;
             case "hover":
                 Hover(Find(rest));
@@ -84,19 +95,20 @@ public static class Program
                 Click(Find(rest));
                 break;
             case "set":
-                SetControl(Find(string.Join(' ', words.Skip(1).Take(words.Length - 2))), words[^1]);
+                Word(2);
+                SetControl(Find(string.Join(' ', words[1..^1])), words[^1]);
                 break;
             case "call":
                 // The object's name may hold spaces: the longest run of words that names an object.
                 int nameEnd = Enumerable.Range(2, Math.Max(0, words.Length - 3)).Reverse()
                     .FirstOrDefault(i => Engine.SceneObjects.Any(o => o.name == string.Join(' ', words[1..i])), 2);
-                Call(Find(string.Join(' ', words[1..nameEnd])), words[nameEnd], words[nameEnd + 1], words[(nameEnd + 2)..]);
+                Call(Find(string.Join(' ', words[1..nameEnd])), Word(nameEnd), Word(nameEnd + 1), words[(nameEnd + 2)..]);
                 break;
             case "show":
                 Show(rest.Length == 0 ? null : Find(rest));
                 break;
             default:
-                throw new ArgumentException($"unknown command '{words[0]}'");
+                throw new CommandException($"unknown command '{words[0]}'");
         }
     }
 
@@ -108,9 +120,10 @@ public static class Program
         }
     }
 
-    private static float Number(string _text) => float.Parse(_text, CultureInfo.InvariantCulture);
+    private static float Number(string _text)
+        => float.TryParse(_text, NumberStyles.Float, CultureInfo.InvariantCulture, out float number) ? number : throw new CommandException($"'{_text}' is no number");
 
-    private static InputAction Action(string _name) => GameScene.Actions.FindAction(_name) ?? throw new ArgumentException($"no action '{_name}'");
+    private static InputAction Action(string _name) => GameScene.Actions.FindAction(_name) ?? throw new CommandException($"no action '{_name}'");
 
     private static InputDevice Device() => GameScene.PlayerInput.currentControlScheme == "Gamepad" ? Gamepad.current : Mouse.current;
 
@@ -120,7 +133,7 @@ public static class Program
     public static GameObject Find(string _name)
     {
         List<GameObject> objects = Engine.SceneObjects.Where(o => o.name == _name).ToList();
-        return objects.FirstOrDefault(o => o.activeInHierarchy) ?? objects.FirstOrDefault() ?? throw new ArgumentException($"no object '{_name}'");
+        return objects.FirstOrDefault(o => o.activeInHierarchy) ?? objects.FirstOrDefault() ?? throw new CommandException($"no object '{_name}'");
     }
 
     /// <summary>
@@ -146,7 +159,7 @@ public static class Program
 
     public static void Click(GameObject _target)
     {
-        Button button = _target.GetComponent<Button>() ?? throw new ArgumentException($"'{_target.name}' is no button");
+        Button button = _target.GetComponent<Button>() ?? throw new CommandException($"'{_target.name}' is no button");
         Hover(_target);
         if (button.interactable && button.isActiveAndEnabled) button.onClick.Invoke();
         Hover(null);
@@ -157,14 +170,14 @@ public static class Program
     /// </summary>
     public static void SetControl(GameObject _target, string _value)
     {
-        if (_target.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = _value == "1" || (_value != "0" && bool.Parse(_value));
+        if (_target.GetComponent<Toggle>() is Toggle toggle) toggle.isOn = _value == "1" || _value == "true";
         else if (_target.GetComponent<Slider>() is Slider slider) slider.value = Number(_value);
         else if (_target.GetComponent<TMP_Dropdown>() is TMP_Dropdown dropdown)
         {
             int index = dropdown.options.FindIndex(o => o.text.Replace(" ", "") == _value);
-            dropdown.value = index >= 0 ? index : int.Parse(_value);
+            dropdown.value = index >= 0 ? index : (int)Number(_value);
         }
-        else throw new ArgumentException($"'{_target.name}' is no toggle, slider or dropdown");
+        else throw new CommandException($"'{_target.name}' is no toggle, slider or dropdown");
     }
 
     /// <summary>
@@ -176,12 +189,20 @@ public static class Program
         object target = _target.GetComponents<Component>().FirstOrDefault(c => c.GetType().Name == _component)
             ?? _target.GetComponents<Component>().SelectMany(c => c.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
                     .Where(f => f.FieldType.Name == _component).Select(f => f.GetValue(c))).FirstOrDefault(v => v != null)
-            ?? throw new ArgumentException($"no component '{_component}' on '{_target.name}'");
+            ?? throw new CommandException($"no component '{_component}' on '{_target.name}'");
         MethodInfo method = target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
             .FirstOrDefault(m => m.Name == _method && m.GetParameters().Length == _args.Length)
-            ?? throw new ArgumentException($"no method '{_method}' with {_args.Length} arguments on '{_component}'");
-        object[] values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
-            ? Enum.Parse(p.ParameterType, _args[i]) : Convert.ChangeType(_args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+            ?? throw new CommandException($"no method '{_method}' with {_args.Length} arguments on '{_component}'");
+        object[] values;
+        try
+        {
+            values = method.GetParameters().Select((p, i) => p.ParameterType.IsEnum
+                ? Enum.Parse(p.ParameterType, _args[i]) : Convert.ChangeType(_args[i], p.ParameterType, CultureInfo.InvariantCulture)).ToArray();
+        }
+        catch (Exception e) when (e is ArgumentException || e is FormatException || e is InvalidCastException)
+        {
+            throw new CommandException($"wrong arguments for '{_method}': {e.Message}");
+        }
         object result = method.Invoke(target, values);
         Engine.Print($"{_component}.{_method} -> {result ?? "done"}");
         return result;
