@@ -235,6 +235,7 @@ public class ExtrasTests : GameTest
             .GetField("menuItemsOverride", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(Find<MenuGamepadNavigator>(_menu));
         Run("call Picker Bar MenuGamepadNavigator CopyMenuItems");
         Assert.Equal(Find<UIMenu>("Picker Bar").menuItems, Copied("Picker Bar"));
+        GameScene.Set(Find<MenuGamepadNavigator>("Block Picker Window"), "menuItemsOverride", new List<RectTransform>());
         Run("call Block Picker Window MenuGamepadNavigator CopyMenuItems");
         Assert.Equal(Find<UIMenu>("Block Picker Window").menuItems.Where(i => i.name != "Close Picker"), Copied("Block Picker Window"));
     }

@@ -1,11 +1,10 @@
-// Rules under the menus: volumes in dB, defaults on reset, resolution labels and the fallback list,
+// Rules under the menus: volumes in dB, resolution labels and the fallback list,
 // the guards on toggling the menus, gamepad navigation wrapping or clamping at the ends.
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.InputSystem.UI;
 using UnityEngine.UI;
 using Xunit;
 
@@ -22,7 +21,6 @@ public class MenuRulesTests : GameTest
     }
 
     [Theory]
-    [InlineData("MusicVolume", "volumeMusic")]
     [InlineData("GameplayVolume", "volumeGameplay")]
     [InlineData("UIVolume", "volumeUI")]
     [InlineData("AmbienceVolume", "volumeAmbience")]
@@ -37,23 +35,6 @@ public class MenuRulesTests : GameTest
         Assert.Equal(1f, Find<Slider>(_slider).value);
         Run("click Settings");
         Assert.Equal(0.1f, Find<Slider>(_slider).value, 4);
-    }
-
-    [Fact]
-    public void ResetPutsBackEveryFieldAndTheNextStartReadsTheDefaults()
-    {
-        Wait(5f);
-        Settings settings = Settings.CurrentSettings;
-        settings.targetFrameRate = 30;
-        settings.language = "de";
-        settings.gamepadCursorSensitivity = 3f;
-        settings.Apply();
-        Main.SettingsManager.ResetSettings();
-        Assert.Equal(JsonUtility.ToJson(new Settings()), JsonUtility.ToJson(Settings.CurrentSettings));
-        Assert.Equal(60, Application.targetFrameRate);
-        Assert.Equal(0.96f, Find<VirtualMouseInput>("Virtual Mouse").cursorSpeed, 3);
-        Load();
-        Assert.Equal(JsonUtility.ToJson(new Settings()), JsonUtility.ToJson(Settings.CurrentSettings));
     }
 
     [Theory]

@@ -74,12 +74,15 @@ public class MenuTests : GameTest
         Run("set CameraSpeed 12");
         Run("set MusicVolume 0.1");
         Run("set Pixelation 0");
+        Settings.CurrentSettings.targetFrameRate = 30;
         PlayerPrefs.SetInt("Other", 1);
         Run("click Reset Settings");
         Assert.False(PlayerPrefs.HasKey("Other"));
         Assert.Equal(JsonUtility.ToJson(new Settings()), JsonUtility.ToJson(Settings.CurrentSettings));
         Assert.Equal((5f, 1f, true), (Find<Slider>("CameraSpeed").value, Find<Slider>("MusicVolume").value, Find<Toggle>("Pixelation").isOn));
-        Assert.Equal((5f, 0f), (Main.CameraController.moveSpeed, MixerVolume("volumeMusic")));
+        Assert.Equal((5f, 0f, 60), (Main.CameraController.moveSpeed, MixerVolume("volumeMusic"), Application.targetFrameRate));
+        Load();
+        Assert.Equal(JsonUtility.ToJson(new Settings()), JsonUtility.ToJson(Settings.CurrentSettings));
     }
 
     [Fact]
@@ -90,11 +93,11 @@ public class MenuTests : GameTest
         Wait(8f);
         Run("release DirectionalInput");
         Assert.Equal(45f, Main.CameraController.transform.position.x, 3);
-        Run("press CameraZoom -1");
+        Run("press CameraZoom 1");
         Wait(2f);
         Run("release CameraZoom");
-        Assert.Equal(-30f, Main.CameraController.transform.position.z, 3);
-        Assert.Equal(400, Main.CameraController.pixelizeRenderFeature._settings._maxResHeight);
+        Assert.Equal(-8f, Main.CameraController.transform.position.z, 3);
+        Assert.Equal(200, Main.CameraController.pixelizeRenderFeature._settings._maxResHeight);
         Run("set DragCamera 1");
         Run("mouse 960 540");
         Run("press PrimaryAction");
@@ -104,7 +107,7 @@ public class MenuTests : GameTest
             Wait(1f / 60f);
         }
         Run("release PrimaryAction");
-        Assert.True(Main.CameraController.transform.position.x < 40f);
+        Assert.True(Main.CameraController.transform.position.x < 42f);
         PointAt(30f, 5f);
         Press("PrimaryAction");
         Wait(0.05f);

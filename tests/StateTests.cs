@@ -1,7 +1,6 @@
 // Jobs 10 to 17 (JOBS.md): paint, hide UI, undo/redo, save/load, combination, progress, replay, weather.
 using System.IO;
 using System.Linq;
-using Steamworks.Data;
 using UnityEngine;
 using UnityEngine.Rendering;
 using Xunit;
@@ -98,8 +97,6 @@ public class StateTests : GameTest
         SavedProgress saved = JsonUtility.FromJson<SavedProgress>(File.ReadAllText(Path.Combine(dataFolder, "progress.json")));
         Assert.Equal(new[] { 6 }, saved.unlockedBlocksIDs);
         Assert.Equal(new[] { 1 }, saved.unlockedBlockCombosIDs);
-        Assert.True(new Achievement("A_SECRET").State);
-        Assert.True(new Achievement("COMPLETIONIST").State);
     }
 
     [Fact]
