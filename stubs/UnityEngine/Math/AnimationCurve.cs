@@ -3,54 +3,22 @@ using System;
 
 namespace UnityEngine
 {
-    // One key of a curve: a value at a time (tangents are kept but the stand-in interpolates linearly).
+    // One key of a curve: a value at a time.
     [Serializable]
     public struct Keyframe
     {
         [SerializeField] private float m_Time;
         [SerializeField] private float m_Value;
-        [SerializeField] private float m_InTangent;
-        [SerializeField] private float m_OutTangent;
 
         public Keyframe(float time, float value)
         {
             m_Time = time;
             m_Value = value;
-            m_InTangent = 0f;
-            m_OutTangent = 0f;
         }
 
-        public Keyframe(float time, float value, float inTangent, float outTangent)
-        {
-            m_Time = time;
-            m_Value = value;
-            m_InTangent = inTangent;
-            m_OutTangent = outTangent;
-        }
+        public float time => m_Time;
 
-        public float time
-        {
-            get => m_Time;
-            set => m_Time = value;
-        }
-
-        public float value
-        {
-            get => m_Value;
-            set => m_Value = value;
-        }
-
-        public float inTangent
-        {
-            get => m_InTangent;
-            set => m_InTangent = value;
-        }
-
-        public float outTangent
-        {
-            get => m_OutTangent;
-            set => m_OutTangent = value;
-        }
+        public float value => m_Value;
     }
 
     // A curve through keys sorted by time. Evaluate interpolates linearly between neighbouring keys and
@@ -60,54 +28,20 @@ namespace UnityEngine
     {
         [SerializeField] private Keyframe[] m_Keys;
 
-        public AnimationCurve()
+        private AnimationCurve(params Keyframe[] keys)
         {
-            m_Keys = new Keyframe[0];
+            m_Keys = keys;
         }
-
-        public AnimationCurve(params Keyframe[] keys)
-        {
-            this.keys = keys;
-        }
-
-        // A copy of the keys; setting replaces them (sorted by time).
-        public Keyframe[] keys
-        {
-            get => m_Keys == null ? new Keyframe[0] : (Keyframe[])m_Keys.Clone();
-            set
-            {
-                Keyframe[] copy = value == null ? new Keyframe[0] : (Keyframe[])value.Clone();
-                Array.Sort(copy, (a, b) => a.time.CompareTo(b.time));
-                m_Keys = copy;
-            }
-        }
-
-        public int length => m_Keys == null ? 0 : m_Keys.Length;
-
-        public Keyframe this[int index] => m_Keys[index];
 
         // A straight line from (timeStart, valueStart) to (timeEnd, valueEnd).
         public static AnimationCurve Linear(float timeStart, float valueStart, float timeEnd, float valueEnd)
         {
-            if (timeStart == timeEnd)
-            {
-                return new AnimationCurve(new Keyframe(timeStart, valueStart));
-            }
-            float slope = (valueEnd - valueStart) / (timeEnd - timeStart);
-            return new AnimationCurve(
-                new Keyframe(timeStart, valueStart, 0f, slope),
-                new Keyframe(timeEnd, valueEnd, slope, 0f));
+            return new AnimationCurve(new Keyframe(timeStart, valueStart), new Keyframe(timeEnd, valueEnd));
         }
-
-        // Adds a key keeping the keys sorted; returns its index.
 
         public float Evaluate(float time)
         {
             Keyframe[] k = m_Keys;
-            if (k == null || k.Length == 0)
-            {
-                return 0f;
-            }
             if (time <= k[0].time)
             {
                 return k[0].value;
@@ -117,21 +51,14 @@ namespace UnityEngine
             {
                 return k[last].value;
             }
-            for (int i = 0; i < last; i++)
+            int i = 1;
+            while (time > k[i].time)
             {
-                Keyframe a = k[i];
-                Keyframe b = k[i + 1];
-                if (time <= b.time)
-                {
-                    float span = b.time - a.time;
-                    if (span <= 0f)
-                    {
-                        return b.value;
-                    }
-                    return a.value + (b.value - a.value) * ((time - a.time) / span);
-                }
+                i++;
             }
-            return k[last].value;
+            Keyframe a = k[i - 1];
+            Keyframe b = k[i];
+            return a.value + (b.value - a.value) * ((time - a.time) / (b.time - a.time));
         }
     }
 }

@@ -5,7 +5,7 @@ namespace UnityEngine
 {
     // An axis-aligned box: a centre and half its size (extents).
     [Serializable]
-    public struct Bounds : IEquatable<Bounds>
+    public struct Bounds
     {
         [SerializeField] private Vector3 m_Center;
         [SerializeField] private Vector3 m_Extents;
@@ -16,37 +16,15 @@ namespace UnityEngine
             m_Extents = size * 0.5f;
         }
 
-        public Vector3 center
-        {
-            get => m_Center;
-            set => m_Center = value;
-        }
+        public Vector3 center => m_Center;
 
-        public Vector3 size
-        {
-            get => m_Extents * 2f;
-            set => m_Extents = value * 0.5f;
-        }
+        public Vector3 size => m_Extents * 2f;
 
-        public Vector3 extents
-        {
-            get => m_Extents;
-            set => m_Extents = value;
-        }
+        public Vector3 min => m_Center - m_Extents;
 
-        public Vector3 min
-        {
-            get => m_Center - m_Extents;
-            set => SetMinMax(value, max);
-        }
+        public Vector3 max => m_Center + m_Extents;
 
-        public Vector3 max
-        {
-            get => m_Center + m_Extents;
-            set => SetMinMax(min, value);
-        }
-
-        public void SetMinMax(Vector3 min, Vector3 max)
+        private void SetMinMax(Vector3 min, Vector3 max)
         {
             m_Extents = (max - min) * 0.5f;
             m_Center = min + m_Extents;
@@ -63,26 +41,6 @@ namespace UnityEngine
         {
             Encapsulate(bounds.min);
             Encapsulate(bounds.max);
-        }
-
-        public void Expand(float amount)
-        {
-            m_Extents += new Vector3(amount, amount, amount) * 0.5f;
-        }
-
-        // True when the point is inside or on the box.
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return point.x >= lo.x && point.x <= hi.x
-                && point.y >= lo.y && point.y <= hi.y
-                && point.z >= lo.z && point.z <= hi.z;
-        }
-
-        public bool IntersectRay(Ray ray)
-        {
-            return IntersectRay(ray, out _);
         }
 
         // Slab test. True when the ray (a half line from its origin) meets the box. distance is the
@@ -139,14 +97,5 @@ namespace UnityEngine
             distance = (float)tEnter;
             return true;
         }
-
-        public static bool operator ==(Bounds lhs, Bounds rhs) => lhs.m_Center == rhs.m_Center && lhs.m_Extents == rhs.m_Extents;
-        public static bool operator !=(Bounds lhs, Bounds rhs) => !(lhs == rhs);
-
-        public bool Equals(Bounds other) => m_Center.Equals(other.m_Center) && m_Extents.Equals(other.m_Extents);
-        public override bool Equals(object other) => other is Bounds b && Equals(b);
-        public override int GetHashCode() => HashCode.Combine(m_Center, m_Extents);
-
-        public override string ToString() => "Center: " + m_Center + ", Extents: " + m_Extents;
     }
 }

@@ -9,12 +9,6 @@ namespace UnityEngine
     {
         [SerializeField] private int m_Mask;
 
-        public int value
-        {
-            get => m_Mask;
-            set => m_Mask = value;
-        }
-
         public static implicit operator int(LayerMask mask) => mask.m_Mask;
 
         public static implicit operator LayerMask(int intVal)
@@ -23,7 +17,5 @@ namespace UnityEngine
             mask.m_Mask = intVal;
             return mask;
         }
-
-        public override string ToString() => m_Mask.ToString(System.Globalization.CultureInfo.InvariantCulture);
     }
 }

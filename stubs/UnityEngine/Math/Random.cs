@@ -21,7 +21,7 @@ namespace UnityEngine
             generator = new System.Random(seed);
         }
 
-        // A float in 0..1 (both ends possible).
+        // A float in 0..1 (0 possible, 1 not).
         public static float value => (float)generator.NextDouble();
 
         // A float between minInclusive and maxInclusive.
@@ -33,16 +33,7 @@ namespace UnityEngine
         // An int from minInclusive up to but not including maxExclusive (minInclusive when they are equal).
         public static int Range(int minInclusive, int maxExclusive)
         {
-            if (maxExclusive > minInclusive)
-            {
-                return (int)(minInclusive + (long)(generator.NextDouble() * ((long)maxExclusive - minInclusive)));
-            }
-            if (maxExclusive < minInclusive)
-            {
-                // Reversed bounds: a value in (maxExclusive, minInclusive].
-                return (int)(minInclusive - (long)(generator.NextDouble() * ((long)minInclusive - maxExclusive)));
-            }
-            return minInclusive;
+            return (int)(minInclusive + (long)(generator.NextDouble() * ((long)maxExclusive - minInclusive)));
         }
     }
 }

@@ -1,12 +1,11 @@
 // Stand-in for UnityEngine's Rect maths (the engine is not on this machine); written for this project, not the engine's source.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
     // A 2D rectangle from a position (its minimum corner) and a size.
     [Serializable]
-    public struct Rect : IEquatable<Rect>
+    public struct Rect
     {
         [SerializeField] private float m_XMin;
         [SerializeField] private float m_YMin;
@@ -21,122 +20,16 @@ namespace UnityEngine
             m_Height = height;
         }
 
-        public Rect(Vector2 position, Vector2 size)
-            : this(position.x, position.y, size.x, size.y)
-        {
-        }
+        public float width => m_Width;
 
-        public static Rect zero => new Rect(0f, 0f, 0f, 0f);
+        public float height => m_Height;
 
-        public float x
-        {
-            get => m_XMin;
-            set => m_XMin = value;
-        }
+        public float xMin => m_XMin;
 
-        public float y
-        {
-            get => m_YMin;
-            set => m_YMin = value;
-        }
+        public float yMin => m_YMin;
 
-        public float width
-        {
-            get => m_Width;
-            set => m_Width = value;
-        }
+        public float xMax => m_XMin + m_Width;
 
-        public float height
-        {
-            get => m_Height;
-            set => m_Height = value;
-        }
-
-        public Vector2 position
-        {
-            get => new Vector2(m_XMin, m_YMin);
-            set
-            {
-                m_XMin = value.x;
-                m_YMin = value.y;
-            }
-        }
-
-        public Vector2 size
-        {
-            get => new Vector2(m_Width, m_Height);
-            set
-            {
-                m_Width = value.x;
-                m_Height = value.y;
-            }
-        }
-
-        public Vector2 center
-        {
-            get => new Vector2(m_XMin + m_Width / 2f, m_YMin + m_Height / 2f);
-            set
-            {
-                m_XMin = value.x - m_Width / 2f;
-                m_YMin = value.y - m_Height / 2f;
-            }
-        }
-
-        // Setting a minimum edge keeps the opposite edge where it is.
-        public float xMin
-        {
-            get => m_XMin;
-            set
-            {
-                float oldMax = xMax;
-                m_XMin = value;
-                m_Width = oldMax - m_XMin;
-            }
-        }
-
-        public float yMin
-        {
-            get => m_YMin;
-            set
-            {
-                float oldMax = yMax;
-                m_YMin = value;
-                m_Height = oldMax - m_YMin;
-            }
-        }
-
-        public float xMax
-        {
-            get => m_XMin + m_Width;
-            set => m_Width = value - m_XMin;
-        }
-
-        public float yMax
-        {
-            get => m_YMin + m_Height;
-            set => m_Height = value - m_YMin;
-        }
-
-        public Vector2 min => new Vector2(xMin, yMin);
-        public Vector2 max => new Vector2(xMax, yMax);
-
-        // True when the point is inside, the minimum edges included and the maximum ones not.
-        public bool Contains(Vector2 point)
-        {
-            return point.x >= xMin && point.x < xMax && point.y >= yMin && point.y < yMax;
-        }
-
-        public static bool operator ==(Rect lhs, Rect rhs) => lhs.Equals(rhs);
-        public static bool operator !=(Rect lhs, Rect rhs) => !lhs.Equals(rhs);
-
-        public bool Equals(Rect other) => m_XMin.Equals(other.m_XMin) && m_YMin.Equals(other.m_YMin) && m_Width.Equals(other.m_Width) && m_Height.Equals(other.m_Height);
-        public override bool Equals(object other) => other is Rect r && Equals(r);
-        public override int GetHashCode() => HashCode.Combine(m_XMin, m_YMin, m_Width, m_Height);
-
-        public override string ToString()
-        {
-            CultureInfo c = CultureInfo.InvariantCulture;
-            return "(x:" + m_XMin.ToString("F2", c) + ", y:" + m_YMin.ToString("F2", c) + ", width:" + m_Width.ToString("F2", c) + ", height:" + m_Height.ToString("F2", c) + ")";
-        }
+        public float yMax => m_YMin + m_Height;
     }
 }

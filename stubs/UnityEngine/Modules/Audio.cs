@@ -8,9 +8,7 @@ namespace UnityEngine
     /// <summary>A silent clip: a name and a length.</summary>
     public class AudioClip : Object
     {
-        private int m_Samples;
-        private int m_Channels;
-        private int m_Frequency;
+        private float m_Length;
 
         private AudioClip()
         {
@@ -19,54 +17,25 @@ namespace UnityEngine
         /// <summary>Makes a clip of lengthSamples samples per channel at frequency Hz (all silence here).</summary>
         public static AudioClip Create(string name, int lengthSamples, int channels, int frequency, bool stream)
         {
-            if (lengthSamples < 0)
-            {
-                throw new ArgumentException("Length of created clip must be larger than 0");
-            }
-            if (channels <= 0)
-            {
-                throw new ArgumentException("Number of channels in created clip must be greater than 0");
-            }
-            if (frequency <= 0)
-            {
-                throw new ArgumentException("Frequency in created clip must be greater than 0");
-            }
             AudioClip clip = new AudioClip();
             clip.name = name;
-            clip.m_Samples = lengthSamples;
-            clip.m_Channels = channels;
-            clip.m_Frequency = frequency;
+            clip.m_Length = lengthSamples / (float)frequency;
             return clip;
         }
 
         /// <summary>Length in seconds.</summary>
         public float length
         {
-            get { return m_Frequency == 0 ? 0f : m_Samples / (float)m_Frequency; }
-        }
-
-        public int samples
-        {
-            get { return m_Samples; }
-        }
-
-        public int channels
-        {
-            get { return m_Channels; }
-        }
-
-        public int frequency
-        {
-            get { return m_Frequency; }
+            get { return m_Length; }
         }
     }
 
     /// <summary>
     /// Plays clips. Each clip started (Play, PlayOneShot, play on awake) prints one line
     /// "audio: &lt;clip name&gt;". isPlaying is true from Play until the clip's length has passed
-    /// (at the source's pitch; a looping source plays until stopped); PlayOneShot does not change
-    /// it. Audio runs on real time, so time scale does not slow it. Disabling the source stops it;
-    /// enabling it plays its clip again when playOnAwake is set.
+    /// (a looping source keeps playing); PlayOneShot does not change it. Audio runs on real time,
+    /// so time scale does not slow it. Disabling the source stops it; enabling it plays its clip
+    /// again when playOnAwake is set.
     /// </summary>
     public class AudioSource : Behaviour
     {
@@ -91,11 +60,10 @@ namespace UnityEngine
             set { m_Volume = Math.Min(1f, Math.Max(0f, value)); }
         }
 
-        /// <summary>-3..3.</summary>
+        /// <summary>Kept; nothing sounds here, so it changes nothing.</summary>
         public float pitch
         {
-            get { return m_Pitch; }
-            set { m_Pitch = Math.Min(3f, Math.Max(-3f, value)); }
+            set { m_Pitch = value; }
         }
 
         public bool loop
@@ -112,59 +80,33 @@ namespace UnityEngine
 
         public bool isPlaying
         {
-            get
-            {
-                if (!m_Playing || m_Clip == null)
-                {
-                    return false;
-                }
-                if (m_Loop)
-                {
-                    return true;
-                }
-                float speed = Math.Abs(m_Pitch);
-                if (speed == 0f)
-                {
-                    return true;
-                }
-                return (Time.unscaledTime - m_StartTime) * speed < m_Clip.length;
-            }
+            get { return m_Playing && (m_Loop || Time.unscaledTime - m_StartTime < m_Clip.length); }
         }
 
         public void Play()
         {
-            if (m_Clip == null)
+            if (Sound(m_Clip))
             {
-                return;
+                m_Playing = true;
+                m_StartTime = Time.unscaledTime;
             }
+        }
+
+        public void PlayOneShot(AudioClip clip, float volumeScale)
+        {
+            Sound(clip);
+        }
+
+        /// <summary>Prints the clip started; false (with the engine's warning) when the source is disabled.</summary>
+        private bool Sound(AudioClip clip)
+        {
             if (!enabled || !gameObject.activeInHierarchy)
             {
                 Debug.LogWarning("Can not play a disabled audio source");
-                return;
-            }
-            m_Playing = true;
-            m_StartTime = Time.unscaledTime;
-            Engine.Print("audio: " + m_Clip.name);
-        }
-
-        public void Stop()
-        {
-            m_Playing = false;
-        }
-
-        public void PlayOneShot(AudioClip clip, float volumeScale = 1f)
-        {
-            if (clip == null)
-            {
-                Debug.LogWarning("PlayOneShot was called with a null AudioClip.");
-                return;
-            }
-            if (!enabled || !gameObject.activeInHierarchy)
-            {
-                Debug.LogWarning("Can not play a disabled audio source");
-                return;
+                return false;
             }
             Engine.Print("audio: " + clip.name);
+            return true;
         }
 
         private void OnEnable()
@@ -203,28 +145,16 @@ namespace UnityEngine.Audio
     {
         [NonSerialized] private Dictionary<string, float> m_Values = new Dictionary<string, float>();
 
-        private Dictionary<string, float> Values
-        {
-            get
-            {
-                if (m_Values == null)
-                {
-                    m_Values = new Dictionary<string, float>();
-                }
-                return m_Values;
-            }
-        }
-
         public bool SetFloat(string name, float value)
         {
-            Values[name] = value;
+            m_Values[name] = value;
             return true;
         }
 
         /// <summary>False (and 0) for a parameter never set.</summary>
         public bool GetFloat(string name, out float value)
         {
-            return Values.TryGetValue(name, out value);
+            return m_Values.TryGetValue(name, out value);
         }
     }
 }

@@ -22,13 +22,13 @@ namespace UnityEngine
             {
                 foreach (GameObject gameObject in Engine.SceneObjects)
                 {
-                    if (gameObject == null || !gameObject.activeInHierarchy || gameObject.tag != "MainCamera")
+                    if (!gameObject.activeInHierarchy || gameObject.tag != "MainCamera")
                     {
                         continue;
                     }
                     foreach (Camera camera in gameObject.GetComponents<Camera>())
                     {
-                        if (camera != null && camera.enabled)
+                        if (camera.enabled)
                         {
                             return camera;
                         }
@@ -42,7 +42,6 @@ namespace UnityEngine
         public float fieldOfView
         {
             get { return m_FieldOfView; }
-            set { m_FieldOfView = value; }
         }
 
         public float orthographicSize
@@ -53,7 +52,6 @@ namespace UnityEngine
 
         public Color backgroundColor
         {
-            get { return m_BackgroundColor; }
             set { m_BackgroundColor = value; }
         }
 
@@ -63,20 +61,9 @@ namespace UnityEngine
             set { m_TargetTexture = value; }
         }
 
-        /// <summary>Width of what the camera renders to: its target texture, else the screen.</summary>
-        public int pixelWidth
-        {
-            get { return m_TargetTexture != null ? m_TargetTexture.width : Screen.width; }
-        }
-
-        public int pixelHeight
-        {
-            get { return m_TargetTexture != null ? m_TargetTexture.height : Screen.height; }
-        }
-
         public float aspect
         {
-            get { return pixelHeight == 0 ? 1f : pixelWidth / (float)pixelHeight; }
+            get { return Screen.width / (float)Screen.height; }
         }
 
         /// <summary>
@@ -86,10 +73,8 @@ namespace UnityEngine
         /// </summary>
         public Ray ScreenPointToRay(Vector3 position)
         {
-            float width = pixelWidth;
-            float height = pixelHeight;
-            float ndcX = width > 0 ? 2f * position.x / width - 1f : 0f;
-            float ndcY = height > 0 ? 2f * position.y / height - 1f : 0f;
+            float ndcX = 2f * position.x / Screen.width - 1f;
+            float ndcY = 2f * position.y / Screen.height - 1f;
             float tanHalf = (float)Math.Tan(m_FieldOfView * 0.5 * Math.PI / 180.0);
             Vector3 cameraSpace = new Vector3(ndcX * tanHalf * aspect, ndcY * tanHalf, 1f);
             Quaternion rotation = transform.rotation;
@@ -113,7 +98,7 @@ namespace UnityEngine
 
         public double value
         {
-            get { return denominator == 0 ? double.NaN : numerator / (double)denominator; }
+            get { return numerator / (double)denominator; }
         }
 
         public override string ToString()
@@ -198,7 +183,6 @@ namespace UnityEngine
         public static bool fullScreen
         {
             get { return s_FullScreen; }
-            set { s_FullScreen = value; }
         }
 
         public static Resolution currentResolution
@@ -208,7 +192,7 @@ namespace UnityEngine
 
         /// <summary>
         /// The resolutions the display offers; each read returns a new array. Setting it is for the
-        /// host (the engine asks the display); null goes back to only the current one.
+        /// host (the engine asks the display).
         /// </summary>
         public static Resolution[] resolutions
         {
@@ -222,7 +206,7 @@ namespace UnityEngine
             }
             set
             {
-                s_Resolutions = value == null ? null : (Resolution[])value.Clone();
+                s_Resolutions = value;
             }
         }
 

@@ -3,15 +3,12 @@ using System;
 
 namespace UnityEngine
 {
-    /// <summary>The root of a UI. worldCamera is null for a screen-space-overlay canvas.</summary>
+    /// <summary>The root of a UI. The game's canvases are screen-space overlay: worldCamera is null.</summary>
     public class Canvas : Behaviour
     {
-        [SerializeField] private Camera m_WorldCamera;
-
         public Camera worldCamera
         {
-            get { return m_WorldCamera; }
-            set { m_WorldCamera = value; }
+            get { return null; }
         }
     }
 
@@ -19,15 +16,13 @@ namespace UnityEngine
     {
         /// <summary>
         /// Where a screen point falls in the rect's plane, in the rect's local space (relative to its
-        /// pivot). With no camera (screen-space overlay) world space is screen pixels; with one, the
-        /// camera's ray through the point is used. False when the ray misses the plane.
+        /// pivot). cam is the canvas's worldCamera, null for screen-space overlay, the only kind here:
+        /// world space is screen pixels. False when the ray misses the plane.
         /// </summary>
         public static bool ScreenPointToLocalPointInRectangle(RectTransform rect, Vector2 screenPoint, Camera cam, out Vector2 localPoint)
         {
             localPoint = Vector2.zero;
-            Ray ray = cam == null
-                ? new Ray(new Vector3(screenPoint.x, screenPoint.y, -100f), Vector3.forward)
-                : cam.ScreenPointToRay(new Vector3(screenPoint.x, screenPoint.y, 0f));
+            Ray ray = new Ray(new Vector3(screenPoint.x, screenPoint.y, -100f), Vector3.forward);
 
             Vector3 normal = rect.rotation * Vector3.back;
             Vector3 direction = ray.direction;

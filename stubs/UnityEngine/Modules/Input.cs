@@ -191,11 +191,10 @@ namespace UnityEngine
 
     public enum CursorMode
     {
-        Auto = 0,
-        ForceSoftware = 1
+        Auto = 0
     }
 
-    /// <summary>The mouse cursor: its visibility and the image the game set (read back by the host's show).</summary>
+    /// <summary>The mouse cursor: it keeps the visibility and the image the game set.</summary>
     public static class Cursor
     {
         private static bool s_Visible = true;
@@ -227,13 +226,13 @@ namespace UnityEngine
             s_Hotspot = hotspot;
         }
 
-        /// <summary>Host: the image last set (null for the system arrow).</summary>
+        /// <summary>The image last set (null for the system arrow).</summary>
         public static Texture2D texture
         {
             get { return s_Texture; }
         }
 
-        /// <summary>Host: the hotspot last set.</summary>
+        /// <summary>The hotspot last set.</summary>
         public static Vector2 hotspot
         {
             get { return s_Hotspot; }

@@ -16,17 +16,6 @@ namespace UnityEngine
             get { return m_Enabled; }
             set { m_Enabled = value; }
         }
-
-        /// <summary>The world-space axis-aligned box of the collider.</summary>
-        public virtual Bounds bounds
-        {
-            get { return new Bounds(transform.position, Vector3.zero); }
-        }
-
-        public override string Describe()
-        {
-            return m_Enabled ? null : "disabled";
-        }
     }
 
     public class BoxCollider : Collider
@@ -42,33 +31,13 @@ namespace UnityEngine
 
         public Vector3 size
         {
-            get { return m_Size; }
             set { m_Size = value; }
         }
 
-        /// <summary>
-        /// The 8 corners of center ± size/2 taken through the transform, then their axis-aligned
-        /// bounds (exact for unrotated boxes, which is how the blocks stand).
-        /// </summary>
-        public override Bounds bounds
+        /// <summary>The world-space axis-aligned box of center ± size/2 (see Renderer.WorldBox).</summary>
+        public Bounds bounds
         {
-            get
-            {
-                Vector3 half = m_Size * 0.5f;
-                Vector3 min = new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
-                Vector3 max = new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity);
-                for (int i = 0; i < 8; i++)
-                {
-                    Vector3 local = new Vector3(
-                        m_Center.x + ((i & 1) == 0 ? -half.x : half.x),
-                        m_Center.y + ((i & 2) == 0 ? -half.y : half.y),
-                        m_Center.z + ((i & 4) == 0 ? -half.z : half.z));
-                    Vector3 world = transform.TransformPoint(local);
-                    min = Vector3.Min(min, world);
-                    max = Vector3.Max(max, world);
-                }
-                return new Bounds((min + max) * 0.5f, max - min);
-            }
+            get { return Renderer.WorldBox(transform, new Bounds(m_Center, m_Size)); }
         }
 
         public override string Describe()
@@ -98,38 +67,28 @@ namespace UnityEngine
         public Vector3 point
         {
             get { return m_Point; }
-            set { m_Point = value; }
         }
 
         public float distance
         {
             get { return m_Distance; }
-            set { m_Distance = value; }
         }
 
         public Collider collider
         {
             get { return m_Collider; }
         }
-
-        public Transform transform
-        {
-            get { return m_Collider != null ? m_Collider.transform : null; }
-        }
     }
 
     public static class Physics
     {
-        public const int IgnoreRaycastLayer = 1 << 2;
-        public const int DefaultRaycastLayers = ~IgnoreRaycastLayer;
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             return Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
         }
 
         /// <summary>The nearest hit within maxDistance (the first collider in creation order on a tie).</summary>
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default(RaycastHit);
             bool found = false;
@@ -145,7 +104,7 @@ namespace UnityEngine
         }
 
         /// <summary>Every hit within maxDistance, in the scene's creation order.</summary>
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
         {
             return Cast(ray, maxDistance, layerMask).ToArray();
         }
@@ -153,17 +112,9 @@ namespace UnityEngine
         private static List<RaycastHit> Cast(Ray ray, float maxDistance, int layerMask)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
-            Vector3 direction = ray.direction.normalized;
-            if (direction == Vector3.zero)
-            {
-                return hits;
-            }
-            Vector3 origin = ray.origin;
-            Ray unitRay = new Ray(origin, direction);
-
             foreach (GameObject gameObject in Engine.SceneObjects)
             {
-                if (gameObject == null || !gameObject.activeInHierarchy)
+                if (!gameObject.activeInHierarchy)
                 {
                     continue;
                 }
@@ -173,7 +124,7 @@ namespace UnityEngine
                 }
                 foreach (BoxCollider box in gameObject.GetComponents<BoxCollider>())
                 {
-                    if (box == null || !box.enabled)
+                    if (!box.enabled)
                     {
                         continue;
                     }
@@ -181,9 +132,9 @@ namespace UnityEngine
                     float distance;
                     // As with the engine's box colliders, a ray that starts inside the box does not
                     // hit it (IntersectRay gives a negative distance then).
-                    if (worldBox.IntersectRay(unitRay, out distance) && distance >= 0f && distance <= maxDistance)
+                    if (worldBox.IntersectRay(ray, out distance) && distance >= 0f && distance <= maxDistance)
                     {
-                        hits.Add(new RaycastHit(origin + direction * distance, distance, box));
+                        hits.Add(new RaycastHit(ray.origin + ray.direction * distance, distance, box));
                     }
                 }
             }

@@ -7,10 +7,10 @@ using System.Text.Json.Nodes;
 namespace UnityEngine
 {
     /// <summary>
-    /// Player preferences: int, float and string values by key. A key holds one type; reading it
-    /// as another type gives the default. The file is
-    /// {"key": {"type": "int"|"float"|"string", "value": ...}, ...}. It is read again whenever
-    /// Application.persistentDataPath has changed since it was read.
+    /// Player preferences: int and string values by key. A key holds one type; reading it as
+    /// another type gives the default. The file is
+    /// {"key": {"type": "int"|"string", "value": ...}, ...}. It is read when PlayerPrefs is first
+    /// used and again at every engine reset (each scene load starts with one).
     /// </summary>
     public static class PlayerPrefs
     {
@@ -19,7 +19,6 @@ namespace UnityEngine
         private enum Kind
         {
             Int,
-            Float,
             String
         }
 
@@ -27,174 +26,93 @@ namespace UnityEngine
         {
             public Kind kind;
             public int intValue;
-            public float floatValue;
             public string stringValue;
         }
 
         private static readonly Dictionary<string, Entry> s_Entries = new Dictionary<string, Entry>();
-        private static string s_LoadedFrom;
 
         static PlayerPrefs()
         {
-            Engine.Resetting += Forget;
+            Load();
+            Engine.Resetting += Load;
         }
 
-        private static void Forget()
+        private static string FilePath
+        {
+            get { return Path.Combine(Application.persistentDataPath, FileName); }
+        }
+
+        private static void Load()
         {
             s_Entries.Clear();
-            s_LoadedFrom = null;
-        }
-
-        private static string FilePath(string folder)
-        {
-            return Path.Combine(folder, FileName);
-        }
-
-        private static Dictionary<string, Entry> Entries
-        {
-            get
-            {
-                string folder = Application.persistentDataPath;
-                if (s_LoadedFrom != folder)
-                {
-                    Load(folder);
-                }
-                return s_Entries;
-            }
-        }
-
-        private static void Load(string folder)
-        {
-            s_Entries.Clear();
-            s_LoadedFrom = folder;
-            string path = FilePath(folder);
+            string path = FilePath;
             if (!File.Exists(path))
             {
                 return;
             }
-            try
+            foreach (KeyValuePair<string, JsonNode> pair in JsonNode.Parse(File.ReadAllText(path)).AsObject())
             {
-                JsonObject root = JsonNode.Parse(File.ReadAllText(path)) as JsonObject;
-                if (root == null)
-                {
-                    return;
-                }
-                foreach (KeyValuePair<string, JsonNode> pair in root)
-                {
-                    JsonObject item = pair.Value as JsonObject;
-                    if (item == null || item["type"] == null || item["value"] == null)
-                    {
-                        continue;
-                    }
-                    string type = item["type"].GetValue<string>();
-                    JsonNode value = item["value"];
-                    Entry entry = new Entry();
-                    if (type == "int")
-                    {
-                        entry.kind = Kind.Int;
-                        entry.intValue = value.GetValue<int>();
-                    }
-                    else if (type == "float")
-                    {
-                        entry.kind = Kind.Float;
-                        entry.floatValue = value.GetValue<float>();
-                    }
-                    else if (type == "string")
-                    {
-                        entry.kind = Kind.String;
-                        entry.stringValue = value.GetValue<string>();
-                    }
-                    else
-                    {
-                        continue;
-                    }
-                    s_Entries[pair.Key] = entry;
-                }
-            }
-            catch (System.Exception exception) when (exception is JsonException || exception is System.InvalidOperationException || exception is System.FormatException)
-            {
-                Debug.LogWarning("PlayerPrefs: " + path + " could not be read (" + exception.Message + "); starting empty.");
-                s_Entries.Clear();
+                JsonNode value = pair.Value["value"];
+                s_Entries[pair.Key] = pair.Value["type"].GetValue<string>() == "int"
+                    ? new Entry { kind = Kind.Int, intValue = value.GetValue<int>() }
+                    : new Entry { kind = Kind.String, stringValue = value.GetValue<string>() };
             }
         }
 
         private static void Write()
         {
-            string folder = s_LoadedFrom;
             JsonObject root = new JsonObject();
             foreach (KeyValuePair<string, Entry> pair in s_Entries)
             {
                 JsonObject item = new JsonObject();
-                switch (pair.Value.kind)
+                if (pair.Value.kind == Kind.Int)
                 {
-                    case Kind.Int:
-                        item["type"] = "int";
-                        item["value"] = pair.Value.intValue;
-                        break;
-                    case Kind.Float:
-                        item["type"] = "float";
-                        item["value"] = float.IsFinite(pair.Value.floatValue) ? pair.Value.floatValue : 0f;
-                        break;
-                    default:
-                        item["type"] = "string";
-                        item["value"] = pair.Value.stringValue ?? "";
-                        break;
+                    item["type"] = "int";
+                    item["value"] = pair.Value.intValue;
+                }
+                else
+                {
+                    item["type"] = "string";
+                    item["value"] = pair.Value.stringValue;
                 }
                 root[pair.Key] = item;
             }
-            Directory.CreateDirectory(folder);
-            File.WriteAllText(FilePath(folder), root.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
+            File.WriteAllText(FilePath, root.ToJsonString(new JsonSerializerOptions { WriteIndented = true }));
         }
 
         public static void SetInt(string key, int value)
         {
-            Entries[key] = new Entry { kind = Kind.Int, intValue = value };
+            s_Entries[key] = new Entry { kind = Kind.Int, intValue = value };
             Write();
-        }
-
-        public static void SetFloat(string key, float value)
-        {
-            Entries[key] = new Entry { kind = Kind.Float, floatValue = value };
-            Write();
-        }
-
-        public static float GetFloat(string key, float defaultValue = 0f)
-        {
-            Entry entry;
-            return Entries.TryGetValue(key, out entry) && entry.kind == Kind.Float ? entry.floatValue : defaultValue;
         }
 
         public static void SetString(string key, string value)
         {
-            Entries[key] = new Entry { kind = Kind.String, stringValue = value ?? "" };
+            s_Entries[key] = new Entry { kind = Kind.String, stringValue = value };
             Write();
         }
 
         public static string GetString(string key, string defaultValue = "")
         {
             Entry entry;
-            return Entries.TryGetValue(key, out entry) && entry.kind == Kind.String ? entry.stringValue : defaultValue;
+            return s_Entries.TryGetValue(key, out entry) && entry.kind == Kind.String ? entry.stringValue : defaultValue;
         }
 
         public static bool HasKey(string key)
         {
-            return Entries.ContainsKey(key);
+            return s_Entries.ContainsKey(key);
         }
 
         /// <summary>Removes every key and empties the file.</summary>
         public static void DeleteAll()
         {
-            Entries.Clear();
+            s_Entries.Clear();
             Write();
         }
 
-        /// <summary>Writes the keys to the file (every change already does).</summary>
+        /// <summary>Writes the keys to the file: every change already has, so there is nothing left to do.</summary>
         public static void Save()
         {
-            if (Entries != null)
-            {
-                Write();
-            }
         }
     }
 }

@@ -8,14 +8,13 @@ namespace UnityEngine
 {
     /// <summary>
     /// A shader is known by its name only. Shader.Find always finds one (there are no shader files
-    /// here), the same object for the same name. The global properties are kept for shaders to read.
+    /// here), the same object for the same name. Global vectors are kept and can be read back; global
+    /// floats and textures have no reader here (no shader runs), so setting them keeps nothing.
     /// </summary>
     public class Shader : Object
     {
         private static readonly Dictionary<string, Shader> s_Found = new Dictionary<string, Shader>();
-        private static readonly Dictionary<string, float> s_GlobalFloats = new Dictionary<string, float>();
         private static readonly Dictionary<string, Vector4> s_GlobalVectors = new Dictionary<string, Vector4>();
-        private static readonly Dictionary<string, Texture> s_GlobalTextures = new Dictionary<string, Texture>();
 
         static Shader()
         {
@@ -25,9 +24,7 @@ namespace UnityEngine
         private static void Clear()
         {
             s_Found.Clear();
-            s_GlobalFloats.Clear();
             s_GlobalVectors.Clear();
-            s_GlobalTextures.Clear();
         }
 
         private Shader()
@@ -36,12 +33,8 @@ namespace UnityEngine
 
         public static Shader Find(string name)
         {
-            if (name == null)
-            {
-                return null;
-            }
             Shader shader;
-            if (!s_Found.TryGetValue(name, out shader) || shader == null)
+            if (!s_Found.TryGetValue(name, out shader))
             {
                 shader = new Shader();
                 shader.name = name;
@@ -52,7 +45,6 @@ namespace UnityEngine
 
         public static void SetGlobalFloat(string name, float value)
         {
-            s_GlobalFloats[name] = value;
         }
 
         public static void SetGlobalVector(string name, Vector4 value)
@@ -68,7 +60,6 @@ namespace UnityEngine
 
         public static void SetGlobalTexture(string name, Texture value)
         {
-            s_GlobalTextures[name] = value;
         }
     }
 
@@ -91,10 +82,6 @@ namespace UnityEngine
         /// <summary>A copy of source: its name, shader and every property.</summary>
         public Material(Material source)
         {
-            if (source == null)
-            {
-                throw new ArgumentNullException(nameof(source));
-            }
             name = source.name;
             m_Shader = source.m_Shader;
             foreach (KeyValuePair<string, Color> pair in source.m_Colors)
@@ -110,12 +97,10 @@ namespace UnityEngine
         public Shader shader
         {
             get { return m_Shader; }
-            set { m_Shader = value; }
         }
 
         public Color color
         {
-            get { return GetColor("_Color"); }
             set { SetColor("_Color", value); }
         }
 
@@ -181,25 +166,9 @@ namespace UnityEngine
             set { m_Enabled = value; }
         }
 
-        private Material[] Slots
-        {
-            get
-            {
-                if (m_Materials == null)
-                {
-                    m_Materials = new Material[0];
-                }
-                if (m_Instances == null)
-                {
-                    m_Instances = new HashSet<Material>();
-                }
-                return m_Materials;
-            }
-        }
-
         private Material OwnInstance(int index)
         {
-            Material current = Slots[index];
+            Material current = m_Materials[index];
             if (current == null || m_Instances.Contains(current))
             {
                 return current;
@@ -211,34 +180,13 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>The first material, made this renderer's own copy on first read.</summary>
+        /// <summary>The first material, made this renderer's own copy on first read; setting it sets the first slot.</summary>
         public Material material
         {
-            get { return Slots.Length == 0 ? null : OwnInstance(0); }
-            set { sharedMaterial = value; }
-        }
-
-        /// <summary>A new array of this renderer's own copies of its materials.</summary>
-        public Material[] materials
-        {
-            get
-            {
-                Material[] slots = Slots;
-                for (int i = 0; i < slots.Length; i++)
-                {
-                    OwnInstance(i);
-                }
-                return (Material[])m_Materials.Clone();
-            }
-            set { sharedMaterials = value; }
-        }
-
-        public Material sharedMaterial
-        {
-            get { return Slots.Length == 0 ? null : m_Materials[0]; }
+            get { return m_Materials.Length == 0 ? null : OwnInstance(0); }
             set
             {
-                if (Slots.Length == 0)
+                if (m_Materials.Length == 0)
                 {
                     m_Materials = new Material[1];
                 }
@@ -246,21 +194,31 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>A new array of this renderer's own copies of its materials.</summary>
+        public Material[] materials
+        {
+            get
+            {
+                for (int i = 0; i < m_Materials.Length; i++)
+                {
+                    OwnInstance(i);
+                }
+                return (Material[])m_Materials.Clone();
+            }
+        }
+
         /// <summary>Get returns a copy of the array; set stores a copy.</summary>
         public Material[] sharedMaterials
         {
-            get { return (Material[])Slots.Clone(); }
-            set
-            {
-                m_Materials = value == null ? new Material[0] : (Material[])value.Clone();
-            }
+            get { return (Material[])m_Materials.Clone(); }
+            set { m_Materials = (Material[])value.Clone(); }
         }
 
         /// <summary>
         /// World axis-aligned box: the MeshFilter's mesh bounds on the same object taken through the
         /// transform, or a unit cube when there is none.
         /// </summary>
-        public virtual Bounds bounds
+        public Bounds bounds
         {
             get
             {
@@ -271,36 +229,35 @@ namespace UnityEngine
             }
         }
 
+        /// <summary>
+        /// The 8 corners of a local box taken through the transform, then their axis-aligned bounds
+        /// (exact for unrotated boxes, which is how the blocks stand). Box colliders use it too.
+        /// </summary>
         internal static Bounds WorldBox(Transform transform, Bounds local)
         {
             Vector3 lmin = local.min;
             Vector3 lmax = local.max;
-            Vector3 min = new Vector3(float.PositiveInfinity, float.PositiveInfinity, float.PositiveInfinity);
-            Vector3 max = new Vector3(float.NegativeInfinity, float.NegativeInfinity, float.NegativeInfinity);
-            for (int i = 0; i < 8; i++)
+            Bounds world = new Bounds(transform.TransformPoint(lmin), Vector3.zero);
+            for (int i = 1; i < 8; i++)
             {
-                Vector3 corner = new Vector3(
+                world.Encapsulate(transform.TransformPoint(new Vector3(
                     (i & 1) == 0 ? lmin.x : lmax.x,
                     (i & 2) == 0 ? lmin.y : lmax.y,
-                    (i & 4) == 0 ? lmin.z : lmax.z);
-                Vector3 world = transform.TransformPoint(corner);
-                min = Vector3.Min(min, world);
-                max = Vector3.Max(max, world);
+                    (i & 4) == 0 ? lmin.z : lmax.z)));
             }
-            return new Bounds((min + max) * 0.5f, max - min);
+            return world;
         }
 
         internal string DescribeMaterials()
         {
             StringBuilder line = new StringBuilder("materials=[");
-            Material[] slots = Slots;
-            for (int i = 0; i < slots.Length; i++)
+            for (int i = 0; i < m_Materials.Length; i++)
             {
                 if (i > 0)
                 {
                     line.Append(", ");
                 }
-                line.Append(slots[i] != null ? slots[i].DescribeShort() : "None");
+                line.Append(m_Materials[i] != null ? m_Materials[i].DescribeShort() : "None");
             }
             line.Append(']');
             return line.ToString();
@@ -333,12 +290,7 @@ namespace UnityEngine
         {
             get
             {
-                if (m_Mesh == null)
-                {
-                    m_Mesh = new Mesh();
-                    m_Instance = m_Mesh;
-                }
-                else if (!ReferenceEquals(m_Mesh, m_Instance))
+                if (!ReferenceEquals(m_Mesh, m_Instance))
                 {
                     Mesh copy = m_Mesh.Copy();
                     copy.name = m_Mesh.name + " Instance";
@@ -347,13 +299,17 @@ namespace UnityEngine
                 }
                 return m_Mesh;
             }
-            set { m_Mesh = value; }
+        }
+
+        public override string Describe()
+        {
+            return "mesh=" + m_Mesh.name + " vertices=" + m_Mesh.vertexCount;
         }
     }
 
     /// <summary>
-    /// Vertex positions and colours. bounds follows the vertices when they are set. Mesh.Cube() is
-    /// a unit cube (24 vertices, no colours) for the host's blank art.
+    /// Vertex positions, colours and bounds. Mesh.Cube() is a unit cube (24 vertices, no colours)
+    /// for the host's blank art.
     /// </summary>
     public class Mesh : Object
     {
@@ -361,15 +317,11 @@ namespace UnityEngine
         private Color[] m_Colors = new Color[0];
         private Bounds m_Bounds;
 
-        public Mesh()
-        {
-        }
-
         /// <summary>A unit cube centred on the origin, as the engine's built-in cube (24 vertices).</summary>
-        public static Mesh Cube(string name = "Cube")
+        public static Mesh Cube()
         {
             Mesh cube = new Mesh();
-            cube.name = name;
+            cube.name = "Cube";
             List<Vector3> vertices = new List<Vector3>();
             for (int axis = 0; axis < 3; axis++)
             {
@@ -384,7 +336,8 @@ namespace UnityEngine
                     }
                 }
             }
-            cube.vertices = vertices.ToArray();
+            cube.m_Vertices = vertices.ToArray();
+            cube.m_Bounds = new Bounds(Vector3.zero, Vector3.one);
             return cube;
         }
 
@@ -403,58 +356,16 @@ namespace UnityEngine
             get { return m_Vertices.Length; }
         }
 
-        /// <summary>A copy of the vertex positions; setting them recalculates bounds.</summary>
-        public Vector3[] vertices
-        {
-            get { return (Vector3[])m_Vertices.Clone(); }
-            set
-            {
-                m_Vertices = value == null ? new Vector3[0] : (Vector3[])value.Clone();
-                if (m_Colors.Length != 0 && m_Colors.Length != m_Vertices.Length)
-                {
-                    m_Colors = new Color[0];
-                }
-                RecalculateBounds();
-            }
-        }
-
-        /// <summary>A copy of the vertex colours (empty when the mesh has none).</summary>
+        /// <summary>A copy of the vertex colours (empty when the mesh has none); setting stores a copy.</summary>
         public Color[] colors
         {
             get { return (Color[])m_Colors.Clone(); }
-            set
-            {
-                Color[] colors = value ?? new Color[0];
-                if (colors.Length != 0 && colors.Length != m_Vertices.Length)
-                {
-                    Debug.LogError("Mesh.colors is out of bounds. The supplied array needs to be the same size as the Mesh.vertices array.");
-                    return;
-                }
-                m_Colors = (Color[])colors.Clone();
-            }
+            set { m_Colors = (Color[])value.Clone(); }
         }
 
         public Bounds bounds
         {
             get { return m_Bounds; }
-            set { m_Bounds = value; }
-        }
-
-        public void RecalculateBounds()
-        {
-            if (m_Vertices.Length == 0)
-            {
-                m_Bounds = new Bounds(Vector3.zero, Vector3.zero);
-                return;
-            }
-            Vector3 min = m_Vertices[0];
-            Vector3 max = m_Vertices[0];
-            foreach (Vector3 vertex in m_Vertices)
-            {
-                min = Vector3.Min(min, vertex);
-                max = Vector3.Max(max, vertex);
-            }
-            m_Bounds = new Bounds((min + max) * 0.5f, max - min);
         }
     }
 
@@ -467,79 +378,28 @@ namespace UnityEngine
 
         public float startWidth
         {
-            get { return m_StartWidth; }
             set { m_StartWidth = value; }
         }
 
         public float endWidth
         {
-            get { return m_EndWidth; }
             set { m_EndWidth = value; }
-        }
-
-        private Vector3[] Positions
-        {
-            get
-            {
-                if (m_Positions == null)
-                {
-                    m_Positions = new Vector3[0];
-                }
-                return m_Positions;
-            }
         }
 
         /// <summary>Setting it keeps the first positions and adds zero ones.</summary>
         public int positionCount
         {
-            get { return Positions.Length; }
-            set
-            {
-                Vector3[] resized = new Vector3[Math.Max(0, value)];
-                Array.Copy(Positions, resized, Math.Min(resized.Length, m_Positions.Length));
-                m_Positions = resized;
-            }
+            set { Array.Resize(ref m_Positions, value); }
         }
 
         public void SetPosition(int index, Vector3 position)
         {
-            if (index < 0 || index >= Positions.Length)
-            {
-                Debug.LogError("LineRenderer.SetPosition index out of bounds!");
-                return;
-            }
             m_Positions[index] = position;
         }
 
         public Vector3 GetPosition(int index)
         {
-            if (index < 0 || index >= Positions.Length)
-            {
-                Debug.LogError("LineRenderer.GetPosition index out of bounds!");
-                return Vector3.zero;
-            }
             return m_Positions[index];
-        }
-
-        /// <summary>The box around the line's positions.</summary>
-        public override Bounds bounds
-        {
-            get
-            {
-                Vector3[] positions = Positions;
-                if (positions.Length == 0)
-                {
-                    return new Bounds(transform.position, Vector3.zero);
-                }
-                Vector3 min = positions[0];
-                Vector3 max = positions[0];
-                foreach (Vector3 position in positions)
-                {
-                    min = Vector3.Min(min, position);
-                    max = Vector3.Max(max, position);
-                }
-                return new Bounds((min + max) * 0.5f, max - min);
-            }
         }
 
         public override string Describe()
@@ -550,14 +410,13 @@ namespace UnityEngine
                 line.Append("disabled ");
             }
             line.Append("positions=[");
-            Vector3[] positions = Positions;
-            for (int i = 0; i < positions.Length; i++)
+            for (int i = 0; i < m_Positions.Length; i++)
             {
                 if (i > 0)
                 {
                     line.Append(", ");
                 }
-                line.Append(positions[i]);
+                line.Append(m_Positions[i]);
             }
             line.Append("] width=").Append(m_StartWidth.ToString("0.###", CultureInfo.InvariantCulture));
             if (m_EndWidth != m_StartWidth)
@@ -571,12 +430,8 @@ namespace UnityEngine
 
     public enum LightType
     {
-        Spot = 0,
         Directional = 1,
-        Point = 2,
-        Area = 3,
-        Rectangle = 3,
-        Disc = 4
+        Point = 2
     }
 
     public class Light : Behaviour
@@ -587,7 +442,6 @@ namespace UnityEngine
 
         public LightType type
         {
-            get { return m_Type; }
             set { m_Type = value; }
         }
 
@@ -675,12 +529,12 @@ namespace UnityEngine
             m_Height = height;
         }
 
-        public virtual int width
+        public int width
         {
             get { return m_Width; }
         }
 
-        public virtual int height
+        public int height
         {
             get { return m_Height; }
         }
@@ -706,7 +560,6 @@ namespace UnityEngine
     public class Sprite : Object
     {
         private Texture2D m_Texture;
-        private Rect m_Rect;
 
         private Sprite()
         {
@@ -716,9 +569,8 @@ namespace UnityEngine
         {
             Sprite sprite = new Sprite();
             // Named after its texture so the host's show can tell pictures apart.
-            sprite.name = texture != null ? texture.name : "";
+            sprite.name = texture.name;
             sprite.m_Texture = texture;
-            sprite.m_Rect = rect;
             return sprite;
         }
 
@@ -726,17 +578,15 @@ namespace UnityEngine
         {
             get { return m_Texture; }
         }
-
-        public Rect rect
-        {
-            get { return m_Rect; }
-        }
     }
 
     /// <summary>Editor drawing in the scene view; there is no scene view here, so they draw nothing.</summary>
     public static class Gizmos
     {
-        public static Color color { get; set; } = Color.white;
+        public static Color color
+        {
+            set { }
+        }
 
         public static void DrawLine(Vector3 from, Vector3 to)
         {

@@ -9,46 +9,23 @@ namespace UnityEngine.SceneManagement
     /// </summary>
     public struct Scene
     {
-        public const string DefaultName = "Game";
-
-        private readonly bool m_Valid;
-
-        internal Scene(bool valid)
-        {
-            m_Valid = valid;
-        }
-
         public int buildIndex
         {
-            get { return m_Valid ? 0 : -1; }
-        }
-
-        public string name
-        {
-            get { return m_Valid ? DefaultName : null; }
+            get { return 0; }
         }
 
         public bool isLoaded
         {
-            get { return m_Valid; }
-        }
-
-        public bool IsValid()
-        {
-            return m_Valid;
+            get { return true; }
         }
 
         /// <summary>The scene's objects that have no parent, in creation order.</summary>
         public GameObject[] GetRootGameObjects()
         {
             List<GameObject> roots = new List<GameObject>();
-            if (!m_Valid)
-            {
-                return roots.ToArray();
-            }
             foreach (GameObject gameObject in Engine.SceneObjects)
             {
-                if (gameObject != null && gameObject.transform.parent == null)
+                if (gameObject.transform.parent == null)
                 {
                     roots.Add(gameObject);
                 }
@@ -66,16 +43,12 @@ namespace UnityEngine.SceneManagement
 
         public static Scene GetSceneAt(int index)
         {
-            if (index != 0)
-            {
-                throw new System.ArgumentException("Invalid scene index " + index + ": there is 1 loaded scene.");
-            }
-            return new Scene(true);
+            return new Scene();
         }
 
         public static Scene GetActiveScene()
         {
-            return new Scene(true);
+            return new Scene();
         }
     }
 }

@@ -12,11 +12,18 @@ namespace UnityEngine
             get { return m_TerrainData; }
             set { m_TerrainData = value; }
         }
+
+        public override string Describe()
+        {
+            return "data=" + m_TerrainData.name;
+        }
     }
 
     /// <summary>A kind of grass or detail mesh on a terrain, with its two tints.</summary>
     public class DetailPrototype
     {
+        private Color m_DryColor;
+
         public DetailPrototype()
         {
             healthyColor = new Color(67f / 255f, 249f / 255f, 42f / 255f, 1f);
@@ -26,12 +33,15 @@ namespace UnityEngine
         public DetailPrototype(DetailPrototype other)
         {
             healthyColor = other.healthyColor;
-            dryColor = other.dryColor;
+            m_DryColor = other.m_DryColor;
         }
 
         public Color healthyColor { get; set; }
 
-        public Color dryColor { get; set; }
+        public Color dryColor
+        {
+            set { m_DryColor = value; }
+        }
     }
 
     /// <summary>A painted surface layer of a terrain; diffuseRemapMax tints it.</summary>
@@ -54,20 +64,14 @@ namespace UnityEngine
         private DetailPrototype[] m_DetailPrototypes = new DetailPrototype[0];
         private TerrainLayer[] m_TerrainLayers = new TerrainLayer[0];
 
-        /// <summary>Samples per side: set values are clamped to 33..4097 and rounded up to 2^n + 1; the heights are cleared.</summary>
+        /// <summary>Samples per side; setting it clears the heights.</summary>
         public int heightmapResolution
         {
             get { return m_Resolution; }
             set
             {
-                int wanted = Math.Min(4097, Math.Max(33, value));
-                int resolution = 33;
-                while (resolution < wanted)
-                {
-                    resolution = (resolution - 1) * 2 + 1;
-                }
-                m_Resolution = resolution;
-                m_Heights = new float[resolution, resolution];
+                m_Resolution = value;
+                m_Heights = new float[value, value];
             }
         }
 
@@ -80,10 +84,6 @@ namespace UnityEngine
         /// <summary>Heights of a block of samples, as [row (y), column (x)].</summary>
         public float[,] GetHeights(int xBase, int yBase, int width, int height)
         {
-            if (xBase < 0 || yBase < 0 || width < 0 || height < 0 || xBase + width > m_Resolution || yBase + height > m_Resolution)
-            {
-                throw new ArgumentException("Trying to access out-of-bounds terrain height information.");
-            }
             float[,] heights = new float[height, width];
             for (int y = 0; y < height; y++)
             {
@@ -98,16 +98,8 @@ namespace UnityEngine
         /// <summary>Writes a block of heights ([row (y), column (x)]), each clamped to 0..1.</summary>
         public void SetHeights(int xBase, int yBase, float[,] heights)
         {
-            if (heights == null)
-            {
-                throw new ArgumentNullException(nameof(heights));
-            }
             int height = heights.GetLength(0);
             int width = heights.GetLength(1);
-            if (xBase < 0 || yBase < 0 || xBase + width > m_Resolution || yBase + height > m_Resolution)
-            {
-                throw new ArgumentException("X or Y base out of bounds. Setting up to " + (xBase + width) + "x" + (yBase + height) + " while map size is " + m_Resolution + "x" + m_Resolution);
-            }
             for (int y = 0; y < height; y++)
             {
                 for (int x = 0; x < width; x++)
@@ -120,13 +112,13 @@ namespace UnityEngine
         public DetailPrototype[] detailPrototypes
         {
             get { return CopyPrototypes(m_DetailPrototypes); }
-            set { m_DetailPrototypes = CopyPrototypes(value ?? new DetailPrototype[0]); }
+            set { m_DetailPrototypes = CopyPrototypes(value); }
         }
 
         public TerrainLayer[] terrainLayers
         {
             get { return (TerrainLayer[])m_TerrainLayers.Clone(); }
-            set { m_TerrainLayers = value == null ? new TerrainLayer[0] : (TerrainLayer[])value.Clone(); }
+            set { m_TerrainLayers = (TerrainLayer[])value.Clone(); }
         }
 
         private static DetailPrototype[] CopyPrototypes(DetailPrototype[] source)
@@ -134,7 +126,7 @@ namespace UnityEngine
             DetailPrototype[] copy = new DetailPrototype[source.Length];
             for (int i = 0; i < source.Length; i++)
             {
-                copy[i] = source[i] == null ? null : new DetailPrototype(source[i]);
+                copy[i] = new DetailPrototype(source[i]);
             }
             return copy;
         }
