@@ -1,6 +1,5 @@
 // Stand-in for DOTween's static DOTween class (DOTween is not on this machine): initialisation,
 // making sequences and killing tweens by tween or by target.
-using System.Collections.Generic;
 using DG.Tweening.Core;
 
 namespace DG.Tweening
@@ -20,58 +19,32 @@ namespace DG.Tweening
         }
 
         /// <summary>
-        /// Given a tween, kills that tween. Given any other object, kills every tween whose target
-        /// is that object, those nested in sequences too (the sequence plays on without them).
-        /// With _complete the tweens jump to their end first. Returns how many were killed.
+        /// Given a tween, kills that tween. Given any other object, kills every root tween whose
+        /// target is that object (tweens nested in sequences are not looked at). Returns how many
+        /// were killed.
         /// </summary>
-        public static int Kill(object targetOrId, bool complete = false)
+        public static int Kill(object targetOrId)
         {
-            if (targetOrId == null)
-            {
-                return 0;
-            }
             if (targetOrId is Tween tween)
             {
                 if (!tween.active)
                 {
                     return 0;
                 }
-                tween.DoKill(complete);
+                tween.KillSilently();
                 return 1;
             }
-            return KillTarget(targetOrId, complete);
+            return KillTarget(targetOrId);
         }
 
-        internal static int KillTarget(object _target, bool _complete)
+        internal static int KillTarget(object _target)
         {
-            List<Tween> matches = new List<Tween>();
+            int killed = 0;
             foreach (Tween root in TweenManager.Roots())
             {
-                if (!root.active)
-                {
-                    continue;
-                }
                 if (ReferenceEquals(root.target, _target))
                 {
-                    matches.Add(root);
-                }
-                if (root is Sequence sequence)
-                {
-                    foreach (Tween nested in sequence.NestedTweens())
-                    {
-                        if (ReferenceEquals(nested.target, _target))
-                        {
-                            matches.Add(nested);
-                        }
-                    }
-                }
-            }
-            int killed = 0;
-            foreach (Tween match in matches)
-            {
-                if (match.active)
-                {
-                    match.DoKill(_complete);
+                    root.KillSilently();
                     killed++;
                 }
             }

@@ -6,142 +6,79 @@ namespace DG.Tweening.Core
 {
     internal static class EaseCurves
     {
+        /// <summary>Back's overshoot (and Elastic's amplitude) unless SetEase gives one.</summary>
         internal const float DefaultOvershoot = 1.70158f;
-        private const float HalfPi = (float)(Math.PI / 2.0);
-        private const float Pi = (float)Math.PI;
-        private const float TwoPi = (float)(Math.PI * 2.0);
+        private const double TwoPi = Math.PI * 2.0;
 
         /// <summary>
         /// Eased progress at _time (0..1). _overshootOrAmplitude is Back's overshoot or Elastic's
-        /// amplitude and _period Elastic's period (as a fraction of the duration); NaN means the
-        /// curve's default.
+        /// amplitude and _period Elastic's period (as a fraction of the duration; 0 means 0.3).
+        /// The tween resolves Unset before it gets here.
         /// </summary>
-        internal static float Evaluate(Ease _ease, float _time, float _overshootOrAmplitude, float _period)
+        internal static double Evaluate(Ease _ease, double _time, double _overshootOrAmplitude, double _period)
         {
-            float t = _time;
-            float overshoot = float.IsNaN(_overshootOrAmplitude) ? DefaultOvershoot : _overshootOrAmplitude;
-            float amplitude = float.IsNaN(_overshootOrAmplitude) ? 1f : _overshootOrAmplitude;
-            float period = float.IsNaN(_period) ? 0f : _period;
-
+            double t = _time;
+            double overshoot = _overshootOrAmplitude;
             switch (_ease)
             {
                 case Ease.Linear:
                     return t;
 
                 case Ease.InSine:
-                    return 1f - MathF.Cos(t * HalfPi);
-                case Ease.OutSine:
-                    return MathF.Sin(t * HalfPi);
-                case Ease.InOutSine:
-                    return -0.5f * (MathF.Cos(Pi * t) - 1f);
+                    return 1.0 - Math.Cos(t * Math.PI / 2.0);
 
                 case Ease.InQuad:
                     return t * t;
-                case Ease.OutQuad:
-                    return -t * (t - 2f);
                 case Ease.InOutQuad:
-                    if (t < 0.5f)
+                    if (t < 0.5)
                     {
-                        return 2f * t * t;
+                        return 2.0 * t * t;
                     }
-                    return -2f * t * t + 4f * t - 1f;
+                    return -2.0 * t * t + 4.0 * t - 1.0;
 
                 case Ease.InBack:
-                    return t * t * ((overshoot + 1f) * t - overshoot);
+                    return t * t * ((overshoot + 1.0) * t - overshoot);
                 case Ease.OutBack:
                 {
-                    float u = t - 1f;
-                    return u * u * ((overshoot + 1f) * u + overshoot) + 1f;
-                }
-                case Ease.InOutBack:
-                {
-                    float s = overshoot * 1.525f;
-                    float u = t * 2f;
-                    if (u < 1f)
-                    {
-                        return 0.5f * (u * u * ((s + 1f) * u - s));
-                    }
-                    u -= 2f;
-                    return 0.5f * (u * u * ((s + 1f) * u + s) + 2f);
+                    double u = t - 1.0;
+                    return u * u * ((overshoot + 1.0) * u + overshoot) + 1.0;
                 }
 
-                case Ease.InElastic:
-                    return InElastic(t, amplitude, period);
                 case Ease.OutElastic:
-                    return OutElastic(t, amplitude, period);
-                case Ease.InOutElastic:
-                    return InOutElastic(t, amplitude, period);
+                    return OutElastic(t, _overshootOrAmplitude, _period);
 
+                case Ease.OutQuad:
                 default:
-                    // Unset is resolved by the tween before it gets here; anything else eases as OutQuad.
-                    return -t * (t - 2f);
+                    // OutQuad, as DOTween eases anything it has no curve for.
+                    return -t * (t - 2.0);
             }
         }
 
-        // Phase shift so that the wave starts at 0: with an amplitude below 1 the amplitude is 1 and
-        // the wave starts a quarter period in.
-        private static float ElasticShift(ref float _amplitude, float _period)
+        private static double OutElastic(double _t, double _amplitude, double _period)
         {
-            if (_amplitude < 1f)
+            if (_t <= 0.0)
             {
-                _amplitude = 1f;
-                return _period / 4f;
+                return 0.0;
             }
-            return _period / TwoPi * MathF.Asin(1f / _amplitude);
-        }
-
-        private static float OutElastic(float _t, float _amplitude, float _period)
-        {
-            if (_t <= 0f)
+            if (_t >= 1.0)
             {
-                return 0f;
+                return 1.0;
             }
-            if (_t >= 1f)
+            double period = _period > 0.0 ? _period : 0.3;
+            double amplitude = _amplitude;
+            // Phase shift so that the wave starts at 0: with an amplitude below 1 the amplitude is
+            // 1 and the wave starts a quarter period in.
+            double shift;
+            if (amplitude < 1.0)
             {
-                return 1f;
+                amplitude = 1.0;
+                shift = period / 4.0;
             }
-            float period = _period > 0f ? _period : 0.3f;
-            float amplitude = _amplitude;
-            float shift = ElasticShift(ref amplitude, period);
-            return amplitude * MathF.Pow(2f, -10f * _t) * MathF.Sin((_t - shift) * TwoPi / period) + 1f;
-        }
-
-        private static float InElastic(float _t, float _amplitude, float _period)
-        {
-            if (_t <= 0f)
+            else
             {
-                return 0f;
+                shift = period / TwoPi * Math.Asin(1.0 / amplitude);
             }
-            if (_t >= 1f)
-            {
-                return 1f;
-            }
-            float period = _period > 0f ? _period : 0.3f;
-            float amplitude = _amplitude;
-            float shift = ElasticShift(ref amplitude, period);
-            float u = _t - 1f;
-            return -(amplitude * MathF.Pow(2f, 10f * u) * MathF.Sin((u - shift) * TwoPi / period));
-        }
-
-        private static float InOutElastic(float _t, float _amplitude, float _period)
-        {
-            if (_t <= 0f)
-            {
-                return 0f;
-            }
-            if (_t >= 1f)
-            {
-                return 1f;
-            }
-            float period = _period > 0f ? _period : 0.45f;
-            float amplitude = _amplitude;
-            float shift = ElasticShift(ref amplitude, period);
-            float u = _t * 2f - 1f;
-            if (u < 0f)
-            {
-                return -0.5f * (amplitude * MathF.Pow(2f, 10f * u) * MathF.Sin((u - shift) * TwoPi / period));
-            }
-            return amplitude * MathF.Pow(2f, -10f * u) * MathF.Sin((u - shift) * TwoPi / period) * 0.5f + 1f;
+            return amplitude * Math.Pow(2.0, -10.0 * _t) * Math.Sin((_t - shift) * TwoPi / period) + 1.0;
         }
     }
 }

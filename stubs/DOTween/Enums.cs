@@ -1,5 +1,5 @@
 // Stand-in for DOTween's enums and callback delegate (DOTween is not on this machine): the ease
-// curves, loop kinds and rotation modes that src names, and the void() callback type.
+// curves, loop kinds and rotation mode that src names, and the void() callback type.
 namespace DG.Tweening
 {
     /// <summary>
@@ -15,40 +15,27 @@ namespace DG.Tweening
         Unset,
         Linear,
         InSine,
-        OutSine,
-        InOutSine,
         InQuad,
         OutQuad,
         InOutQuad,
-        InElastic,
         OutElastic,
-        InOutElastic,
         InBack,
-        OutBack,
-        InOutBack
+        OutBack
     }
 
-    /// <summary>
-    /// How a looping tween starts its next loop: from the start again, backwards, or onwards from
-    /// where the previous loop ended.
-    /// </summary>
+    /// <summary>How a looping tween starts its next loop: from the start again, or backwards.</summary>
     public enum LoopType
     {
         Restart,
-        Yoyo,
-        Incremental
+        Yoyo
     }
 
     /// <summary>
-    /// How DORotate reaches its end value. Fast takes the shortest way to the end rotation;
-    /// FastBeyond360 interpolates the Euler angles themselves, so 360 to 0 is a full turn;
-    /// WorldAxisAdd and LocalAxisAdd add the given Euler angles around the world or local axes.
+    /// How DORotate reaches its end value. FastBeyond360 interpolates the Euler angles themselves,
+    /// so 360 to 0 is a full turn.
     /// </summary>
     public enum RotateMode
     {
-        Fast,
-        FastBeyond360,
-        WorldAxisAdd,
-        LocalAxisAdd
+        FastBeyond360
     }
 }

@@ -1,9 +1,12 @@
 // Stand-in for DOTween's Sequence (DOTween is not on this machine): a timeline of nested tweens,
 // intervals and callbacks, played as one tween. Nested tweens belong to the sequence, which moves
-// its playhead and brings every tween the playhead has reached to its place on the timeline.
+// its playhead and brings every tween the playhead has reached to its place on the timeline; their
+// own update settings are ignored. As in DOTween's safe mode, a nested tween that fails (its target
+// destroyed, or an exception) is dropped with a warning and the sequence plays on without it.
 using System;
 using System.Collections.Generic;
 using DG.Tweening.Core;
+using UnityEngine;
 
 namespace DG.Tweening
 {
@@ -43,21 +46,11 @@ namespace DG.Tweening
         /// <summary>Adds _tween at _atPosition seconds of the timeline.</summary>
         public Sequence Insert(float _atPosition, Tween _tween)
         {
-            if (_tween == null || !_tween.active || _tween.parent != null || ReferenceEquals(_tween, this))
-            {
-                return this;
-            }
             TweenManager.Remove(_tween);
-            _tween.parent = this;
-            // A nested tween set to unscaled time keeps the sequence it joins on unscaled time.
-            if (_tween.isIndependentUpdate)
-            {
-                isIndependentUpdate = true;
-            }
-            float start = Math.Max(0f, _atPosition);
-            items.Add(new Item { start = start, tween = _tween });
-            lastAddedPosition = start;
-            duration = Math.Max(duration, (float)(start + _tween.FullDuration));
+            _tween.isSequenced = true;
+            items.Add(new Item { start = _atPosition, tween = _tween });
+            lastAddedPosition = _atPosition;
+            duration = Math.Max(duration, _atPosition + _tween.delay + _tween.duration);
             return this;
         }
 
@@ -65,7 +58,7 @@ namespace DG.Tweening
         public Sequence AppendInterval(float _interval)
         {
             lastAddedPosition = duration;
-            duration += Math.Max(0f, _interval);
+            duration += _interval;
             return this;
         }
 
@@ -78,10 +71,9 @@ namespace DG.Tweening
         /// <summary>Adds a callback fired when the playhead reaches _atPosition.</summary>
         public Sequence InsertCallback(float _atPosition, TweenCallback _callback)
         {
-            float start = Math.Max(0f, _atPosition);
-            items.Add(new Item { start = start, callback = _callback });
-            lastAddedPosition = start;
-            duration = Math.Max(duration, start);
+            items.Add(new Item { start = _atPosition, callback = _callback });
+            lastAddedPosition = _atPosition;
+            duration = Math.Max(duration, _atPosition);
             return this;
         }
 
@@ -92,37 +84,15 @@ namespace DG.Tweening
 
         internal override void Apply(double _time, bool _fireCallbacks)
         {
-            Ease ease = easeType == Ease.Unset ? DefaultEase : easeType;
-            double eased = ease == Ease.Linear ? _time : EaseAt((float)_time);
-            MovePlayhead(eased * duration, _fireCallbacks);
+            MovePlayhead(EaseAt(_time) * duration, _fireCallbacks);
         }
 
         internal override void OnLoopRestart()
         {
-            if (loopType == LoopType.Yoyo)
-            {
-                return;
-            }
             // Back to the start: nested tweens are rewound latest first, so the earliest one's
             // start values are what stays, and callbacks may fire again in the new loop.
             MovePlayhead(0.0, false);
             playhead = double.NegativeInfinity;
-        }
-
-        internal override bool HasDestroyedTarget()
-        {
-            if (base.HasDestroyedTarget())
-            {
-                return true;
-            }
-            foreach (Item item in items)
-            {
-                if (item.tween != null && item.tween.active && item.tween.HasDestroyedTarget())
-                {
-                    return true;
-                }
-            }
-            return false;
         }
 
         internal override void KillSilently()
@@ -133,26 +103,6 @@ namespace DG.Tweening
                 if (item.tween != null && item.tween.active)
                 {
                     item.tween.KillSilently();
-                }
-            }
-        }
-
-        /// <summary>Every active tween nested in this sequence, at any depth.</summary>
-        internal IEnumerable<Tween> NestedTweens()
-        {
-            foreach (Item item in items.ToArray())
-            {
-                if (item.tween == null || !item.tween.active)
-                {
-                    continue;
-                }
-                yield return item.tween;
-                if (item.tween is Sequence nested)
-                {
-                    foreach (Tween inner in nested.NestedTweens())
-                    {
-                        yield return inner;
-                    }
                 }
             }
         }
@@ -187,19 +137,32 @@ namespace DG.Tweening
                     continue;
                 }
                 Tween tween = item.tween;
-                if (tween == null || !tween.active)
-                {
-                    continue;
-                }
                 // Forward, only tweens the playhead has reached move (the others wait at their start);
                 // backward, every tween that has started is brought back.
-                if (forward ? _to < item.start : !tween.started)
+                if (!tween.active || (forward ? _to < item.start : !tween.started))
                 {
                     continue;
                 }
-                double local = Math.Clamp(_to - item.start, 0.0, tween.FullDuration);
-                tween.GoToNested(local, _fireCallbacks);
+                if (tween.HasDestroyedTarget())
+                {
+                    Drop(tween, "its target was destroyed");
+                    continue;
+                }
+                try
+                {
+                    tween.GoToNested(_to - item.start, _fireCallbacks);
+                }
+                catch (Exception exception)
+                {
+                    Drop(tween, exception.Message);
+                }
             }
+        }
+
+        private static void Drop(Tween _tween, string _reason)
+        {
+            Debug.LogWarning("DOTween: a tween in a Sequence was killed (" + _reason + "); the Sequence goes on.");
+            _tween.KillSilently();
         }
     }
 }

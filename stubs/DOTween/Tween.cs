@@ -1,6 +1,6 @@
 // Stand-in for DOTween's Tween and Tweener (DOTween is not on this machine): a tween's timeline
-// (delay, loops, ease), its callbacks and its life (playing, complete, killed). Root tweens are
-// advanced once a frame by TweenManager; tweens nested in a Sequence are moved by the sequence.
+// (delay, loops, ease), its callbacks and its life (complete, killed). Root tweens are advanced once
+// a frame by TweenManager; tweens nested in a Sequence are moved by the sequence and play once.
 using System;
 using DG.Tweening.Core;
 using UnityEngine;
@@ -15,8 +15,8 @@ namespace DG.Tweening
         internal LoopType loopType = LoopType.Restart;
         internal float delay;
         internal Ease easeType = Ease.Unset;
-        internal float easeOvershootOrAmplitude = float.NaN;
-        internal float easePeriod = float.NaN;
+        internal float easeOvershootOrAmplitude = EaseCurves.DefaultOvershoot;
+        internal float easePeriod;
         internal bool isRelative;
         internal bool isIndependentUpdate;
         internal TweenCallback onStart;
@@ -24,14 +24,12 @@ namespace DG.Tweening
         internal TweenCallback onStepComplete;
 
         internal bool active = true;
-        internal bool isPlaying = true;
         internal bool isComplete;
         internal bool started;
         internal double delayElapsed;
-        internal bool delayDone;
         internal int loopIndex;
         internal double position;
-        internal Sequence parent;
+        internal bool isSequenced;
         internal int createdFrame;
 
         internal Tween()
@@ -40,19 +38,13 @@ namespace DG.Tweening
 
         internal abstract Ease DefaultEase { get; }
 
-        /// <summary>Loops counted in a timeline: an endless tween nested in a sequence plays once.</summary>
-        internal int EffectiveLoops => loops < 0 && parent != null ? 1 : loops;
-
-        /// <summary>Length of delay plus every loop (one loop when endless).</summary>
-        internal double FullDuration => (double)delay + (double)duration * (loops < 0 ? 1 : loops);
-
-        /// <summary>Time played since the delay, across loops.</summary>
-        internal double Elapsed => (double)loopIndex * duration + position;
-
         /// <summary>Reads start values (tweeners); called once, when the tween first plays.</summary>
         protected abstract void Startup();
 
-        /// <summary>Shows the tween at _time (0..1 of one loop, before easing).</summary>
+        /// <summary>
+        /// Shows the tween at _time (0..1 of one loop, before easing). _fireCallbacks is false when
+        /// the tween jumps (Complete, a sequence rewinding): sequence callbacks then do not fire.
+        /// </summary>
         internal abstract void Apply(double _time, bool _fireCallbacks);
 
         /// <summary>Called when a new loop begins (sequences rewind their nested tweens).</summary>
@@ -60,34 +52,37 @@ namespace DG.Tweening
         {
         }
 
-        internal virtual bool HasDestroyedTarget()
+        internal bool HasDestroyedTarget()
         {
             return target is UnityEngine.Object unityObject && unityObject == null;
         }
 
-        internal float EaseAt(float _time)
+        internal double EaseAt(double _time)
         {
             Ease ease = easeType == Ease.Unset ? DefaultEase : easeType;
             return EaseCurves.Evaluate(ease, _time, easeOvershootOrAmplitude, easePeriod);
         }
 
-        /// <summary>Reads the start values and fires OnStart the first time; false once killed.</summary>
-        internal bool EnsureStarted()
+        /// <summary>Reads the start values the first time, and fires OnStart then unless the tween jumps.</summary>
+        private void EnsureStarted(bool _fireOnStart)
         {
-            if (!started)
+            if (started)
             {
-                started = true;
-                Startup();
+                return;
+            }
+            started = true;
+            Startup();
+            if (_fireOnStart)
+            {
                 Fire(onStart);
             }
-            return active;
         }
 
         /// <summary>One frame of a root tween: the delay first, then the loops.</summary>
         internal void Update(float _deltaTime)
         {
             double deltaTime = _deltaTime;
-            if (!delayDone)
+            if (delayElapsed < delay)
             {
                 delayElapsed += deltaTime;
                 if (delayElapsed < delay)
@@ -95,36 +90,26 @@ namespace DG.Tweening
                     return;
                 }
                 deltaTime = delayElapsed - delay;
-                delayDone = true;
             }
-            if (!EnsureStarted())
-            {
-                return;
-            }
-            Advance(deltaTime, true);
-        }
-
-        /// <summary>Plays _deltaTime forward through the loops, firing step and complete callbacks.</summary>
-        internal void Advance(double _deltaTime, bool _fireCallbacks)
-        {
-            double remaining = _deltaTime;
-            while (active && !isComplete)
+            EnsureStarted(true);
+            double remaining = deltaTime;
+            while (active)
             {
                 double toEnd = duration - position;
                 if (remaining < toEnd)
                 {
                     position += remaining;
-                    Render(_fireCallbacks);
+                    Render(true);
                     return;
                 }
                 remaining -= toEnd;
                 position = duration;
-                Render(_fireCallbacks);
+                Render(true);
                 if (!active)
                 {
                     return;
                 }
-                FinishLoop();
+                FinishLoop(true);
                 if (duration <= 0f && loops < 0)
                 {
                     // An endless tween without length ends one loop a frame.
@@ -133,34 +118,35 @@ namespace DG.Tweening
             }
         }
 
-        internal void Render(bool _fireCallbacks)
+        private void Render(bool _fireCallbacks)
         {
             bool backwards = loopType == LoopType.Yoyo && loopIndex % 2 == 1;
             double time = duration > 0f ? position / duration : 1.0;
             Apply(backwards ? 1.0 - time : time, _fireCallbacks);
         }
 
-        /// <summary>The current loop has reached its end: OnStepComplete, then the next loop or the end.</summary>
-        internal void FinishLoop()
+        /// <summary>
+        /// The current loop has reached its end: OnStepComplete (not when jumping), then the next
+        /// loop, or the end: OnComplete, and a root tween is killed.
+        /// </summary>
+        private void FinishLoop(bool _fireCallbacks)
         {
-            Fire(onStepComplete);
-            if (!active)
+            if (_fireCallbacks)
             {
-                return;
+                Fire(onStepComplete);
+                if (!active)
+                {
+                    return;
+                }
             }
-            int effectiveLoops = EffectiveLoops;
-            if (effectiveLoops >= 0 && loopIndex + 1 >= effectiveLoops)
+            if (loops >= 0 && loopIndex + 1 >= loops)
             {
                 isComplete = true;
-                if (parent == null)
-                {
-                    isPlaying = false;
-                }
                 Fire(onComplete);
-                if (active && parent == null)
+                if (!isSequenced)
                 {
                     // Auto-kill: a finished root tween is gone.
-                    DoKill(false);
+                    KillSilently();
                 }
                 return;
             }
@@ -169,78 +155,48 @@ namespace DG.Tweening
             OnLoopRestart();
         }
 
-        /// <summary>Nested in a sequence: shows the tween at _elapsed seconds of its own timeline (delay included).</summary>
+        /// <summary>
+        /// Nested in a sequence: shows the tween at _elapsed seconds of its own timeline (delay
+        /// included; before its start it waits, past its end it stays at the end).
+        /// </summary>
         internal void GoToNested(double _elapsed, bool _fireCallbacks)
         {
-            if (!active)
-            {
-                return;
-            }
             if (!started && _elapsed < delay)
             {
                 return;
             }
-            if (!EnsureStarted())
-            {
-                return;
-            }
-            double time = Math.Max(0.0, _elapsed - delay);
-            double current = Elapsed;
-            if (time > current || (time == current && !isComplete && position >= duration))
-            {
-                Advance(time - current, _fireCallbacks);
-                return;
-            }
-            if (time == current && isComplete)
+            EnsureStarted(_fireCallbacks);
+            double time = Math.Clamp(_elapsed - delay, 0.0, duration);
+            bool atEnd = time >= duration;
+            if (atEnd && isComplete)
             {
                 return;
             }
             isComplete = false;
-            int effectiveLoops = Math.Max(1, EffectiveLoops);
-            int index = duration > 0f ? Math.Min((int)(time / duration), effectiveLoops - 1) : 0;
-            if (index != loopIndex && loopType != LoopType.Yoyo)
-            {
-                loopIndex = index;
-                position = 0.0;
-                OnLoopRestart();
-            }
-            loopIndex = index;
-            position = time - index * duration;
+            position = time;
             Render(_fireCallbacks);
+            if (atEnd)
+            {
+                FinishLoop(_fireCallbacks);
+            }
         }
 
         /// <summary>
-        /// Jumps a root tween to its end: the end of its last loop, then OnStepComplete, OnComplete
-        /// and the kill. An endless tween goes to the end of its current loop, fires OnStepComplete
-        /// and plays on from the next loop. Sequence callbacks are fired only with _withCallbacks.
+        /// Jumps a root tween to the end of its last loop, fires OnComplete and kills it, as
+        /// DOTween's Complete does: the start values are read but OnStart, OnStepComplete and
+        /// sequence callbacks do not fire. A tween that loops endlessly is left as it is.
         /// </summary>
-        internal void DoComplete(bool _withCallbacks)
+        internal void DoComplete()
         {
-            if (!active || parent != null || isComplete)
+            if (!active || loops < 0)
             {
                 return;
             }
-            if (HasDestroyedTarget())
-            {
-                KillSilently();
-                return;
-            }
-            delayDone = true;
-            if (!EnsureStarted())
-            {
-                return;
-            }
-            if (loops >= 0)
-            {
-                loopIndex = Math.Max(0, loops - 1);
-            }
+            EnsureStarted(false);
+            loopIndex = loops - 1;
             position = duration;
-            Render(_withCallbacks);
-            if (!active)
-            {
-                return;
-            }
-            FinishLoop();
+            Render(false);
+            FinishLoop(false);
         }
 
         internal void DoKill(bool _complete)
@@ -251,18 +207,7 @@ namespace DG.Tweening
             }
             if (_complete)
             {
-                if (parent == null)
-                {
-                    DoComplete(false);
-                }
-                else
-                {
-                    GoToNested(FullDuration, false);
-                }
-                if (!active)
-                {
-                    return;
-                }
+                DoComplete();
             }
             KillSilently();
         }
@@ -271,7 +216,6 @@ namespace DG.Tweening
         internal virtual void KillSilently()
         {
             active = false;
-            isPlaying = false;
             TweenManager.Remove(this);
         }
 
@@ -299,16 +243,16 @@ namespace DG.Tweening
     public class Tweener : Tween
     {
         private readonly Action startup;
-        private readonly Action<float, int> setter;
+        private readonly Action<float> setter;
 
         /// <summary>
         /// _startup reads the start value and works out the end (it may read isRelative);
-        /// _setter writes the value for an eased progress and a count of completed incremental loops.
+        /// _setter writes the value for an eased progress.
         /// </summary>
-        internal Tweener(object _target, float _duration, Action _startup, Action<float, int> _setter)
+        internal Tweener(object _target, float _duration, Action _startup, Action<float> _setter)
         {
             target = _target;
-            duration = Math.Max(0f, _duration);
+            duration = _duration;
             startup = _startup;
             setter = _setter;
             TweenManager.Add(this);
@@ -323,8 +267,7 @@ namespace DG.Tweening
 
         internal override void Apply(double _time, bool _fireCallbacks)
         {
-            int increments = loopType == LoopType.Incremental ? loopIndex : 0;
-            setter(EaseAt((float)_time), increments);
+            setter((float)EaseAt(_time));
         }
     }
 }

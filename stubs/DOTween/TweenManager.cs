@@ -46,7 +46,7 @@ namespace DG.Tweening.Core
             foreach (Tween tween in tweens.ToArray())
             {
                 // Tweens made during this frame start with the next one.
-                if (!tween.active || tween.parent != null || !tween.isPlaying || tween.createdFrame == frame)
+                if (!tween.active || tween.createdFrame == frame)
                 {
                     continue;
                 }

@@ -1,5 +1,5 @@
 // Stand-in for noio's InputHints package (not on this machine), which shows button glyphs for the
-// device last used: here it remembers that device (UsedDevice) for the host to show; nothing is drawn.
+// device last used: here it remembers the device whose glyphs to show (UsedDevice); nothing is drawn.
 using UnityEngine;
 using UnityEngine.InputSystem;
 

@@ -1,32 +1,29 @@
 // Stand-in for the Input System package's InputAction, InputActionPhase and InputAction.CallbackContext
 // (the package is not on this machine). Nothing polls a real device: the host raises an action with
-// Press / Release (or Raise with an explicit phase), and the action calls its started / performed /
-// canceled listeners with a context that carries the phase, the value, the device and the duration.
+// Press / Release from a device, and the action calls its started / performed / canceled listeners
+// with a context that carries the phase, the value, the device's control and the duration.
 using System;
-using System.Globalization;
 
 namespace UnityEngine.InputSystem
 {
-    /// <summary>Where an action is in its press / release cycle.</summary>
+    /// <summary>The phase a callback reports.</summary>
     public enum InputActionPhase
     {
-        Disabled,
-        Waiting,
         Started,
         Performed,
         Canceled
     }
 
     /// <summary>
-    /// A named input action. While enabled, the host's Raise / Press / Release call the listeners of
-    /// the matching phase; a disabled action ignores input. Disabling an action that is in progress
+    /// A named input action. While enabled, the host's Press / Release call the listeners of the
+    /// matching phase; a disabled action ignores input. Disabling an action that is in progress
     /// cancels it first, as the engine does.
     /// </summary>
     public class InputAction
     {
-        private string m_Name;
+        private readonly string m_Name;
         private bool m_Enabled;
-        private InputActionPhase m_Phase = InputActionPhase.Disabled;
+        // The value of the press in progress (a float or a Vector2); null at rest.
         private object m_Value;
         private InputControl m_Control;
         private double m_StartTime;
@@ -35,74 +32,52 @@ namespace UnityEngine.InputSystem
         public event Action<CallbackContext> performed;
         public event Action<CallbackContext> canceled;
 
-        public InputAction()
-            : this(null)
-        {
-        }
-
         public InputAction(string name)
         {
-            m_Name = name ?? "";
+            m_Name = name;
         }
 
         public string name => m_Name;
 
-        public bool enabled => m_Enabled;
-
-        public InputActionPhase phase => m_Phase;
-
-        /// <summary>True while the action is started or performed (between Press and Release).</summary>
-        public bool inProgress => m_Phase == InputActionPhase.Started || m_Phase == InputActionPhase.Performed;
+        // Between Press and Release.
+        private bool inProgress => m_Value != null;
 
         public void Enable()
         {
-            if (m_Enabled)
-            {
-                return;
-            }
             m_Enabled = true;
-            m_Phase = InputActionPhase.Waiting;
         }
 
         public void Disable()
         {
-            if (!m_Enabled)
-            {
-                return;
-            }
             if (inProgress)
             {
                 Raise(InputActionPhase.Canceled, null, m_Control);
             }
             m_Enabled = false;
-            m_Phase = InputActionPhase.Disabled;
-            m_Value = null;
         }
-
-        /// <summary>The raw value of the press in progress (null at rest).</summary>
-        internal object valueObject => inProgress ? m_Value : null;
 
         /// <summary>The action's current value: default while it is not in progress.</summary>
         public TValue ReadValue<TValue>() where TValue : struct
         {
-            return inProgress ? ConvertValue<TValue>(m_Value, this) : default;
+            return Read<TValue>(m_Value);
         }
 
         // ---- host side ----
 
         /// <summary>
-        /// Host: the control is actuated with <paramref name="value"/> (null means a button, value 1).
-        /// An action at rest goes started then performed; one already in progress is performed
-        /// again with the new value. Returns false when the action is disabled.
+        /// Host: the device's control for this action is actuated with <paramref name="value"/>
+        /// (a float or a Vector2; null means a button, value 1). An action at rest goes started then
+        /// performed; one already in progress is performed again with the new value. Returns false
+        /// when the action is disabled.
         /// </summary>
-        public bool Press(object value = null, InputDevice device = null)
+        public bool Press(object value, InputDevice device)
         {
             if (!m_Enabled)
             {
                 return false;
             }
             object v = value ?? 1f;
-            InputControl control = ControlOf(device);
+            InputControl control = device.GetChildControl(m_Name);
             if (!inProgress)
             {
                 Raise(InputActionPhase.Started, v, control);
@@ -111,48 +86,30 @@ namespace UnityEngine.InputSystem
             return true;
         }
 
-        /// <summary>Host: the control goes back to rest; an action in progress is canceled.</summary>
-        public bool Release(InputDevice device = null)
+        /// <summary>Host: the device's control goes back to rest; an action in progress is canceled.</summary>
+        public void Release(InputDevice device)
         {
-            if (!m_Enabled || !inProgress)
+            if (inProgress)
             {
-                return false;
+                Raise(InputActionPhase.Canceled, null, device.GetChildControl(m_Name));
             }
-            Raise(InputActionPhase.Canceled, null, device == null ? m_Control : ControlOf(device));
-            return true;
         }
 
         /// <summary>
-        /// Host: raises one phase with a value from a device (null device: Keyboard.current).
-        /// Started records the start time that CallbackContext.duration counts from; Canceled
-        /// returns the action to rest. Ignored (false) while the action is disabled.
+        /// Calls the listeners of one phase. Started records the start time that
+        /// CallbackContext.duration counts from; Canceled (with a null value) returns the action to rest.
         /// </summary>
-        public bool Raise(InputActionPhase phase, object value, InputDevice device)
+        private void Raise(InputActionPhase phase, object value, InputControl control)
         {
-            return Raise(phase, value, ControlOf(device));
-        }
-
-        /// <summary>Host: as Raise(phase, value, device), from a given control.</summary>
-        public bool Raise(InputActionPhase phase, object value, InputControl control)
-        {
-            if (!m_Enabled)
-            {
-                return false;
-            }
-            if (control == null)
-            {
-                control = ControlOf(null);
-            }
-            double now = InputTime.Now;
-            if (phase == InputActionPhase.Started || (phase == InputActionPhase.Performed && !inProgress))
+            double now = Time.realtimeSinceStartup;
+            if (phase == InputActionPhase.Started)
             {
                 m_StartTime = now;
             }
-            m_Phase = phase;
-            m_Value = phase == InputActionPhase.Canceled ? null : value;
+            m_Value = value;
             m_Control = control;
 
-            var context = new CallbackContext(this, phase, m_Value, control, m_StartTime, now);
+            var context = new CallbackContext(phase, value, control, m_StartTime, now);
             Action<CallbackContext> listeners = phase == InputActionPhase.Started ? started
                 : phase == InputActionPhase.Performed ? performed : canceled;
             // As the Input System does, an exception in one callback is logged and the others still run.
@@ -167,66 +124,30 @@ namespace UnityEngine.InputSystem
                     Debug.LogException(e);
                 }
             }
-            if (phase == InputActionPhase.Canceled && m_Enabled)
-            {
-                m_Phase = InputActionPhase.Waiting;
-            }
-            return true;
         }
 
-        private InputControl ControlOf(InputDevice device)
+        private static TValue Read<TValue>(object value) where TValue : struct
         {
-            InputDevice d = device ?? Keyboard.current;
-            return d.GetChildControl(m_Name.Length > 0 ? m_Name : "control");
-        }
-
-        public override string ToString()
-        {
-            return m_Name;
-        }
-
-        internal static TValue ConvertValue<TValue>(object value, InputAction action) where TValue : struct
-        {
-            if (value == null)
-            {
-                return default;
-            }
-            if (value is TValue direct)
-            {
-                return direct;
-            }
-            if (value is IConvertible && (typeof(TValue) == typeof(float) || typeof(TValue) == typeof(double) || typeof(TValue) == typeof(int)))
-            {
-                return (TValue)Convert.ChangeType(value, typeof(TValue), CultureInfo.InvariantCulture);
-            }
-            throw new InvalidOperationException(
-                "Cannot read value of type '" + typeof(TValue).Name + "' from action '" + action?.name
-                + "' holding a value of type '" + value.GetType().Name + "'");
+            return value == null ? default : (TValue)value;
         }
 
         /// <summary>What a listener receives: the phase, value, control and timing of one callback.</summary>
         public struct CallbackContext
         {
-            private readonly InputAction m_Action;
             private readonly InputActionPhase m_Phase;
             private readonly object m_Value;
             private readonly InputControl m_Control;
             private readonly double m_StartTime;
             private readonly double m_Time;
 
-            internal CallbackContext(InputAction action, InputActionPhase phase, object value, InputControl control, double startTime, double time)
+            internal CallbackContext(InputActionPhase phase, object value, InputControl control, double startTime, double time)
             {
-                m_Action = action;
                 m_Phase = phase;
                 m_Value = value;
                 m_Control = control;
                 m_StartTime = startTime;
                 m_Time = time;
             }
-
-            public InputAction action => m_Action;
-
-            public InputActionPhase phase => m_Phase;
 
             public bool started => m_Phase == InputActionPhase.Started;
 
@@ -242,19 +163,8 @@ namespace UnityEngine.InputSystem
             /// <summary>The value carried by this callback; default (0 / zero) when canceled.</summary>
             public TValue ReadValue<TValue>() where TValue : struct
             {
-                return ConvertValue<TValue>(m_Value, m_Action);
-            }
-
-            public override string ToString()
-            {
-                return "{ action=" + m_Action?.name + " phase=" + m_Phase + " control=" + m_Control + " }";
+                return Read<TValue>(m_Value);
             }
         }
-    }
-
-    /// <summary>The clock input timestamps are taken from.</summary>
-    internal static class InputTime
-    {
-        internal static double Now => Time.realtimeSinceStartup;
     }
 }

@@ -2,26 +2,17 @@
 // a scriptable object holding the game's actions by name (the asset's action maps are not modelled:
 // its actions sit in one list). The host adds the actions with AddAction.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine.InputSystem
 {
-    public class InputActionAsset : ScriptableObject, IEnumerable<InputAction>
+    public class InputActionAsset : ScriptableObject
     {
         private readonly List<InputAction> m_Actions = new List<InputAction>();
 
-        /// <summary>The actions, in the order they were added.</summary>
-        public IReadOnlyList<InputAction> actions => m_Actions;
-
-        /// <summary>Host: adds a new action with that name (or returns the one already there).</summary>
+        /// <summary>Host: adds a new action with that name.</summary>
         public InputAction AddAction(string actionName)
         {
-            InputAction existing = FindAction(actionName);
-            if (existing != null)
-            {
-                return existing;
-            }
             var action = new InputAction(actionName);
             m_Actions.Add(action);
             return action;
@@ -61,16 +52,6 @@ namespace UnityEngine.InputSystem
             {
                 action.Disable();
             }
-        }
-
-        public IEnumerator<InputAction> GetEnumerator()
-        {
-            return m_Actions.GetEnumerator();
-        }
-
-        IEnumerator IEnumerable.GetEnumerator()
-        {
-            return GetEnumerator();
         }
     }
 }

@@ -15,7 +15,7 @@ namespace UnityEngine.InputSystem
 
         protected InputControl(string name)
         {
-            m_Name = name ?? "";
+            m_Name = name;
         }
 
         internal InputControl(string name, InputDevice device)
@@ -67,13 +67,13 @@ namespace UnityEngine.InputSystem.Controls
 
         public Vector2 ReadValue()
         {
-            return m_Read != null ? m_Read() : Vector2.zero;
+            return m_Read();
         }
 
         /// <summary>Puts a new state into the control (InputState.Change).</summary>
         internal void WriteValue(Vector2 value)
         {
-            m_Write?.Invoke(value);
+            m_Write(value);
         }
     }
 }

@@ -1,8 +1,9 @@
 // Stand-in for the Input System package's devices: InputDevice, Mouse, Keyboard and Gamepad (the
-// package is not on this machine). Each kind has one current device, made on first use and dropped
-// on Engine.Resetting. The mouse reads the one pointer of the old Input API: position is
-// Input.mousePosition, delta is Input.mousePositionDelta (this frame's movement), and writing the
-// position (InputState.Change) moves that pointer through Input.SetMouse.
+// package is not on this machine). Each kind has one device, made once; Mouse.current is the system
+// mouse unless a virtual mouse is current, which Engine.Resetting undoes. The mouse reads the one
+// pointer of the old Input API: position is Input.mousePosition, delta is Input.mousePositionDelta
+// (this frame's movement), and writing the position (InputState.Change) moves that pointer through
+// Input.SetMouse.
 using UnityEngine.InputSystem.Controls;
 
 namespace UnityEngine.InputSystem
@@ -10,8 +11,6 @@ namespace UnityEngine.InputSystem
     /// <summary>An input device; it prints as its name.</summary>
     public class InputDevice : InputControl
     {
-        private static bool s_ResetHooked;
-
         protected InputDevice(string name)
             : base(name)
         {
@@ -21,32 +20,23 @@ namespace UnityEngine.InputSystem
         {
             return name;
         }
-
-        /// <summary>Subscribes the device classes' static state to Engine.Resetting once.</summary>
-        internal static void HookReset()
-        {
-            if (s_ResetHooked)
-            {
-                return;
-            }
-            s_ResetHooked = true;
-            Engine.Resetting += () =>
-            {
-                Mouse.ResetDevices();
-                Keyboard.ResetDevices();
-                Gamepad.ResetDevices();
-            };
-        }
     }
 
     /// <summary>A pointer device. Mouse.current is the system mouse unless a virtual mouse is on.</summary>
     public class Mouse : InputDevice
     {
-        private static Mouse s_System;
+        // The machine's own mouse.
+        private static readonly Mouse s_System = new Mouse("Mouse");
+        // A virtual mouse made current, or null.
         private static Mouse s_Current;
 
         private readonly Vector2Control m_Position;
         private readonly Vector2Control m_Delta;
+
+        static Mouse()
+        {
+            Engine.Resetting += () => s_Current = null;
+        }
 
         protected Mouse(string name)
             : base(name)
@@ -60,31 +50,7 @@ namespace UnityEngine.InputSystem
         }
 
         /// <summary>The mouse in use: the system mouse, or a virtual mouse while one is enabled.</summary>
-        public static Mouse current
-        {
-            get
-            {
-                if (s_Current == null)
-                {
-                    s_Current = system;
-                }
-                return s_Current;
-            }
-        }
-
-        /// <summary>The machine's own mouse (Mouse.current unless a virtual mouse is on).</summary>
-        internal static Mouse system
-        {
-            get
-            {
-                if (s_System == null)
-                {
-                    HookReset();
-                    s_System = new Mouse("Mouse");
-                }
-                return s_System;
-            }
-        }
+        public static Mouse current => s_Current ?? s_System;
 
         public Vector2Control position => m_Position;
 
@@ -99,7 +65,6 @@ namespace UnityEngine.InputSystem
         /// <summary>A further mouse device, e.g. the one a VirtualMouseInput adds.</summary>
         internal static Mouse CreateVirtual(string name)
         {
-            HookReset();
             return new Mouse(name);
         }
 
@@ -111,69 +76,27 @@ namespace UnityEngine.InputSystem
                 s_Current = null;
             }
         }
-
-        internal static void ResetDevices()
-        {
-            s_System = null;
-            s_Current = null;
-        }
     }
 
     /// <summary>The keyboard.</summary>
     public class Keyboard : InputDevice
     {
-        private static Keyboard s_Current;
-
         protected Keyboard(string name)
             : base(name)
         {
         }
 
-        public static Keyboard current
-        {
-            get
-            {
-                if (s_Current == null)
-                {
-                    HookReset();
-                    s_Current = new Keyboard("Keyboard");
-                }
-                return s_Current;
-            }
-        }
-
-        internal static void ResetDevices()
-        {
-            s_Current = null;
-        }
+        public static Keyboard current { get; } = new Keyboard("Keyboard");
     }
 
     /// <summary>The gamepad.</summary>
     public class Gamepad : InputDevice
     {
-        private static Gamepad s_Current;
-
         protected Gamepad(string name)
             : base(name)
         {
         }
 
-        public static Gamepad current
-        {
-            get
-            {
-                if (s_Current == null)
-                {
-                    HookReset();
-                    s_Current = new Gamepad("Gamepad");
-                }
-                return s_Current;
-            }
-        }
-
-        internal static void ResetDevices()
-        {
-            s_Current = null;
-        }
+        public static Gamepad current { get; } = new Gamepad("Gamepad");
     }
 }

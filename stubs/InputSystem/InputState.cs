@@ -8,18 +8,9 @@ namespace UnityEngine.InputSystem.LowLevel
     public static class InputState
     {
         /// <summary>Writes a Vector2 state into a control (a mouse position moves the pointer).</summary>
-        public static void Change(InputControl control, Vector2 state)
+        public static void Change(Vector2Control control, Vector2 state)
         {
-            if (control == null)
-            {
-                throw new System.ArgumentNullException(nameof(control));
-            }
-            if (control is Vector2Control vector2)
-            {
-                vector2.WriteValue(state);
-                return;
-            }
-            throw new System.ArgumentException("Control '" + control + "' does not hold a Vector2 state", nameof(control));
+            control.WriteValue(state);
         }
     }
 }

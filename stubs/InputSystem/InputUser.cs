@@ -3,7 +3,7 @@
 namespace UnityEngine.InputSystem.Users
 {
     /// <summary>Marks the namespace so that importing it compiles; nothing uses it.</summary>
-    internal static class UsersNamespace
+    internal static class NamespaceMarker
     {
     }
 }

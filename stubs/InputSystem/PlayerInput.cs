@@ -13,7 +13,6 @@ namespace UnityEngine.InputSystem
         [SerializeField] private string m_DefaultControlScheme;
 
         private string m_CurrentControlScheme;
-        private bool m_InputActive;
 
         /// <summary>Raised after the control scheme changes.</summary>
         public event Action<PlayerInput> onControlsChanged;
@@ -21,92 +20,41 @@ namespace UnityEngine.InputSystem
         /// <summary>The actions asset; enabled while the component is.</summary>
         public InputActionAsset actions
         {
-            get => m_Actions;
-            set
-            {
-                if (m_Actions == value)
-                {
-                    return;
-                }
-                if (m_InputActive && m_Actions != null)
-                {
-                    m_Actions.Disable();
-                }
-                m_Actions = value;
-                if (m_InputActive && m_Actions != null)
-                {
-                    m_Actions.Enable();
-                }
-            }
+            set => m_Actions = value;
         }
 
-        /// <summary>The scheme picked when the component is enabled with none chosen yet.</summary>
+        /// <summary>The scheme in use until another one is switched to.</summary>
         public string defaultControlScheme
         {
             get => m_DefaultControlScheme;
             set => m_DefaultControlScheme = value;
         }
 
-        /// <summary>The scheme in use (null until one is picked).</summary>
-        public string currentControlScheme
-        {
-            get
-            {
-                if (m_CurrentControlScheme == null && !string.IsNullOrEmpty(m_DefaultControlScheme))
-                {
-                    m_CurrentControlScheme = m_DefaultControlScheme;
-                }
-                return m_CurrentControlScheme;
-            }
-        }
-
         /// <summary>
-        /// Switches to the named scheme and raises onControlsChanged when it differs from the
-        /// current one. Returns false for a null or empty name.
+        /// The scheme in use: the one last switched to, else the default (so it is right already
+        /// when a component on the same object reads it in its Awake, before this one's).
         /// </summary>
-        public bool SwitchCurrentControlScheme(string controlScheme, params InputDevice[] devices)
+        public string currentControlScheme => m_CurrentControlScheme ?? m_DefaultControlScheme;
+
+        /// <summary>Switches to the named scheme and raises onControlsChanged when it differs from the current one.</summary>
+        public void SwitchCurrentControlScheme(string controlScheme)
         {
-            if (string.IsNullOrEmpty(controlScheme))
-            {
-                return false;
-            }
             if (controlScheme == currentControlScheme)
             {
-                return true;
+                return;
             }
             m_CurrentControlScheme = controlScheme;
-            onControlsChanged?.Invoke(this);
-            return true;
-        }
-
-        private void ActivateInput()
-        {
-            m_InputActive = true;
-            if (m_Actions != null)
-            {
-                m_Actions.Enable();
-            }
-        }
-
-        private void DeactivateInput()
-        {
-            m_InputActive = false;
-            if (m_Actions != null)
-            {
-                m_Actions.Disable();
-            }
+            onControlsChanged(this);
         }
 
         private void OnEnable()
         {
-            // Picks the default scheme when none is chosen yet.
-            _ = currentControlScheme;
-            ActivateInput();
+            m_Actions.Enable();
         }
 
         private void OnDisable()
         {
-            DeactivateInput();
+            m_Actions.Disable();
         }
 
         public override string Describe()

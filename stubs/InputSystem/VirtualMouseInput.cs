@@ -43,35 +43,21 @@ namespace UnityEngine.InputSystem.UI
             set => m_RightButtonAction = value;
         }
 
-        /// <summary>The virtual mouse device while the component is enabled, else null.</summary>
-        public Mouse virtualMouse => m_VirtualMouse;
-
         private void OnEnable()
         {
-            if (m_VirtualMouse == null)
-            {
-                m_VirtualMouse = Mouse.CreateVirtual("VirtualMouse");
-            }
+            m_VirtualMouse = Mouse.CreateVirtual("VirtualMouse");
             m_VirtualMouse.MakeCurrent();
         }
 
         private void OnDisable()
         {
-            if (m_VirtualMouse != null)
-            {
-                Mouse.Remove(m_VirtualMouse);
-                m_VirtualMouse = null;
-            }
+            Mouse.Remove(m_VirtualMouse);
         }
 
         private void Update()
         {
-            InputAction stick = m_StickAction.action;
-            if (m_VirtualMouse == null || stick == null || !stick.enabled)
-            {
-                return;
-            }
-            if (!(stick.valueObject is Vector2 input) || (input.x == 0f && input.y == 0f))
+            Vector2 input = m_StickAction.action.ReadValue<Vector2>();
+            if (input.x == 0f && input.y == 0f)
             {
                 return;
             }

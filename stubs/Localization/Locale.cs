@@ -7,42 +7,16 @@ namespace UnityEngine.Localization
 {
     /// <summary>Identifies a locale by its code.</summary>
     [Serializable]
-    public struct LocaleIdentifier : IEquatable<LocaleIdentifier>
+    public struct LocaleIdentifier
     {
         [SerializeField] private string m_Code;
 
         public LocaleIdentifier(string code)
         {
-            m_Code = code ?? "";
+            m_Code = code;
         }
 
-        public string Code => m_Code ?? "";
-
-        public bool Equals(LocaleIdentifier other)
-        {
-            return string.Equals(Code, other.Code, StringComparison.OrdinalIgnoreCase);
-        }
-
-        public override bool Equals(object obj)
-        {
-            return obj is LocaleIdentifier other && Equals(other);
-        }
-
-        public override int GetHashCode()
-        {
-            return StringComparer.OrdinalIgnoreCase.GetHashCode(Code);
-        }
-
-        public static bool operator ==(LocaleIdentifier a, LocaleIdentifier b) => a.Equals(b);
-
-        public static bool operator !=(LocaleIdentifier a, LocaleIdentifier b) => !a.Equals(b);
-
-        public static implicit operator LocaleIdentifier(string code) => new LocaleIdentifier(code);
-
-        public override string ToString()
-        {
-            return Code;
-        }
+        public string Code => m_Code;
     }
 
     /// <summary>A language / region the game can be shown in.</summary>
@@ -50,24 +24,15 @@ namespace UnityEngine.Localization
     {
         [SerializeField] private LocaleIdentifier m_Identifier;
 
-        public LocaleIdentifier Identifier
-        {
-            get => m_Identifier;
-            set => m_Identifier = value;
-        }
+        public LocaleIdentifier Identifier => m_Identifier;
 
         /// <summary>A new locale with that code, named after it.</summary>
         public static Locale CreateLocale(string code)
         {
             var locale = CreateInstance<Locale>();
             locale.m_Identifier = new LocaleIdentifier(code);
-            locale.name = code ?? "";
+            locale.name = code;
             return locale;
-        }
-
-        public override string ToString()
-        {
-            return m_Identifier.Code;
         }
     }
 }

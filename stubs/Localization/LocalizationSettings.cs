@@ -20,14 +20,9 @@ namespace UnityEngine.Localization.Settings
         /// <summary>The locale with that code (case-insensitive), or null.</summary>
         public Locale GetLocale(string code)
         {
-            return GetLocale(new LocaleIdentifier(code));
-        }
-
-        public Locale GetLocale(LocaleIdentifier id)
-        {
             foreach (Locale locale in m_Locales)
             {
-                if (locale != null && locale.Identifier == id)
+                if (string.Equals(locale.Identifier.Code, code, StringComparison.OrdinalIgnoreCase))
                 {
                     return locale;
                 }

@@ -1,6 +1,6 @@
 // Stand-in for the Localization package's LocalizedAsset<TObject> (the package is not on this
 // machine): a serializable table of one asset per locale code; LoadAsset returns the asset for
-// LocalizationSettings.SelectedLocale, or null when that locale has none. The host fills it with Set.
+// LocalizationSettings.SelectedLocale. The host fills it with Set, for every locale it offers.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Localization.Settings;
@@ -33,23 +33,18 @@ namespace UnityEngine.Localization
             entry.asset = asset;
         }
 
-        /// <summary>The asset for the selected locale, or null.</summary>
+        /// <summary>The asset for the selected locale.</summary>
         public TObject LoadAsset()
         {
-            Locale locale = LocalizationSettings.SelectedLocale;
-            if (locale == null)
-            {
-                return null;
-            }
-            Entry entry = Find(locale.Identifier.Code);
-            return entry != null ? entry.asset : null;
+            return Find(LocalizationSettings.SelectedLocale.Identifier.Code).asset;
         }
 
+        // The entry for that code, or null.
         private Entry Find(string localeCode)
         {
             foreach (Entry entry in entries)
             {
-                if (entry != null && string.Equals(entry.localeCode, localeCode, StringComparison.OrdinalIgnoreCase))
+                if (string.Equals(entry.localeCode, localeCode, StringComparison.OrdinalIgnoreCase))
                 {
                     return entry;
                 }

@@ -3,7 +3,7 @@
 namespace MyBox
 {
     /// <summary>Marks the namespace so that importing it compiles; nothing uses it.</summary>
-    internal static class MyBoxNamespace
+    internal static class NamespaceMarker
     {
     }
 }

@@ -3,7 +3,7 @@
 namespace NoiOAudioManagement
 {
     /// <summary>Marks the namespace so that importing it compiles; nothing uses it.</summary>
-    internal static class NoiOAudioManagementNamespace
+    internal static class NamespaceMarker
     {
     }
 }

@@ -14,33 +14,17 @@ namespace Steamworks.Data
             m_Name = name;
         }
 
-        /// <summary>The achievement's API name.</summary>
-        public string Identifier => m_Name;
-
         /// <summary>True when the user has it.</summary>
         public bool State => SteamUserStats.IsAchieved(m_Name);
 
-        /// <summary>Unlocks it (stored at once; apply only says whether to store).</summary>
-        public bool Trigger(bool apply = true)
+        /// <summary>Unlocks it (stored at once).</summary>
+        public bool Trigger()
         {
-            if (string.IsNullOrEmpty(m_Name))
-            {
-                return false;
-            }
             if (SteamUserStats.SetAchieved(m_Name))
             {
                 Engine.Print("steam: achievement " + m_Name);
             }
-            if (apply)
-            {
-                SteamUserStats.StoreStats();
-            }
             return true;
-        }
-
-        public override string ToString()
-        {
-            return m_Name ?? "";
         }
     }
 }

@@ -8,7 +8,7 @@ using UnityEngine;
 namespace Steamworks
 {
     /// <summary>A Steam account id.</summary>
-    public struct SteamId : IEquatable<SteamId>
+    public struct SteamId
     {
         public ulong Value;
 
@@ -16,16 +16,6 @@ namespace Steamworks
         {
             Value = value;
         }
-
-        public static implicit operator ulong(SteamId id) => id.Value;
-
-        public static implicit operator SteamId(ulong value) => new SteamId(value);
-
-        public bool Equals(SteamId other) => Value == other.Value;
-
-        public override bool Equals(object obj) => obj is SteamId other && Equals(other);
-
-        public override int GetHashCode() => Value.GetHashCode();
 
         public override string ToString() => Value.ToString();
     }
@@ -45,9 +35,6 @@ namespace Steamworks
                 s_Initialized = false;
             };
         }
-
-        /// <summary>True between Init and Shutdown.</summary>
-        public static bool IsValid => s_Initialized;
 
         /// <summary>The signed-in account (0 before Init).</summary>
         public static SteamId SteamId => s_Initialized ? new SteamId(LocalSteamId) : default;
@@ -100,15 +87,11 @@ namespace Steamworks
         /// <summary>The stat's value (0 when it was never set).</summary>
         public static int GetStatInt(string name)
         {
-            return name != null && s_Stats.TryGetValue(name, out int value) ? value : 0;
+            return s_Stats.TryGetValue(name, out int value) ? value : 0;
         }
 
         public static bool SetStat(string name, int value)
         {
-            if (string.IsNullOrEmpty(name))
-            {
-                return false;
-            }
             s_Stats[name] = value;
             return true;
         }
@@ -138,13 +121,13 @@ namespace Steamworks
 
         internal static bool IsAchieved(string name)
         {
-            return name != null && s_Achieved.Contains(name);
+            return s_Achieved.Contains(name);
         }
 
         /// <summary>Marks an achievement; false when it was achieved already.</summary>
         internal static bool SetAchieved(string name)
         {
-            return name != null && s_Achieved.Add(name);
+            return s_Achieved.Add(name);
         }
     }
 }

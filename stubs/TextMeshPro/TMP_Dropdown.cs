@@ -17,20 +17,12 @@ namespace TMPro
         {
             [SerializeField] private string m_Text;
 
-            public OptionData()
-            {
-            }
-
             public OptionData(string text)
             {
                 m_Text = text;
             }
 
-            public string text
-            {
-                get => m_Text;
-                set => m_Text = value;
-            }
+            public string text => m_Text;
         }
 
         [Serializable]
@@ -51,7 +43,6 @@ namespace TMPro
         /// </summary>
         public TMP_Text captionText
         {
-            get => m_CaptionText;
             set
             {
                 m_CaptionText = value;
@@ -59,21 +50,9 @@ namespace TMPro
             }
         }
 
-        public List<OptionData> options
-        {
-            get => m_Options;
-            set
-            {
-                m_Options = value;
-                RefreshShownValue();
-            }
-        }
+        public List<OptionData> options => m_Options;
 
-        public DropdownEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public DropdownEvent onValueChanged => m_OnValueChanged;
 
         /// <summary>
         /// The chosen option's index, clamped to the options; a change raises onValueChanged.
@@ -116,7 +95,7 @@ namespace TMPro
                 return;
             }
             OptionData data = CurrentOption();
-            m_CaptionText.text = data != null && data.text != null ? data.text : "";
+            m_CaptionText.text = data != null ? data.text : "";
         }
 
         public void ClearOptions()
@@ -157,7 +136,7 @@ namespace TMPro
             Toggle selectedToggle = null;
             for (int i = 0; i < m_Options.Count; i++)
             {
-                string optionText = m_Options[i].text ?? "";
+                string optionText = m_Options[i].text;
                 GameObject item = CreateRect("Item " + i.ToString(CultureInfo.InvariantCulture) + ": " + optionText, content);
                 Toggle toggle = item.AddComponent<Toggle>();
                 toggle.isOn = i == m_Value;
@@ -198,13 +177,10 @@ namespace TMPro
             DestroyList();
         }
 
+        // The chosen option (m_Value is kept in range), or null when there are none.
         private OptionData CurrentOption()
         {
-            if (m_Options.Count == 0 || m_Value < 0)
-            {
-                return null;
-            }
-            return m_Options[Mathf.Clamp(m_Value, 0, m_Options.Count - 1)];
+            return m_Options.Count == 0 ? null : m_Options[m_Value];
         }
 
         private static GameObject CreateRect(string name, Transform parent)
@@ -220,9 +196,9 @@ namespace TMPro
             string line = "value=" + m_Value.ToString(CultureInfo.InvariantCulture);
             if (data != null)
             {
-                line += " \"" + (data.text ?? "") + "\"";
+                line += " \"" + data.text + "\"";
             }
-            return line + InteractableSuffix();
+            return DescribeWith(line);
         }
     }
 }

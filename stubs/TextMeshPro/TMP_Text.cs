@@ -31,7 +31,6 @@ namespace TMPro
         /// </summary>
         public int maxVisibleCharacters
         {
-            get => m_maxVisibleCharacters;
             set => m_maxVisibleCharacters = value;
         }
 

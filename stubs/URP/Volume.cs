@@ -2,7 +2,6 @@
 // (UnityEngine.Rendering; the render pipeline is not on this machine): a volume blends a profile of
 // post-processing overrides in by its weight. Nothing is drawn; the values are kept for the game and
 // shown by Describe.
-using System;
 using System.Collections.Generic;
 using System.Globalization;
 
@@ -24,7 +23,7 @@ namespace UnityEngine.Rendering
         {
             foreach (VolumeComponent c in components)
             {
-                if (c != null && c.GetType() == typeof(T))
+                if (c.GetType() == typeof(T))
                 {
                     component = (T)c;
                     return true;
@@ -37,10 +36,6 @@ namespace UnityEngine.Rendering
         /// <summary>Adds a new override of type T (a profile holds one of each type).</summary>
         public T Add<T>() where T : VolumeComponent
         {
-            if (TryGet<T>(out _))
-            {
-                throw new InvalidOperationException("Component already exists in the volume");
-            }
             T component = CreateInstance<T>();
             component.name = typeof(T).Name;
             components.Add(component);
@@ -51,7 +46,7 @@ namespace UnityEngine.Rendering
     /// <summary>A volume in the scene: its profile, blended in by weight (0..1).</summary>
     public class Volume : MonoBehaviour
     {
-        public VolumeProfile sharedProfile;
+        [SerializeField] private VolumeProfile m_Profile;
 
         [Range(0f, 1f)]
         public float weight = 1f;
@@ -59,13 +54,13 @@ namespace UnityEngine.Rendering
         /// <summary>The profile in use (the shared profile; no per-volume copy is made here).</summary>
         public VolumeProfile profile
         {
-            get => sharedProfile;
-            set => sharedProfile = value;
+            get => m_Profile;
+            set => m_Profile = value;
         }
 
         public override string Describe()
         {
-            string profileName = sharedProfile != null ? sharedProfile.name : "none";
+            string profileName = m_Profile != null ? m_Profile.name : "none";
             return "profile=" + profileName + " weight=" + weight.ToString("0.###", CultureInfo.InvariantCulture);
         }
     }

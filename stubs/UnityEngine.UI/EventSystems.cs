@@ -1,6 +1,7 @@
 // Stand-in for Unity's UI event system (UnityEngine.EventSystems; the engine is not on this machine):
-// the event system that keeps the selected object and sends select/deselect to it, the event data
-// and the handler interfaces. Pointer events are delivered by the host, so nothing raycasts here.
+// the event system that keeps the selected object and sends select/deselect to it, ExecuteEvents
+// that delivers an event to an object's handlers, the event data and the handler interfaces.
+// Pointer events are delivered by the host, so nothing raycasts here.
 using System;
 using System.Collections.Generic;
 
@@ -32,16 +33,15 @@ namespace UnityEngine.EventSystems
 
     public class BaseEventData
     {
-        protected readonly EventSystem m_EventSystem;
-
         public BaseEventData(EventSystem eventSystem)
         {
-            m_EventSystem = eventSystem;
         }
     }
 
     public class PointerEventData : BaseEventData
     {
+        private Vector2 m_Position;
+
         public PointerEventData(EventSystem eventSystem) : base(eventSystem)
         {
         }
@@ -49,7 +49,10 @@ namespace UnityEngine.EventSystems
         /// <summary>
         /// Screen pixel of the pointer, (0,0) at the bottom left.
         /// </summary>
-        public Vector2 position { get; set; }
+        public Vector2 position
+        {
+            set => m_Position = value;
+        }
     }
 
     /// <summary>
@@ -59,101 +62,17 @@ namespace UnityEngine.EventSystems
     {
     }
 
-    public class EventSystem : UIBehaviour
+    public static class ExecuteEvents
     {
-        // Enabled event systems of the scene in the order they were enabled; the first is current.
-        private static readonly List<EventSystem> s_EventSystems = new List<EventSystem>();
-
-        // Used by current while the scene holds no enabled event system, so selection still works.
-        // It belongs to no GameObject: it is never found, shown or sent messages.
-        private static EventSystem s_Fallback;
-
-        [NonSerialized] private GameObject m_CurrentSelected;
-        [NonSerialized] private bool m_SelectionGuard;
-
-        static EventSystem()
-        {
-            Engine.Resetting += ClearState;
-        }
-
-        private static void ClearState()
-        {
-            s_EventSystems.Clear();
-            s_Fallback = null;
-        }
+        public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
         /// <summary>
-        /// The first enabled event system in the scene, or the fallback when there is none.
+        /// Calls functor on each component of the target (not its children) that implements T,
+        /// skipping disabled behaviours; a null (or destroyed) or inactive target gets nothing, as
+        /// the engine's event execution does. An exception in one handler is logged and the others
+        /// still run.
         /// </summary>
-        public static EventSystem current
-        {
-            get
-            {
-                if (s_EventSystems.Count > 0)
-                {
-                    return s_EventSystems[0];
-                }
-                if (s_Fallback is null)
-                {
-                    s_Fallback = new EventSystem();
-                }
-                return s_Fallback;
-            }
-        }
-
-        /// <summary>
-        /// The selected object, or null (a destroyed one reads as null).
-        /// </summary>
-        public GameObject currentSelectedGameObject => m_CurrentSelected;
-
-        /// <summary>
-        /// True while a selection change is sending its deselect/select events.
-        /// </summary>
-        public bool alreadySelecting => m_SelectionGuard;
-
-        /// <summary>
-        /// Makes the object the selected one: IDeselectHandler.OnDeselect goes to the previous
-        /// object's components, then ISelectHandler.OnSelect to the new one's. Selecting the
-        /// object that is already selected does nothing.
-        /// </summary>
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            if (m_SelectionGuard)
-            {
-                Debug.LogError("Attempting to select " + (selected ? selected.name : "null") + " while already selecting an object.");
-                return;
-            }
-            if (m_CurrentSelected == selected)
-            {
-                return;
-            }
-            m_SelectionGuard = true;
-            try
-            {
-                BaseEventData eventData = new BaseEventData(this);
-                GameObject previous = m_CurrentSelected;
-                if (previous != null)
-                {
-                    Execute<IDeselectHandler>(previous, handler => handler.OnDeselect(eventData));
-                }
-                m_CurrentSelected = selected;
-                if (selected != null)
-                {
-                    Execute<ISelectHandler>(selected, handler => handler.OnSelect(eventData));
-                }
-            }
-            finally
-            {
-                m_SelectionGuard = false;
-            }
-        }
-
-        /// <summary>
-        /// Calls the handler on each component of the object (not its children) that implements
-        /// it, skipping disabled behaviours and inactive objects, as the engine's event execution
-        /// does; an exception in one handler is logged and the others still run.
-        /// </summary>
-        internal static void Execute<T>(GameObject target, Action<T> call) where T : class, IEventSystemHandler
+        public static void Execute<T>(GameObject target, BaseEventData eventData, EventFunction<T> functor) where T : IEventSystemHandler
         {
             if (target == null || !target.activeInHierarchy)
             {
@@ -167,7 +86,7 @@ namespace UnityEngine.EventSystems
                 }
                 try
                 {
-                    call(handler);
+                    functor(handler, eventData);
                 }
                 catch (Exception exception)
                 {
@@ -175,13 +94,45 @@ namespace UnityEngine.EventSystems
                 }
             }
         }
+    }
+
+    public class EventSystem : UIBehaviour
+    {
+        // Enabled event systems of the scene in the order they were enabled; the first is current.
+        private static readonly List<EventSystem> s_EventSystems = new List<EventSystem>();
+
+        [NonSerialized] private GameObject m_CurrentSelected;
+
+        /// <summary>
+        /// The first enabled event system in the scene (the host always adds one).
+        /// </summary>
+        public static EventSystem current => s_EventSystems[0];
+
+        /// <summary>
+        /// The selected object, or null (a destroyed one reads as null).
+        /// </summary>
+        public GameObject currentSelectedGameObject => m_CurrentSelected;
+
+        /// <summary>
+        /// Makes the object the selected one: IDeselectHandler.OnDeselect goes to the previous
+        /// object's components, then ISelectHandler.OnSelect to the new one's. Selecting the
+        /// object that is already selected does nothing.
+        /// </summary>
+        public void SetSelectedGameObject(GameObject selected)
+        {
+            if (m_CurrentSelected == selected)
+            {
+                return;
+            }
+            BaseEventData eventData = new BaseEventData(this);
+            ExecuteEvents.Execute<IDeselectHandler>(m_CurrentSelected, eventData, (handler, data) => handler.OnDeselect(data));
+            m_CurrentSelected = selected;
+            ExecuteEvents.Execute<ISelectHandler>(selected, eventData, (handler, data) => handler.OnSelect(data));
+        }
 
         private void OnEnable()
         {
-            if (!s_EventSystems.Contains(this))
-            {
-                s_EventSystems.Add(this);
-            }
+            s_EventSystems.Add(this);
         }
 
         private void OnDisable()

@@ -20,7 +20,6 @@ namespace UnityEngine.UI
         /// </summary>
         public virtual bool raycastTarget
         {
-            get => m_RaycastTarget;
             set => m_RaycastTarget = value;
         }
     }

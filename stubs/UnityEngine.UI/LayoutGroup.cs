@@ -7,51 +7,17 @@ using UnityEngine.EventSystems;
 namespace UnityEngine
 {
     /// <summary>
-    /// Distances in pixels from the four edges of a rectangle.
+    /// Distances in pixels from the left and right edges of a rectangle (the ones src reads).
     /// </summary>
     [Serializable]
     public class RectOffset
     {
-        [SerializeField] private int m_Left;
-        [SerializeField] private int m_Right;
-        [SerializeField] private int m_Top;
-        [SerializeField] private int m_Bottom;
+        [SerializeField] private int m_Left = 0;
+        [SerializeField] private int m_Right = 0;
 
-        public RectOffset()
-        {
-        }
+        public int left => m_Left;
 
-        public RectOffset(int left, int right, int top, int bottom)
-        {
-            m_Left = left;
-            m_Right = right;
-            m_Top = top;
-            m_Bottom = bottom;
-        }
-
-        public int left
-        {
-            get => m_Left;
-            set => m_Left = value;
-        }
-
-        public int right
-        {
-            get => m_Right;
-            set => m_Right = value;
-        }
-
-        public int top
-        {
-            get => m_Top;
-            set => m_Top = value;
-        }
-
-        public int bottom
-        {
-            get => m_Bottom;
-            set => m_Bottom = value;
-        }
+        public int right => m_Right;
     }
 }
 
@@ -61,11 +27,7 @@ namespace UnityEngine.UI
     {
         [SerializeField] protected RectOffset m_Padding = new RectOffset();
 
-        public RectOffset padding
-        {
-            get => m_Padding;
-            set => m_Padding = value;
-        }
+        public RectOffset padding => m_Padding;
     }
 
     public class GridLayoutGroup : LayoutGroup

@@ -1,7 +1,6 @@
 // Stand-in for Unity UI's ScrollRect (UnityEngine.UI; the engine is not on this machine): the scroll
 // position, 0..1 on each axis (vertical 1 is the top), kept as set. When the content is larger than
 // the viewport along an axis, the content is moved to show that part, as the engine scrolls it.
-using System.Globalization;
 using UnityEngine.EventSystems;
 
 namespace UnityEngine.UI
@@ -26,7 +25,6 @@ namespace UnityEngine.UI
         /// </summary>
         public RectTransform viewport
         {
-            get => m_Viewport;
             set => m_Viewport = value;
         }
 
@@ -107,8 +105,7 @@ namespace UnityEngine.UI
 
         public override string Describe()
         {
-            CultureInfo c = CultureInfo.InvariantCulture;
-            return "normalizedPosition=(" + m_NormalizedPosition.x.ToString("0.###", c) + ", " + m_NormalizedPosition.y.ToString("0.###", c) + ")";
+            return "normalizedPosition=" + m_NormalizedPosition.ToString("0.###");
         }
     }
 }

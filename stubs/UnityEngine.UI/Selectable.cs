@@ -25,10 +25,9 @@ namespace UnityEngine.UI
                     return;
                 }
                 m_Interactable = value;
-                EventSystem eventSystem = EventSystem.current;
-                if (!m_Interactable && eventSystem != null && eventSystem.currentSelectedGameObject == gameObject)
+                if (!m_Interactable && EventSystem.current.currentSelectedGameObject == gameObject)
                 {
-                    eventSystem.SetSelectedGameObject(null);
+                    EventSystem.current.SetSelectedGameObject(null);
                 }
             }
         }
@@ -39,15 +38,21 @@ namespace UnityEngine.UI
         /// </summary>
         public virtual void Select()
         {
-            EventSystem eventSystem = EventSystem.current;
-            if (eventSystem == null || eventSystem.alreadySelecting)
-            {
-                return;
-            }
-            eventSystem.SetSelectedGameObject(gameObject);
+            EventSystem.current.SetSelectedGameObject(gameObject);
         }
 
-        protected string InteractableSuffix() => m_Interactable ? "" : " (not interactable)";
+        /// <summary>
+        /// A control's Describe line: its own part (null for none), then "(not interactable)"
+        /// while it is off.
+        /// </summary>
+        protected string DescribeWith(string line)
+        {
+            if (m_Interactable)
+            {
+                return line;
+            }
+            return line == null ? "(not interactable)" : line + " (not interactable)";
+        }
     }
 
     public class Button : Selectable
@@ -59,12 +64,8 @@ namespace UnityEngine.UI
 
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick
-        {
-            get => m_OnClick;
-            set => m_OnClick = value;
-        }
+        public ButtonClickedEvent onClick => m_OnClick;
 
-        public override string Describe() => "interactable=" + (interactable ? "true" : "false");
+        public override string Describe() => DescribeWith(null);
     }
 }

@@ -19,11 +19,7 @@ namespace UnityEngine.UI
         [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public SliderEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public SliderEvent onValueChanged => m_OnValueChanged;
 
         /// <summary>
         /// The lower end. Changing it clamps the value again (raising onValueChanged if that moves it).
@@ -87,7 +83,7 @@ namespace UnityEngine.UI
         public override string Describe()
         {
             CultureInfo c = CultureInfo.InvariantCulture;
-            return "value=" + m_Value.ToString("0.###", c) + " range=" + m_MinValue.ToString("0.###", c) + ".." + m_MaxValue.ToString("0.###", c) + InteractableSuffix();
+            return DescribeWith("value=" + m_Value.ToString("0.###", c) + " range=" + m_MinValue.ToString("0.###", c) + ".." + m_MaxValue.ToString("0.###", c));
         }
     }
 }

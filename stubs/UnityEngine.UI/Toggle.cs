@@ -15,11 +15,7 @@ namespace UnityEngine.UI
         [SerializeField] private bool m_IsOn;
         [SerializeField] private ToggleEvent m_OnValueChanged = new ToggleEvent();
 
-        public ToggleEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public ToggleEvent onValueChanged => m_OnValueChanged;
 
         /// <summary>
         /// The value; setting a different one raises onValueChanged with it.
@@ -45,6 +41,6 @@ namespace UnityEngine.UI
             }
         }
 
-        public override string Describe() => "isOn=" + (m_IsOn ? "true" : "false") + InteractableSuffix();
+        public override string Describe() => DescribeWith("isOn=" + (m_IsOn ? "true" : "false"));
     }
 }

@@ -3,6 +3,7 @@
 // type, hence the one internal marker.
 namespace UnityEngine.UIElements
 {
+    /// <summary>Marks the namespace so that importing it compiles; nothing uses it.</summary>
     internal static class NamespaceMarker
     {
     }
