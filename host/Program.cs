@@ -145,13 +145,13 @@ public static class Program
         List<GameObject> chain = new List<GameObject>();
         for (Transform t = _target ? _target.transform : null; t != null; t = t.parent) chain.Add(t.gameObject);
         PointerEventData data = new PointerEventData(EventSystem.current) { position = Input.mousePosition };
-        foreach (GameObject left in hovered.Except(chain).Where(o => o))
+        foreach (GameObject left in hovered.Except(chain))
         {
-            foreach (IPointerExitHandler handler in left.GetComponents<IPointerExitHandler>()) handler.OnPointerExit(data);
+            ExecuteEvents.Execute<IPointerExitHandler>(left, data, (h, d) => h.OnPointerExit((PointerEventData)d));
         }
         foreach (GameObject entered in chain.Except(hovered).Reverse())
         {
-            foreach (IPointerEnterHandler handler in entered.GetComponents<IPointerEnterHandler>()) handler.OnPointerEnter(data);
+            ExecuteEvents.Execute<IPointerEnterHandler>(entered, data, (h, d) => h.OnPointerEnter((PointerEventData)d));
         }
         hovered.Clear();
         hovered.AddRange(chain);

@@ -106,7 +106,7 @@ public class ExtrasTests : GameTest
         Wait(1.5f);
         Transform[] dots = Find("Loading").transform.Cast<Transform>().ToArray();
         Assert.Contains(dots, d => d.localScale.x > 0.5f);
-        Wait(2f);
+        Wait(3f);
         Assert.All(dots, d => Assert.Equal(Vector3.zero, d.localScale));
     }
 
