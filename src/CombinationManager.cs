@@ -20,38 +20,38 @@ public class CombinationManager : MonoBehaviour
     /// </summary>
     public void OnBlockPlaced(BuildingBlock _block, Vector2Int _gridPosition)
     {
-        foreach (BlockCombination _combination in availableCombinations)
+        foreach (BlockCombination combination in availableCombinations)
         {
-            if (_combination.hasBeenUnlocked)
+            if (combination.hasBeenUnlocked)
             {
                 continue;
             }
-            if (!_combination.blocks.Exists(_part => _part.saveID == _block.saveID))
+            if (!combination.blocks.Exists(part => part.saveID == _block.saveID))
             {
                 continue;
             }
 
             List<BuildingBlock> _placedParts = new List<BuildingBlock>();
-            foreach (BuildingBlock _part in _combination.blocks)
+            foreach (BuildingBlock part in combination.blocks)
             {
-                BuildingBlock _placedPart = Main.BuildingBlockPlacer.AllPlacedBlocks.Find(_placed =>
-                    _placed.saveID == _part.saveID
-                    && Mathf.Abs(_placed.GridPos.x - _gridPosition.x) <= maxDistance
-                    && Mathf.Abs(_placed.GridPos.y - _gridPosition.y) <= maxDistance);
+                BuildingBlock _placedPart = Main.BuildingBlockPlacer.AllPlacedBlocks.Find(placed =>
+                    placed.saveID == part.saveID
+                    && Mathf.Abs(placed.GridPos.x - _gridPosition.x) <= maxDistance
+                    && Mathf.Abs(placed.GridPos.y - _gridPosition.y) <= maxDistance);
                 if (_placedPart == null)
                 {
                     break;
                 }
                 _placedParts.Add(_placedPart);
             }
-            if (_placedParts.Count < _combination.blocks.Count)
+            if (_placedParts.Count < combination.blocks.Count)
             {
                 continue;
             }
 
-            _combination.hasBeenUnlocked = true;
+            combination.hasBeenUnlocked = true;
             Main.ShimmerAnimator.AnimateShimmer(_placedParts);
-            Main.BuildingBlockPicker.UnLockBuildingBlock(_combination.unlockedBlock);
+            Main.BuildingBlockPicker.UnLockBuildingBlock(combination.unlockedBlock);
             Main.ProgressManager.SaveProgress();
         }
     }

@@ -13,16 +13,16 @@ public class DisableLockedButtons : MonoBehaviour
     /// </summary>
     public void EnableFilteredButtons(CellTag _tag)
     {
-        foreach (BlockPickerButton _pickerButton in GetComponentsInChildren<BlockPickerButton>(true))
+        foreach (BlockPickerButton pickerButton in GetComponentsInChildren<BlockPickerButton>(true))
         {
-            if (_pickerButton.targetSelectMethod != BuildingBlockPicker.SelectMethod.SpecificBlock)
+            if (pickerButton.targetSelectMethod != BuildingBlockPicker.SelectMethod.SpecificBlock)
             {
                 continue;
             }
 
-            BuildingBlock _block = _pickerButton.block;
-            _pickerButton.gameObject.SetActive(_tag == CellTag.Empty || _block.categoryTags.Contains(_tag));
-            _pickerButton.GetComponent<Button>().interactable = _block.Unlocked;
+            BuildingBlock _block = pickerButton.block;
+            pickerButton.gameObject.SetActive(_tag == CellTag.Empty || _block.categoryTags.Contains(_tag));
+            pickerButton.GetComponent<Button>().interactable = _block.Unlocked;
         }
     }
 }

@@ -325,7 +325,7 @@ public class MenuGamepadNavigator : MonoBehaviour
             if (uiMenu.IsOpened && !isBlockPickerButtons)
             {
                 Button selectedButton = UIMenuItems[currentIndex].GetComponentInChildren<Button>();
-                if (selectedButton)
+                if (selectedButton && selectedButton.interactable)
                 {
                     if (debugPrints)
                     {

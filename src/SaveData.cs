@@ -15,13 +15,13 @@ public class SaveData
     /// </summary>
     public SaveData()
     {
-        foreach (BuildingBlock _block in Main.BuildingBlockPlacer.AllPlacedBlocks)
+        foreach (BuildingBlock block in Main.BuildingBlockPlacer.AllPlacedBlocks)
         {
             blocks.Add(new SavedBuildingBlock
             {
-                blockID = _block.saveID,
-                position = _block.transform.position,
-                flipped = _block.Flipped
+                blockID = block.saveID,
+                position = block.transform.position,
+                flipped = block.Flipped
             });
         }
         palette = Main.ColorManager.activePalette;

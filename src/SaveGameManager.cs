@@ -69,9 +69,9 @@ public class SaveGameManager : MonoBehaviour
     public void ApplyUndoSaveData(SaveData _saveData)
     {
         Main.BuildingBlockPlacer.ClearAllBlocks();
-        foreach (SavedBuildingBlock _savedBlock in _saveData.blocks)
+        foreach (SavedBuildingBlock savedBlock in _saveData.blocks)
         {
-            Main.BuildingBlockPlacer.RecreateSavedBlock(_savedBlock);
+            Main.BuildingBlockPlacer.RecreateSavedBlock(savedBlock);
         }
         Main.ColorManager.ApplySavePalette(_saveData.palette);
     }

@@ -42,7 +42,10 @@ public class Settings
     /// Seconds between two blocks of a replay.
     /// </summary>
     public float replaySpeed = 0.08f;
-    public float gamepadCursorSensitivity = 1f;
+    /// <summary>
+    /// The gamepad cursor's speed in pixels per second at full stick on a 2000-pixel-wide screen.
+    /// </summary>
+    public float gamepadCursorSensitivity = 400f;
     /// <summary>
     /// Mixer volumes in dB.
     /// </summary>

@@ -84,7 +84,7 @@ public class TutorialManager : MonoBehaviour
     private void ClosePopupDepthTutorial()
     {
         // Skips closing when a close is already running, since the two depth keys can both fire.
-        if (!depthSelectionPopup.IsClosing)
+        if (hasShownDepthTutorial && !depthSelectionPopup.IsClosing)
         {
             depthSelectionPopup.ClosePopUp();
         }
@@ -92,7 +92,7 @@ public class TutorialManager : MonoBehaviour
 
     private void ClosePopupHideUITutorial()
     {
-        if (!hideUIPopup.IsClosing)
+        if (hasShownHideUITutorial && !hideUIPopup.IsClosing)
         {
             hideUIPopup.ClosePopUp();
         }

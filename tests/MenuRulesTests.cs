@@ -125,10 +125,11 @@ public class MenuRulesTests : GameTest
     }
 
     [Fact]
-    public void PickerGridStopsAtTheFirstCell()
+    public void PickerGridStopsAtTheFirstCellAndThePadPicksNoLockedBlock()
     {
         Run("scheme Gamepad");
         Play();
+        Main.BuildingBlockPicker.BuildingBlocks.First(b => b.name == "Lantern").unlockState = BuildingBlock.UnlockState.Locked;
         for (int i = 0; i < 4; i++) Press("DirectionalInputUI", "1 0");
         Press("OpenPickerWindow");
         Wait(1f);
@@ -136,6 +137,11 @@ public class MenuRulesTests : GameTest
         Press("DirectionalInputUI", "-1 0");
         Wait(0.1f);
         Assert.Equal("Pick Crate", EventSystem.current.currentSelectedGameObject.name);
+        Press("DirectionalInputUI", "1 0");
+        Press("PrimaryAction");
+        Wait(0.1f);
+        Assert.True(Main.UIManager.BlockPickerWindowOpen);
+        Assert.NotEqual("Lantern(Clone)", Preview.name);
         Assert.DoesNotContain(logs, l => l.StartsWith("Exception"));
     }
 }

@@ -24,14 +24,14 @@ public class MenuTests : GameTest
     {
         Wait(5f);
         Run("click Settings");
-        foreach (string command in new[] { "CameraSpeed 12", "ZoomSpeed 2", "ReplaySpeed 0.2", "MusicVolume 0.1", "CursorSensitivity 2",
+        foreach (string command in new[] { "CameraSpeed 12", "ZoomSpeed 2", "ReplaySpeed 0.2", "MusicVolume 0.1", "CursorSensitivity 500",
                      "LimitedBlockSet 1", "DragCamera 1", "Fullscreen 0", "Pixelation 0", "Language Deutsch" })
         {
             Run("set " + command);
         }
         Assert.Equal((12f, 2f, 0.2f), (Main.CameraController.moveSpeed, Main.CameraController.zoomSpeed, Find<ReplayManager>("Game Managers").interval));
         Assert.Equal(-20f, MixerVolume("volumeMusic"), 3);
-        Assert.Equal(1.92f, Find<VirtualMouseInput>("Virtual Mouse").cursorSpeed, 3);
+        Assert.Equal(480f, Find<VirtualMouseInput>("Virtual Mouse").cursorSpeed, 3);
         Assert.True(Main.BuildingBlockPicker.LimitBlockSet && Settings.CurrentSettings.canDragCamera && !Screen.fullScreen);
         Assert.Equal("de", LocalizationSettings.SelectedLocale.Identifier.Code);
         Assert.False(Main.SettingsManager.rendererData.rendererFeatures.Single(f => f.name == "PixelateLayer").isActive);
@@ -121,7 +121,11 @@ public class MenuTests : GameTest
         Run("scheme Gamepad");
         Assert.True(Find<VirtualMouseInput>("Virtual Mouse").enabled);
         Assert.Equal(new Vector3(960f, 540f, 0f), Input.mousePosition);
-        Wait(5f);
+        Run("press DirectionalInputCursor 1 0");
+        Wait(1f);
+        Run("release DirectionalInputCursor");
+        Assert.Equal(1344f, Input.mousePosition.x, 0);
+        Wait(4f);
         Press("DirectionalInputUI", "0 -1");
         Press("PrimaryAction");
         Wait(1f);
@@ -161,9 +165,11 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void TutorialsPopUpAfterFivePreviewsAndAfterAMinuteOfPlay()
+    public void TutorialsPopUpAfterFivePreviewsAndAfterAMinuteOfPlayEvenIfClosedBefore()
     {
         Play();
+        Press("ManualDepthSelect", "1");
+        Wait(0.5f);
         for (int i = 0; i < 3; i++) Press("SecondaryAction");
         Assert.False(Find("Depth Tutorial").activeSelf);
         Press("SecondaryAction");
@@ -180,6 +186,9 @@ public class MenuTests : GameTest
         File.WriteAllText(path, JsonUtility.ToJson(progress));
         Load();
         Play();
+        Press("HideUI");
+        Press("HideUI");
+        Wait(1f);
         Press("SecondaryAction");
         Assert.True(Find("Hide UI Tutorial").activeSelf);
         Assert.Equal(1, JsonUtility.FromJson<SavedProgress>(File.ReadAllText(path)).hasShownHideUITutorial);
