@@ -157,9 +157,17 @@ public static class Program
         hovered.AddRange(chain);
     }
 
+    /// <summary>
+    /// Clicks _target where a pointer could land on it: active, and scaled to 0 neither itself nor
+    /// through a parent. A button that is not interactable takes the click and does nothing.
+    /// </summary>
     public static void Click(GameObject _target)
     {
         Button button = _target.GetComponent<Button>() ?? throw new CommandException($"'{_target.name}' is no button");
+        for (Transform t = _target.transform; t != null; t = t.parent)
+        {
+            if (!t.gameObject.activeSelf || t.localScale.x == 0f || t.localScale.y == 0f) throw new CommandException($"no pointer can reach '{_target.name}'");
+        }
         Hover(_target);
         if (button.interactable && button.isActiveAndEnabled) button.onClick.Invoke();
         Hover(null);

@@ -59,7 +59,7 @@ public class BuildingRulesTests : GameTest
     public void SmallerBlocksSnapToFinerSubdivisions(string _block, float _x)
     {
         Play();
-        Run("click Pick " + _block);
+        Pick(_block);
         PointAt(10.85f, 5.5f);
         Assert.Equal(_x, Preview.transform.position.x, 4);
     }
@@ -81,7 +81,7 @@ public class BuildingRulesTests : GameTest
     public void LanternDepthStartsOnTheWallAndStepsAreClampedToThePadding()
     {
         Play();
-        Run("click Pick Lantern");
+        Pick("Lantern");
         PointAt(10f, 5f);
         Assert.Equal(2f, Preview.transform.position.z, 4);
         for (int i = 0; i < 8; i++)
@@ -102,7 +102,7 @@ public class BuildingRulesTests : GameTest
         GameObject ledge = new GameObject("Ledge") { layer = GameScene.DepthColliderLayer };
         ledge.transform.position = new Vector3(20f, 10f, 1.25f);
         ledge.AddComponent<BoxCollider>().size = new Vector3(40f, 20f, 0.5f);
-        Run("click Pick Lantern");
+        Pick("Lantern");
         PointAt(10f, 5f);
         List<float> depths = new List<float>();
         for (int i = 0; i < 4; i++)
@@ -122,7 +122,7 @@ public class BuildingRulesTests : GameTest
     {
         Play();
         Prefab("Crate").soundIntensity = _intensity;
-        Run("click Pick Crate");
+        Pick("Crate");
         PointAt(10f, 5f);
         Press("PrimaryAction");
         int shakingFrames = 0;

@@ -84,7 +84,7 @@ public class BuildingTests : GameTest
     public void ClickPlacesACopyAtTheSnappedCellWithEffectsAndAnUndoStep()
     {
         Play();
-        Run("click Pick House");
+        Pick("House");
         PointAt(10.8f, 5.7f);
         Press("PrimaryAction");
         Wait(0.1f);
@@ -103,7 +103,7 @@ public class BuildingTests : GameTest
     {
         Play();
         for (int i = 0; i < 4; i++) Press("SecondaryAction");
-        Run("click Pick House");
+        Pick("House");
         PointAt(10f, 5f);
         Assert.True(Find("Depth Tutorial").activeSelf);
         Press("ManualDepthSelect", "1");
@@ -116,7 +116,7 @@ public class BuildingTests : GameTest
     public void FlipMirrorsThePreviewAndThePlacedCopy()
     {
         Play();
-        Run("click Pick Tree");
+        Pick("Tree");
         Press("FlipBlock");
         Wait(0.1f);
         Assert.True(Find("Flip Icon").activeSelf);
@@ -148,7 +148,7 @@ public class BuildingTests : GameTest
     {
         Play();
         BuildingBlock tower = Place("Tower", 10, 5);
-        Run("click Pick Crate");
+        Pick("Crate");
         Press("Eyedropper");
         PointAt(10.5f, 6.5f);
         Assert.Equal("Eyedropper Focus", tower.GetComponentInChildren<MeshRenderer>().sharedMaterials[0].name);

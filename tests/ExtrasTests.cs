@@ -135,7 +135,7 @@ public class ExtrasTests : GameTest
     }
 
     [Fact]
-    public void GalleryNextMovesTheGridOneStepUpToItsLimit()
+    public void GalleryNextMovesTheGridOneStepUpToItsLimitAndReopeningResetsIt()
     {
         Wait(5f);
         OpenGallery();
@@ -146,6 +146,10 @@ public class ExtrasTests : GameTest
         Run("click Gallery Next");
         Wait(1f);
         Assert.Equal(100f, grid.anchoredPosition.x, 3);
+        Run("click Gallery Back");
+        Wait(1f);
+        OpenGallery();
+        Assert.Equal(0f, grid.anchoredPosition.x, 3);
     }
 
     [Fact]

@@ -82,12 +82,26 @@ public abstract class GameTest : IDisposable
     }
 
     /// <summary>
-    /// Picks the block with its button in the picker window, then places it with its first cell
-    /// on the cell (_x, _y) and waits for the camera shake to settle.
+    /// Opens the picker window with a right click on the block's first category, then picks the
+    /// block with its button there.
+    /// </summary>
+    protected static void Pick(string _block)
+    {
+        string category = Find<BlockPickerButton>("Pick " + _block).block.categoryTags[0].ToString();
+        Run("hover " + category);
+        Press("SecondaryAction");
+        Run("unhover " + category);
+        Wait(0.5f);
+        Run("click Pick " + _block);
+    }
+
+    /// <summary>
+    /// Picks the block in the picker window, then places it with its first cell on the cell
+    /// (_x, _y) and waits for the camera shake to settle.
     /// </summary>
     protected static BuildingBlock Place(string _block, float _x, float _y)
     {
-        Run("click Pick " + _block);
+        Pick(_block);
         PointAt(_x + 0.5f, _y + 0.5f);
         Press("PrimaryAction");
         Wait(1f);

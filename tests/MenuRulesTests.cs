@@ -34,6 +34,7 @@ public class MenuRulesTests : GameTest
         Wait(5f);
         Assert.Equal(1f, Find<Slider>(_slider).value);
         Run("click Settings");
+        Wait(1f);
         Assert.Equal(0.1f, Find<Slider>(_slider).value, 4);
     }
 

@@ -40,6 +40,7 @@ public class MenuTests : GameTest
         Load();
         Wait(5f);
         Run("click Settings");
+        Wait(1f);
         Assert.Equal((12f, 0.1f, 1), (Find<Slider>("CameraSpeed").value, Find<Slider>("MusicVolume").value, Find<TMP_Dropdown>("Language").value));
         Assert.Equal(-20f, MixerVolume("volumeMusic"), 3);
     }
@@ -51,6 +52,7 @@ public class MenuTests : GameTest
         Run("click Settings");
         Run("set Resolution 1280x720");
         Assert.Equal((1280, 720), (Screen.width, Screen.height));
+        Wait(1f);
         Run("click Confirm Resolution");
         Wait(11f);
         Assert.Equal(1280, Screen.width);
@@ -76,6 +78,7 @@ public class MenuTests : GameTest
         Run("set Pixelation 0");
         Settings.CurrentSettings.targetFrameRate = 30;
         PlayerPrefs.SetInt("Other", 1);
+        Wait(1.5f);
         Run("click Reset Settings");
         Assert.False(PlayerPrefs.HasKey("Other"));
         Assert.Equal(JsonUtility.ToJson(new Settings()), JsonUtility.ToJson(Settings.CurrentSettings));
@@ -130,6 +133,7 @@ public class MenuTests : GameTest
         Press("PrimaryAction");
         Wait(1f);
         Assert.True(Find<UIMenu>("Unlockables Gallery").IsOpened);
+        Assert.Equal(0f, ((RectTransform)Find("Gallery Grid").transform).anchoredPosition.x);
         Press("Cancel");
         Wait(1f);
         Press("PrimaryAction");

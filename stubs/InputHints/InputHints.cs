@@ -1,5 +1,5 @@
 // Stand-in for noio's InputHints package (not on this machine), which shows button glyphs for the
-// device last used: here it remembers the device whose glyphs to show (UsedDevice); nothing is drawn.
+// device last used: here it remembers the device whose glyphs to show; nothing is drawn.
 using UnityEngine;
 using UnityEngine.InputSystem;
 
@@ -13,9 +13,6 @@ namespace games.noio.InputHints
         {
             Engine.Resetting += () => s_UsedDevice = null;
         }
-
-        /// <summary>The device whose glyphs the hints show (null until one is set).</summary>
-        public static InputDevice UsedDevice => s_UsedDevice;
 
         /// <summary>Remembers the device whose glyphs to show.</summary>
         public static void SetUsedDevice(InputDevice device)

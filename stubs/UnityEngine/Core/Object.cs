@@ -18,8 +18,6 @@ namespace UnityEngine
 
         public HideFlags hideFlags { get; set; }
 
-        public int GetInstanceID() => instanceId;
-
         public static implicit operator bool(Object _object) => !(_object is null) && !_object.destroyed;
 
         public static bool operator ==(Object _a, Object _b)
