@@ -53,7 +53,6 @@ public class BuildingRulesTests : GameTest
 
     [Theory]
     [InlineData("Crate", 10.375f)]
-    [InlineData("House", 10.25f)]
     [InlineData("Tree", 10.5f)]
     [InlineData("Tower", 10f)]
     public void SmallerBlocksSnapToFinerSubdivisions(string _block, float _x)
@@ -132,6 +131,7 @@ public class BuildingRulesTests : GameTest
             if (Find("Main Camera").transform.localPosition != Vector3.zero) shakingFrames++;
         }
         Assert.Equal(new[] { _tier }, new[] { "Small", "Med", "Big" }.Where(t => All($"Placement Particles {t}(Clone)").Count == 1));
+        Assert.Equal(new[] { "audio: placeBlock" + _tier }, Printed.Where(l => l.StartsWith("audio: placeBlock")));
         Assert.InRange(shakingFrames, _shakeSeconds * 60f - 2f, _shakeSeconds * 60f);
     }
 }

@@ -92,6 +92,7 @@ public class BuildingTests : GameTest
         Assert.Equal(new Vector3(10.25f, 5.25f, 0f), placed.transform.position);
         Assert.NotEqual(Vector3.zero, Find("Main Camera").transform.localPosition);
         Assert.Single(All("Placement Particles Med(Clone)"));
+        Assert.Contains("audio: placeBlockMed", Printed);
         Assert.Equal(8, All("HighlightedLine").Count(l => l.GetComponent<LineRenderer>().enabled));
         Press("Undo");
         Wait(0.1f);
@@ -133,6 +134,7 @@ public class BuildingTests : GameTest
         BuildingBlock house = Place("House", 10, 5);
         Press("DestroyMode");
         PointAt(10.5f, 6.5f);
+        Assert.Equal("Cursor Destruction", Cursor.texture.name);
         Assert.Equal("Not Placeable", house.GetComponentInChildren<MeshRenderer>().sharedMaterials[0].name);
         Press("PrimaryAction");
         Wait(0.1f);
@@ -151,6 +153,7 @@ public class BuildingTests : GameTest
         Pick("Crate");
         Press("Eyedropper");
         PointAt(10.5f, 6.5f);
+        Assert.Equal("Cursor Eyedropper", Cursor.texture.name);
         Assert.Equal("Eyedropper Focus", tower.GetComponentInChildren<MeshRenderer>().sharedMaterials[0].name);
         Press("PrimaryAction");
         Wait(0.1f);

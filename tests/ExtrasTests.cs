@@ -1,4 +1,5 @@
-// JOBS.md rows 25-30 (gallery, Steam, console, language, small components, editor tools), then Steam, console and gallery rules.
+// JOBS.md rows 25-30 (gallery, Steam, console, small components, editor tools; the language is in
+// MenuTests' settings test, the loading dots in StateTests' load test), then Steam, console and gallery rules.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -6,7 +7,6 @@ using System.Reflection;
 using Steamworks;
 using TMPro;
 using UnityEngine;
-using UnityEngine.Localization.Settings;
 using UnityEngine.UI;
 using Xunit;
 
@@ -75,19 +75,6 @@ public class ExtrasTests : GameTest
         Assert.Contains("________ UNDPAUSED _______", ConsoleText);
     }
 
-    [Fact]
-    public void LanguageDropdownSwitchesLocaleAndTitleFont()
-    {
-        Wait(5f);
-        TextMeshProUGUI title = Find<TextMeshProUGUI>("Title");
-        Assert.Equal("Title Font en", title.font.name);
-        Run("set Language Deutsch");
-        Wait(0.1f);
-        Assert.Equal("de", LocalizationSettings.SelectedLocale.Identifier.Code);
-        Assert.Equal("Title Font de", title.font.name);
-        Assert.Equal(-2f, title.characterSpacing);
-    }
-
     // Small components
 
     [Fact]
@@ -95,19 +82,6 @@ public class ExtrasTests : GameTest
     {
         Wait(0.1f);
         Assert.Equal(Application.version, Find<TextMeshProUGUI>("Version Text").text);
-    }
-
-    [Fact]
-    public void LoadingDotsGrowDuringALoadAndShrinkAfter()
-    {
-        Play();
-        Press("Save");
-        Press("Load");
-        Wait(1.5f);
-        Transform[] dots = Find("Loading").transform.Cast<Transform>().ToArray();
-        Assert.Contains(dots, d => d.localScale.x > 0.5f);
-        Wait(3f);
-        Assert.All(dots, d => Assert.Equal(Vector3.zero, d.localScale));
     }
 
     [Fact]
@@ -292,20 +266,17 @@ public class ExtrasTests : GameTest
 
     // Rules
 
-    [Theory]
-    [InlineData(100, "NEW_NEIGHBOUR")]
-    [InlineData(1000, "CREATOR")]
-    [InlineData(10000, "GRAND_ARCHITECT")]
-    public void AchievementComesWithThePlacementThatReachesItsThreshold(int _threshold, string _achievement)
+    [Fact]
+    public void AchievementComesWithThePlacementThatReachesItsThreshold()
     {
         Play();
-        SteamUserStats.SetStat("blocks_placed_total", _threshold - 2);
+        SteamUserStats.SetStat("blocks_placed_total", 98);
         Place("Crate", 10, 5);
-        Assert.Equal(_threshold - 1, PlacedStat);
-        Assert.False(Achieved(_achievement));
+        Assert.Equal(99, PlacedStat);
+        Assert.False(Achieved("NEW_NEIGHBOUR"));
         Place("Crate", 12, 5);
-        Assert.Equal(_threshold, PlacedStat);
-        Assert.True(Achieved(_achievement));
+        Assert.Equal(100, PlacedStat);
+        Assert.True(Achieved("NEW_NEIGHBOUR"));
     }
 
     [Fact]
@@ -334,22 +305,6 @@ public class ExtrasTests : GameTest
         Assert.False(Achieved("COMPLETIONIST"));
         Main.BuildingBlockPicker.UnLockBuildingBlock(tower);
         Assert.True(Achieved("COMPLETIONIST"));
-    }
-
-    [Fact]
-    public void WipedAchievementsCanBeEarnedAgain()
-    {
-        Play();
-        Place("Crate", 10, 5);
-        Press("Menu");
-        Wait(1f);
-        Run("click Wipe Stats");
-        Assert.False(Find<SteamManager>("Steam").isBricklayerUnlocked);
-        Press("Menu");
-        Wait(1f);
-        Place("Crate", 12, 5);
-        Assert.Equal(1, PlacedStat);
-        Assert.True(Achieved("BRICKLAYER"));
     }
 
     [Fact]

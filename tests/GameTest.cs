@@ -14,11 +14,13 @@ public abstract class GameTest : IDisposable
 {
     protected readonly string dataFolder = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
     protected readonly List<string> logs = new List<string>();
+    private readonly StringWriter printed = new StringWriter();
 
     protected GameTest()
     {
         Environment.SetEnvironmentVariable("GAME_DATA_DIR", dataFolder);
         Application.logMessageReceived += Record;
+        Engine.Output = printed;
         Load();
     }
 
@@ -66,6 +68,11 @@ public abstract class GameTest : IDisposable
     protected static GameObject Find(string _name) => Program.Find(_name);
 
     protected static T Find<T>(string _name) => Find(_name).GetComponent<T>();
+
+    /// <summary>
+    /// The lines the stand-ins printed so far, such as "audio: placeBlockMed".
+    /// </summary>
+    protected string[] Printed => printed.ToString().Split('\n');
 
     /// <summary>
     /// Moves the mouse to the screen pixel over the world point (_x, _y) on the building plane.

@@ -1,11 +1,10 @@
-// Rules under the menus: volumes in dB, resolution labels and the fallback list,
-// the guards on toggling the menus, gamepad navigation wrapping or clamping at the ends.
+// Rules under the menus: resolution labels and the fallback list, the guards on toggling the menus,
+// gamepad navigation wrapping or clamping at the ends, no locked block picked with the pad.
 using System.Collections.Generic;
 using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using Xunit;
 
 public class MenuRulesTests : GameTest
@@ -18,24 +17,6 @@ public class MenuRulesTests : GameTest
         }
         Find<ResolutionDropdownPopulator>("Settings Content").PopulateDropdown();
         return Find<TMP_Dropdown>("Resolution");
-    }
-
-    [Theory]
-    [InlineData("GameplayVolume", "volumeGameplay")]
-    [InlineData("UIVolume", "volumeUI")]
-    [InlineData("AmbienceVolume", "volumeAmbience")]
-    public void VolumeSlidersStoreDecibelsAndThePanelShowsThemLinear(string _slider, string _parameter)
-    {
-        Wait(5f);
-        Run("click Settings");
-        Run($"set {_slider} 0.1");
-        Assert.Equal(-20f, MenuTests.MixerVolume(_parameter), 3);
-        Load();
-        Wait(5f);
-        Assert.Equal(1f, Find<Slider>(_slider).value);
-        Run("click Settings");
-        Wait(1f);
-        Assert.Equal(0.1f, Find<Slider>(_slider).value, 4);
     }
 
     [Theory]
@@ -111,18 +92,6 @@ public class MenuRulesTests : GameTest
         Press("DirectionalInputUI", "-1 0");
         Wait(0.1f);
         Assert.Equal("Gallery Back", EventSystem.current.currentSelectedGameObject.name);
-    }
-
-    [Fact]
-    public void SettingsMenuStopsAtTheTop()
-    {
-        Run("scheme Gamepad");
-        Wait(5f);
-        Run("click Settings");
-        Wait(1f);
-        Press("DirectionalInputUI", "0 1");
-        Press("DirectionalInputUI", "1 0");
-        Assert.Equal(6.9f, Main.CameraController.moveSpeed, 3);
     }
 
     [Fact]

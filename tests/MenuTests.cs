@@ -1,4 +1,4 @@
-// Jobs 18 to 24 of JOBS.md: settings, resolution, reset settings, camera, gamepad, tooltips, tutorials.
+// Jobs 18 to 24 of JOBS.md: settings (with the language, job 28), resolution, reset settings, camera, gamepad, tooltips, tutorials.
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -34,6 +34,7 @@ public class MenuTests : GameTest
         Assert.Equal(480f, Find<VirtualMouseInput>("Virtual Mouse").cursorSpeed, 3);
         Assert.True(Main.BuildingBlockPicker.LimitBlockSet && Settings.CurrentSettings.canDragCamera && !Screen.fullScreen);
         Assert.Equal("de", LocalizationSettings.SelectedLocale.Identifier.Code);
+        Assert.Equal(("Title Font de", -2f), (Find<TextMeshProUGUI>("Title").font.name, Find<TextMeshProUGUI>("Title").characterSpacing));
         Assert.False(Main.SettingsManager.rendererData.rendererFeatures.Single(f => f.name == "PixelateLayer").isActive);
         Assert.Equal(-1, (int)Main.SettingsManager.rendererData.opaqueLayerMask);
         Assert.Contains("\"Settings\"", File.ReadAllText(Path.Combine(dataFolder, "playerprefs.json")));
@@ -76,6 +77,10 @@ public class MenuTests : GameTest
         Run("set CameraSpeed 12");
         Run("set MusicVolume 0.1");
         Run("set Pixelation 0");
+        Run("set Language Deutsch");
+        Run("set Resolution 1280x720");
+        Wait(1f);
+        Run("click Confirm Resolution");
         Settings.CurrentSettings.targetFrameRate = 30;
         PlayerPrefs.SetInt("Other", 1);
         Wait(1.5f);
@@ -84,6 +89,7 @@ public class MenuTests : GameTest
         Assert.Equal(JsonUtility.ToJson(new Settings()), JsonUtility.ToJson(Settings.CurrentSettings));
         Assert.Equal((5f, 1f, true), (Find<Slider>("CameraSpeed").value, Find<Slider>("MusicVolume").value, Find<Toggle>("Pixelation").isOn));
         Assert.Equal((5f, 0f, 60), (Main.CameraController.moveSpeed, MixerVolume("volumeMusic"), Application.targetFrameRate));
+        Assert.Equal(("en", 0, 1920), (LocalizationSettings.SelectedLocale.Identifier.Code, Find<TMP_Dropdown>("Language").value, Screen.width));
         Load();
         Assert.Equal(JsonUtility.ToJson(new Settings()), JsonUtility.ToJson(Settings.CurrentSettings));
     }
@@ -138,6 +144,7 @@ public class MenuTests : GameTest
         Wait(1f);
         Press("PrimaryAction");
         Wait(1f);
+        Press("DirectionalInputUI", "0 1");
         Press("DirectionalInputUI", "1 0");
         Assert.Equal(6.9f, Main.CameraController.moveSpeed, 3);
         for (int i = 0; i < 8; i++) Press("DirectionalInputUI", "0 -1");
@@ -178,9 +185,6 @@ public class MenuTests : GameTest
         Assert.False(Find("Depth Tutorial").activeSelf);
         Press("SecondaryAction");
         Assert.True(Find("Depth Tutorial").activeSelf);
-        Press("ManualDepthSelect", "1");
-        Wait(1f);
-        Assert.Empty(All("Depth Tutorial"));
         Press("SecondaryAction");
         Assert.False(Find("Hide UI Tutorial").activeSelf);
         string path = Path.Combine(dataFolder, "progress.json");

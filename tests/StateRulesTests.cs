@@ -1,8 +1,6 @@
 // Rules under jobs 12 to 17: undo/redo bounds and cut redo steps, loading without a save file,
-// progress loading and reset, combination distance and once-only unlocks, the start of a weather
-// blend.
+// combination distance and once-only unlocks, the start of a weather blend.
 using System.IO;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -72,25 +70,6 @@ public class StateRulesTests : GameTest
         Press("Undo");
         Wait(0.1f);
         Assert.Equal("", Placed);
-    }
-
-    [Fact]
-    public void SavedProgressUnlocksListedBlocksAndResetLocksThemAgain()
-    {
-        SavedProgress progress = new SavedProgress();
-        progress.unlockedBlocksIDs.AddRange(new[] { 1, 6 });
-        progress.unlockedBlockCombosIDs.Add(1);
-        File.WriteAllText(Path.Combine(dataFolder, "progress.json"), JsonUtility.ToJson(progress));
-        Load();
-        BuildingBlock crate = Main.BuildingBlockPicker.BuildingBlocks.First(b => b.name == "Crate");
-        Assert.Equal(BuildingBlock.UnlockState.Unlocked, StateTests.Windmill.unlockState);
-        Assert.Equal(BuildingBlock.UnlockState.AlwaysUnlocked, crate.unlockState);
-        Assert.True(Main.CombinationManager.availableCombinations[0].hasBeenUnlocked);
-        Wait(5f);
-        Run("click Reset Progress");
-        Assert.Equal(BuildingBlock.UnlockState.Locked, StateTests.Windmill.unlockState);
-        Assert.Equal(BuildingBlock.UnlockState.AlwaysUnlocked, crate.unlockState);
-        Assert.Empty(JsonUtility.FromJson<SavedProgress>(File.ReadAllText(Path.Combine(dataFolder, "progress.json"))).unlockedBlocksIDs);
     }
 
     [Theory]

@@ -65,20 +65,29 @@ public class StateTests : GameTest
     }
 
     [Fact]
-    public void LoadBringsBackTheSavedGameAfterTheFade()
+    public void LoadBringsBackTheSavedGameAfterTheFadeAndUndoStartsThere()
     {
         Play();
+        Press("FlipBlock");
         Place("House", 10, 5);
         Press("Save");
         Assert.True(File.Exists(Path.Combine(dataFolder, "save.json")));
         Place("Tree", 20, 5);
+        Place("Crate", 30, 5);
         Run("click Night");
         Press("Load");
-        Wait(4f);
+        Wait(1.5f);
+        Transform[] dots = Find("Loading").transform.Cast<Transform>().ToArray();
+        Assert.Contains(dots, d => d.localScale.x > 0.5f);
+        Wait(3f);
+        Assert.All(dots, d => Assert.Equal(Vector3.zero, d.localScale));
         Assert.Equal("House", Placed);
+        Assert.True(Main.BuildingBlockPlacer.AllPlacedBlocks[0].Flipped);
         Assert.Equal(new Vector2Int(10, 5), Main.BuildingBlockPlacer.AllPlacedBlocks[0].GridPos);
         Assert.Equal(ColorManager.SavePalette.Sun, Main.ColorManager.activePalette);
         Assert.Equal(1.2f, Main.Light.intensity, 3);
+        Place("Crate", 30, 5);
+        Press("Undo");
         Press("Undo");
         Wait(0.1f);
         Assert.Equal("House", Placed);
@@ -94,6 +103,7 @@ public class StateTests : GameTest
         Assert.NotNull(Find("Block Unlocked PopUp(Clone)"));
         Assert.Equal("Windmill Preview", Find<UnityEngine.UI.Image>("Block Preview").sprite.texture.name);
         Assert.Contains("Log: Starting Shimmer Animation", logs);
+        Assert.Contains("audio: unlockSpinner", Printed);
         SavedProgress saved = JsonUtility.FromJson<SavedProgress>(File.ReadAllText(Path.Combine(dataFolder, "progress.json")));
         Assert.Equal(new[] { 6 }, saved.unlockedBlocksIDs);
         Assert.Equal(new[] { 1 }, saved.unlockedBlockCombosIDs);
@@ -133,6 +143,7 @@ public class StateTests : GameTest
         Transform[] graphics = Main.BuildingBlockPlacer.AllPlacedBlocks.Select(b => b.transform.GetChild(0)).ToArray();
         Assert.True(graphics[0].localScale.x > 0f);
         Assert.Equal(Vector3.zero, graphics[2].localScale);
+        Assert.Single(Printed, "audio: replayPlop");
         Assert.True(Find("Stop Replay").activeSelf);
         Run("click Stop Replay");
         Wait(0.5f);

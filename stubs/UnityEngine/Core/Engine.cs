@@ -2,7 +2,7 @@
 // engine. It keeps the scene's objects in creation order, loads a scene built in code, sends the
 // messages (Awake, OnEnable, Start, Update, OnDisable, OnDestroy) as the engine does, steps frames
 // (coroutines, Invoke timers, tweens through the Frame event, end-of-frame destruction) and writes
-// every printed line to the real standard output.
+// every printed line to one writer, the real standard output unless a test replaces it.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,7 +20,6 @@ namespace UnityEngine
         private static readonly List<Coroutine> coroutines = new List<Coroutine>();
         private static readonly List<(MonoBehaviour owner, string method, float time)> invokes = new List<(MonoBehaviour, string, float)>();
         private static readonly Dictionary<(Type, string), MethodInfo> messageCache = new Dictionary<(Type, string), MethodInfo>();
-        private static readonly Stream standardOutput = Console.OpenStandardOutput();
         private static int lastInstanceId;
         private static bool loading;
 
@@ -42,14 +41,15 @@ namespace UnityEngine
         internal static int NextInstanceId() => ++lastInstanceId;
 
         /// <summary>
-        /// Writes one line to the process's standard output, whatever Console.Out points at.
+        /// Where every printed line goes: the process's standard output, whatever Console.Out points
+        /// at; a test may put its own writer here to read the lines.
         /// </summary>
-        public static void Print(string _line)
-        {
-            byte[] bytes = System.Text.Encoding.UTF8.GetBytes(_line + "\n");
-            standardOutput.Write(bytes, 0, bytes.Length);
-            standardOutput.Flush();
-        }
+        public static TextWriter Output = new StreamWriter(Console.OpenStandardOutput()) { AutoFlush = true, NewLine = "\n" };
+
+        /// <summary>
+        /// Writes one line to Output.
+        /// </summary>
+        public static void Print(string _line) => Output.WriteLine(_line);
 
         /// <summary>
         /// A fresh engine: the scene unloads as the engine unloads one (OnDisable, OnDestroy), the
