@@ -58,9 +58,8 @@ public class BlockUnlockSpinnerUI : MonoBehaviour
     private void Animate()
     {
         glareAnimationParent.SetActive(true);
-        // Relative mode adds the target to the current Y, so the hover moves by the current Y plus
-        // hoverOffset, not by hoverOffset alone.
-        hoverTween = hoverParent.DOAnchorPosY(hoverParent.anchoredPosition.y + hoverOffset, hoverLoopDuration)
+        // Relative mode adds the target to the current Y, so the hover moves by hoverOffset.
+        hoverTween = hoverParent.DOAnchorPosY(hoverOffset, hoverLoopDuration)
             .SetLoops(100, LoopType.Yoyo).SetEase(Ease.InOutQuad)
             .SetRelative(true);
 
@@ -68,11 +67,11 @@ public class BlockUnlockSpinnerUI : MonoBehaviour
 
         animationSequence = DOTween.Sequence();
         rectTransform.localScale = Vector3.zero;
-        // Starts wound by numberOfSpins full turns; FastBeyond360 rotating back to 0 then plays
-        // all of them, e.g. 1 spin gives 360 degrees.
+        // Starts wound by numberOfSpins turns; whole turns read back as 0 degrees, so the relative
+        // FastBeyond360 rotation unwinds all of them, e.g. 1 spin gives 360 degrees.
         rectTransform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 360f * numberOfSpins));
         animationSequence.Append(rectTransform.DOScale(1f, animateInDuration).SetEase(scaleEase)).
-            Join(rectTransform.DORotate(new Vector3(0f, 0f, 0), animateInDuration, RotateMode.FastBeyond360).SetEase(
+            Join(rectTransform.DORotate(new Vector3(0f, 0f, -360f * numberOfSpins), animateInDuration, RotateMode.FastBeyond360).SetRelative(true).SetEase(
                 ease: Ease.OutElastic,
                 amplitude: rotationEaseAmplitude,
                 period: rotationEasePeriod

@@ -297,8 +297,9 @@ public class InputManager : MonoBehaviour
     {
         directionalInputUI = context.ReadValue<Vector2>();
         
-        // The first press fires at once and starts the repeat delay that Update measures.
-        if (context.performed)
+        // The first press fires at once and starts the repeat delay that Update measures; the value
+        // changes of a held stick only update the direction.
+        if (context.started)
         {
             OnDirectionalInputUIDown.Invoke();
             directionInputUIStartTime = Time.time;

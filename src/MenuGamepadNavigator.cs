@@ -291,8 +291,12 @@ public class MenuGamepadNavigator : MonoBehaviour
 
     private void OnOpenPickerWindow(InputAction.CallbackContext context)
     {
-        // The picker opener is looked up before the menu-open check, so currentIndex must be valid
-        // whenever this action fires.
+        // Nothing is selected yet, so there is no item to open a picker for.
+        if (currentIndex < 0)
+        {
+            return;
+        }
+
         var pickerOpener = UIMenuItems[currentIndex].GetComponentInChildren<OpenPickerWindowOnRightClick>();
 
         if (isBlockPickerButtons && uiMenu.IsOpened && pickerOpener != null)
@@ -322,7 +326,7 @@ public class MenuGamepadNavigator : MonoBehaviour
         if (Main.InputManager.CurrentInput == InputManager.InputMethod.Gamepad)
         {
             // Block picker buttons are skipped here because selecting one already clicks it.
-            if (uiMenu.IsOpened && !isBlockPickerButtons)
+            if (uiMenu.IsOpened && !isBlockPickerButtons && currentIndex >= 0)
             {
                 Button selectedButton = UIMenuItems[currentIndex].GetComponentInChildren<Button>();
                 if (selectedButton && selectedButton.interactable)
@@ -407,8 +411,9 @@ public class MenuGamepadNavigator : MonoBehaviour
 
         if (isBlockPickerGrid && Main.InputManager.CurrentInput == InputManager.InputMethod.Gamepad)
         {
-            // Gamepad reopen moves back one so the next step lands on the previous cell.
-            currentIndex--;
+            // Gamepad reopen moves back one so the next step lands on the previous cell; with
+            // nothing selected it stays at -1.
+            currentIndex = Mathf.Max(currentIndex - 1, -1);
         }
 
         if (isBlockPickerGrid && Main.InputManager.CurrentInput == InputManager.InputMethod.KeyboardMouse)
@@ -669,7 +674,7 @@ public class MenuGamepadNavigator : MonoBehaviour
         }
         // Index 0 maps to scroll 1, the top, and the last index maps to 0. For example, index 2 of
         // 5 options gives 1 - 2/4 = 0.5.
-        float normalizedPosition = (float)index / (dropDownComponent.options.Count - 1);
+        float normalizedPosition = (float)index / Mathf.Max(dropDownComponent.options.Count - 1, 1);
         dropDownScrollPosition = 1.0f - normalizedPosition;
 
         Toggle[] toggles = dropDownComponent.GetComponentInChildren<ScrollRect>().GetComponentsInChildren<Toggle>();

@@ -72,7 +72,8 @@ public class RectTransformMover : MonoBehaviour
         {
             currentOffset = newOffset;
 
-            Sequence sequence = DOTween.Sequence();
+            // The panel is the sequence's target, so ResetPosition's kill stops it too.
+            Sequence sequence = DOTween.Sequence().SetTarget(targetRectTransform);
 
             if (direction == MoveDirection.Horizontal)
             {

@@ -115,8 +115,9 @@ public class SettingsManager : MonoBehaviour
         }
 
         // The resolution in use before the change is stored first, so RevertToPreviousResolution
-        // can return to it when the confirm dialog's countdown runs out.
-        previousResolution = Screen.currentResolution;
+        // can return to it when the confirm dialog's countdown runs out. Screen.width and height
+        // are the window's size; currentResolution is the desktop's in windowed mode.
+        previousResolution = new Resolution { width = Screen.width, height = Screen.height };
         resolutionConfirmDialog.StartCountdown();
 
         string value = dropdown.options[dropdown.value].text;

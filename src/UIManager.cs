@@ -329,7 +329,7 @@ public class UIManager : MonoBehaviour
     {
         if (postFXVolumeDOF.profile.TryGet<DepthOfField>(out DepthOfField DOF))
         {
-            DOF.active = !DOF.active;
+            DOF.active = enable;
         }
     }
 

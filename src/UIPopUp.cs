@@ -58,10 +58,11 @@ public class UIPopUp : MonoBehaviour
     //Also, needs to stop the previous one is the previous sequencer
     public void ClosePopUp()
     {
-        // Kill any existing tweens on the rectTransform to ensure a clean transition
+        // Kill any existing tweens on the rectTransform to ensure a clean transition; the show is
+        // not completed, since its end (scale 0 with hasDuration) would leave nothing to animate.
         if (popUpSequence.IsActive() && popUpSequence.IsPlaying())
         {
-            popUpSequence.Kill(true);
+            popUpSequence.Kill();
         }
 
         // Never reset, because the object is destroyed once the close finishes.

@@ -2,6 +2,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.Rendering;
+using UnityEngine.Rendering.Universal;
 using UnityEngine.UI;
 using Xunit;
 
@@ -59,17 +61,20 @@ public class BuildingTests : GameTest
     public void CategoryWindowDisablesLockedBlocksAndItsButtonPicksTheBlock()
     {
         Play();
+        Find<Volume>("Post FX Depth Of Field").profile.TryGet(out DepthOfField depthOfField);
+        depthOfField.active = true;
         Run("hover Houses");
         Press("SecondaryAction");
         Run("unhover Houses");
         Wait(1f);
         Assert.True(Main.UIManager.BlockPickerWindowOpen);
+        Assert.True(depthOfField.active);
         Assert.False(Find("Pick Crate").activeSelf);
         Assert.True(Find<Button>("Pick Tower").interactable);
         Assert.False(Find<Button>("Pick Windmill").interactable);
         Run("click Pick Tower");
         Wait(0.1f);
-        Assert.False(Main.UIManager.BlockPickerWindowOpen);
+        Assert.False(Main.UIManager.BlockPickerWindowOpen || depthOfField.active);
         Assert.Equal("Tower(Clone)", Preview.name);
         Run("click Houses");
         for (int i = 0; i < 4; i++)

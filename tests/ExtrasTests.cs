@@ -124,6 +124,11 @@ public class ExtrasTests : GameTest
         Wait(1f);
         OpenGallery();
         Assert.Equal(0f, grid.anchoredPosition.x, 3);
+        Run("click Gallery Next");
+        Wait(0.2f);
+        Find<RectTransformMover>("Gallery Grid").ResetPosition();
+        Wait(1f);
+        Assert.Equal(0f, grid.anchoredPosition.x, 3);
     }
 
     [Fact]

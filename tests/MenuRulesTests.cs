@@ -103,6 +103,7 @@ public class MenuRulesTests : GameTest
         for (int i = 0; i < 4; i++) Press("DirectionalInputUI", "1 0");
         Press("OpenPickerWindow");
         Wait(1f);
+        Press("PrimaryAction");
         Press("DirectionalInputUI", "1 0");
         Press("DirectionalInputUI", "-1 0");
         Wait(0.1f);

@@ -98,10 +98,19 @@ public class StateTests : GameTest
     {
         Play();
         Place("House", 10, 5);
-        Place("Tree", 12, 5);
+        Pick("Tree");
+        PointAt(12.5f, 5.5f);
+        Press("PrimaryAction");
+        Wait(0.7f);
         Assert.Equal(BuildingBlock.UnlockState.Unlocked, Windmill.unlockState);
-        Assert.NotNull(Find("Block Unlocked PopUp(Clone)"));
+        Assert.InRange(Find("Unlock Spinner(Clone)").transform.rotation.eulerAngles.z, 10f, 350f);
         Assert.Equal("Windmill Preview", Find<UnityEngine.UI.Image>("Block Preview").sprite.texture.name);
+        Transform popUp = Find("Block Unlocked PopUp(Clone)").transform;
+        popUp.GetComponent<UIPopUp>().ClosePopUp();
+        Wait(0.2f);
+        Assert.True(popUp.localScale.x > 0.5f);
+        Wait(0.5f);
+        Assert.True(popUp == null);
         Assert.Contains("Log: Starting Shimmer Animation", logs);
         Assert.Contains("audio: unlockSpinner", Printed);
         SavedProgress saved = JsonUtility.FromJson<SavedProgress>(File.ReadAllText(Path.Combine(dataFolder, "progress.json")));

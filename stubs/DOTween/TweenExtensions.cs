@@ -1,6 +1,6 @@
 // Stand-in for DOTween's tween settings and control methods (DOTween is not on this machine):
-// SetEase, SetDelay, SetLoops, SetRelative, SetUpdate, the callbacks, and Play, Complete, Kill,
-// IsActive, IsPlaying. Settings return the tween itself so calls chain.
+// SetEase, SetDelay, SetLoops, SetRelative, SetTarget, SetUpdate, the callbacks, and Play, Complete,
+// Kill, IsActive, IsPlaying. Settings return the tween itself so calls chain.
 using DG.Tweening.Core;
 
 namespace DG.Tweening
@@ -50,6 +50,13 @@ namespace DG.Tweening
         public static T SetRelative<T>(this T t, bool isRelative) where T : Tween
         {
             t.isRelative = isRelative;
+            return t;
+        }
+
+        /// <summary>The object the tween belongs to, which DOTween.Kill and DOKill find it by.</summary>
+        public static T SetTarget<T>(this T t, object target) where T : Tween
+        {
+            t.target = target;
             return t;
         }
 
