@@ -296,10 +296,10 @@ public class BuildingBlock : MonoBehaviour
             _depths.Insert(0, _depths.Min() - _depthStepSize);   
         }
         // Merges depths under 0.02 apart; only the later of each close pair is removed, so the
-        // sampled depth keeps its index lookup.
+        // sampled depth is looked up within that distance.
         _depths = RemoveCloseEntries(_depths, 0.02f);
         
-        int _selectedDepthIndex = _depths.IndexOf(_selectedZ);
+        int _selectedDepthIndex = _depths.FindIndex(depth => Mathf.Abs(depth - _selectedZ) < 0.02f);
         int _selectedDepthIndexClamped = Mathf.Clamp(_selectedDepthIndex + currentDepthIndex, 0, _depths.Count - 1);
         currentDepthIndex = Mathf.Clamp(currentDepthIndex, -_selectedDepthIndex, (_depths.Count - 1) - _selectedDepthIndex);
         return _depths[_selectedDepthIndexClamped] + zOffset;

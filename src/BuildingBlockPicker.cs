@@ -50,6 +50,7 @@ public class BuildingBlockPicker : MonoBehaviour
         set
         {
             limitBlockSet = value;
+            filteredBagDrawQueuesPerTag.Clear();
             ResetBagDraw();
             ResetFilterByTagDraw();
         }
@@ -64,9 +65,13 @@ public class BuildingBlockPicker : MonoBehaviour
     }
     void Start()
     {
-        Main.InputManager.OnSecondaryActionDown.AddListener(OnSecondaryAction);
         ResetBagDraw();
 
+    }
+
+    private void OnEnable()
+    {
+        Main.InputManager.OnSecondaryActionDown.AddListener(OnSecondaryAction);
     }
 
     private void OnDisable()
@@ -152,9 +157,10 @@ public class BuildingBlockPicker : MonoBehaviour
 
                 case SelectMethod.FilterByTag:
                     // filteredBagDrawQueue is null until SetTagFilter or LimitBlockSet has run, so
-                    // drawing in FilterByTag mode before that throws here.
+                    // drawing in FilterByTag mode before that throws here. A tag that no block
+                    // carries leaves the queue empty and draws the last picked block again.
                     if (filteredBagDrawQueue.Count == 0) ResetFilterByTagDraw();
-                    nextBlock = filteredBagDrawQueue.Dequeue();
+                    nextBlock = filteredBagDrawQueue.Count > 0 ? filteredBagDrawQueue.Dequeue() : lastPickedBlock;
                     break;
 
                 case SelectMethod.SpecificBlock:

@@ -270,6 +270,7 @@ public class BuildingBlockPlacer : MonoBehaviour
         Main.InputManager.OnSecondaryActionDown.RemoveListener(new UnityAction(this.OnSecondaryAction));
         Main.InputManager.OnFlipBlockDown.RemoveListener(new UnityAction(this.OnFlipBlock));
         Main.InputManager.OnEyedropperDown.RemoveListener(new UnityAction(this.ToggleEyeDropperMode));
+        Main.InputManager.OnDestroyModeDown.RemoveListener(new UnityAction(this.ToggleDestructionMode));
         Main.InputManager.OnEyedropperHoldDown.RemoveListener(new UnityAction(this.EnableEyeDropperMode));
         Main.InputManager.OnEyedropperHoldUp.RemoveListener(new UnityAction(this.DisableEyeDropperMode));
         Main.InputManager.OnManualDepthSelectPositiveDown.RemoveListener(new UnityAction(this.OnManualDepthSelectPositiveDown));

@@ -79,7 +79,9 @@ public class CameraController : MonoBehaviour
         transform.position = new Vector3(startPos.x, startPos.y, startPos.z);
         SetPixelation();
         smoothedMinHeight = transform.position.z;
-
+    }
+    private void OnEnable()
+    {
         Main.InputManager.OnPrimaryActionDown.AddListener(OnPrimaryActionDown);
         Main.InputManager.OnPrimaryActionUp.AddListener(OnPrimaryActionUp);
     }

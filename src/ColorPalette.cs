@@ -463,9 +463,8 @@ public class ColorPalette : ScriptableObject
 						targetColor = tempTargetColor
 					});
                     
-					// Indexing result by i assumes that no earlier pair was skipped, since the
-					// list is rebuilt from empty above.
-					result.sharedVariableSettings[i].ApplyVariables();
+					// The entry just added is the last one, since skipped pairs add none.
+					result.sharedVariableSettings[result.sharedVariableSettings.Count - 1].ApplyVariables();
 				}
 			}
 		}

@@ -197,7 +197,9 @@ public class GridVisualizer : MonoBehaviour
     {
         foreach (var line in highlightedLines)
         {
-            // Disabled internal lines are destroyed here along with the visible ones.
+            // Disabled internal lines are destroyed here along with the visible ones, each with
+            // its own material copy.
+            Destroy(line.material);
             Destroy(line.gameObject);
         }
         highlightedLines.Clear();

@@ -173,7 +173,7 @@ public class ReplayManager : MonoBehaviour
 
             // Insert at animateMoveDelay makes the move start after the scale has begun instead of
             // after it ends.
-            sequence.Insert(animateMoveDelay, graphics.DOLocalMove(startPosition, animateMoveDuration).SetEase(easeFunctionMove, overshootBackEase));
+            sequence.Insert(animateMoveDelay, graphics.DOLocalMove(startPosition, animateMoveDuration).SetEase(easeFunctionMove, overshootMoveBackEase));
 
             sequence.Play();
             ongoingSequences.Add(sequence);

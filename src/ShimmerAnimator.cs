@@ -15,6 +15,7 @@ public class ShimmerAnimator : MonoBehaviour
     [Range(0,1)]public float spawnParticlesAt = 0.5f;
 
     private Coroutine animationCoroutine;
+    private List<GameObject> animatedBlocks = new List<GameObject>();
 
     // Animate the shimmer effect
     public void AnimateShimmer(List<GameObject> _blocksToAnimate)
@@ -27,7 +28,8 @@ public class ShimmerAnimator : MonoBehaviour
         }
 
         // Revert any current shimmer animations before starting a new one
-        RevertBlockMaterials(_blocksToAnimate);
+        RevertBlockMaterials(animatedBlocks);
+        animatedBlocks = _blocksToAnimate;
 
         animationCoroutine = StartCoroutine(ShimmerCoroutine(_blocksToAnimate));
     }
@@ -103,6 +105,7 @@ public class ShimmerAnimator : MonoBehaviour
 
         // Revert the shimmer position
         RevertBlockMaterials(_blocksToAnimate);
+        animatedBlocks = new List<GameObject>();
     }
 
     private void RevertBlockMaterials(List<GameObject> _blocksToAnimate)

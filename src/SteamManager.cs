@@ -112,6 +112,7 @@ public class SteamManager : MonoBehaviour
         // NEW_NEIGHBOUR.
         int placedBlocksStat = SteamUserStats.GetStatInt("blocks_placed_total");
         SteamUserStats.SetStat("blocks_placed_total", placedBlocksStat + 1);
+        SteamUserStats.StoreStats();
 
         // Block Placing-based Achievements
         if (isBricklayerUnlocked == false && placedBlocksStat + 1 >= 1)

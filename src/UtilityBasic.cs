@@ -145,7 +145,7 @@ public class UtilityBasic : MonoBehaviour
             {
                 foreach (GameObject gameObject in SceneManager.GetSceneAt(i).GetRootGameObjects())    //loop all gameObject in scene
                 {
-                    foreach (Transform transform in gameObject.GetComponentsInChildren<Transform>()) //loop all transforms in gameObject
+                    foreach (Transform transform in gameObject.GetComponentsInChildren<Transform>(includeInactive)) //loop all transforms in gameObject
                     {
                         if (includeInactive || transform.gameObject.activeInHierarchy) //filter out inactive objects
                         {
@@ -237,8 +237,8 @@ public class UtilityBasic : MonoBehaviour
         foreach (var item in array)
         {
             // Uses Equals, so types that override it compare by value and other reference types
-            // compare by identity.
-            if (item.Equals(obj))
+            // compare by identity; a null slot matches only a null object.
+            if (Equals(item, obj))
             {
                 return true;
             }

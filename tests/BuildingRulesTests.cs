@@ -51,6 +51,15 @@ public class BuildingRulesTests : GameTest
         Assert.Contains(Preview.name, new[] { "House(Clone)", "Tower(Clone)" }.Except(new[] { first }));
     }
 
+    [Fact]
+    public void TurningOnTheLimitedSetRebuildsTheCategoryQueue()
+    {
+        Play();
+        Run("click Houses");
+        Run("set LimitedBlockSet 1");
+        Assert.Equal(new[] { "House", "House", "House" }, Draws(3));
+    }
+
     [Theory]
     [InlineData("Crate", 10.375f)]
     [InlineData("Tree", 10.5f)]
@@ -111,6 +120,19 @@ public class BuildingRulesTests : GameTest
             Wait(0.15f);
         }
         Assert.Equal(new[] { 1f, 1.333f, 1.667f, 2f }, depths.Select(z => Mathf.Round(z * 1000f) / 1000f));
+    }
+
+    [Fact]
+    public void ADepthHitCloseBehindAnotherMergesIntoIt()
+    {
+        Play();
+        GameObject ledge = new GameObject("Ledge") { layer = GameScene.DepthColliderLayer };
+        ledge.transform.position = new Vector3(20f, 10f, 2.24f);
+        ledge.AddComponent<BoxCollider>().size = new Vector3(40f, 20f, 0.5f);
+        Prefab("Lantern").depthSampleMode = BuildingBlock.DepthSampleMode.Greatest;
+        Pick("Lantern");
+        PointAt(10f, 5f);
+        Assert.Equal(1.99f, Preview.transform.position.z, 4);
     }
 
     [Theory]

@@ -105,8 +105,10 @@ public class StateRulesTests : GameTest
         Play();
         SharedVariable fireflies = Find<SharedVariableListener>("Fireflies").variable;
         Assert.True(Color.yellow == fireflies.ColorValue);
+        Main.ColorManager.colorPaletteNight.sharedVariableSettings[0].sharedVariable = null;
         Run("click Night");
         Wait(1f);
+        Assert.True(Main.ColorManager.blendFactor > 0f);
         Assert.True(Color.Lerp(Color.yellow, Color.cyan, Main.ColorManager.blendFactor) == fireflies.ColorValue, fireflies.ColorValue.ToString());
     }
 }
