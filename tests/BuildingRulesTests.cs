@@ -8,6 +8,16 @@ public class BuildingRulesTests : GameTest
 {
     private static BuildingBlock Prefab(string _name) => Main.BuildingBlockPicker.BuildingBlocks.First(b => b.name == _name);
 
+    /// <summary>
+    /// A depth collider in front of the wall, its face toward the camera at _frontZ.
+    /// </summary>
+    private static void Ledge(float _frontZ)
+    {
+        GameObject ledge = new GameObject("Ledge") { layer = GameScene.DepthColliderLayer };
+        ledge.transform.position = new Vector3(20f, 10f, _frontZ + 0.25f);
+        ledge.AddComponent<BoxCollider>().size = new Vector3(40f, 20f, 0.5f);
+    }
+
     private static List<string> Draws(int _count) => Enumerable.Range(0, _count).Select(_ => Main.BuildingBlockPicker.GetNextBuildingBlock().name).ToList();
 
     [Fact]
@@ -107,9 +117,7 @@ public class BuildingRulesTests : GameTest
     public void GapsBetweenDepthHitsAreSplitIntoEvenSteps()
     {
         Play();
-        GameObject ledge = new GameObject("Ledge") { layer = GameScene.DepthColliderLayer };
-        ledge.transform.position = new Vector3(20f, 10f, 1.25f);
-        ledge.AddComponent<BoxCollider>().size = new Vector3(40f, 20f, 0.5f);
+        Ledge(1f);
         Pick("Lantern");
         PointAt(10f, 5f);
         List<float> depths = new List<float>();
@@ -126,9 +134,7 @@ public class BuildingRulesTests : GameTest
     public void ADepthHitCloseBehindAnotherMergesIntoIt()
     {
         Play();
-        GameObject ledge = new GameObject("Ledge") { layer = GameScene.DepthColliderLayer };
-        ledge.transform.position = new Vector3(20f, 10f, 2.24f);
-        ledge.AddComponent<BoxCollider>().size = new Vector3(40f, 20f, 0.5f);
+        Ledge(1.99f);
         Prefab("Lantern").depthSampleMode = BuildingBlock.DepthSampleMode.Greatest;
         Pick("Lantern");
         PointAt(10f, 5f);
